@@ -1,0 +1,68 @@
+using UnityEngine;
+
+public class BoomerBombShockAttack : BoomerBombAttack {
+
+	public LayerMask boltLayerMask;
+
+	public override void Explode () {
+		foreach(var sound in fxExplosion) {
+			AudioSourceManager.instance.PlayAudio(sound, AudioSourceManager.MixerType.FX);
+		}	
+		
+		LightningAbility();
+		Destroy(gameObject);
+	}
+
+	private void LightningAbility () {
+		CameraShake.instance.ShakeCamera(0.5f);
+
+		// Up to four bolts, each spawned 24 units out from the thrower's position rather than the
+		// bomb's.
+		for (int i = 0; i < 4; i++) { // four directions
+			Vector3 spawnPos = Vector3.zero;
+			Vector3 eulerAngles = Vector3.zero;
+			Direction dir = Direction.North;
+
+			if (i == 0) {
+				dir = Direction.North;
+				// The z rotation follows the direction: 0 for east, 90 for north, -90 for south,
+				// 180 for west.
+				eulerAngles = new Vector3(0f, 0f, 90f);
+
+				spawnPos = gameCharacter.transform.position + new Vector3(0f, 24f, 0f);
+			}
+			else if (i == 1) {
+				dir = Direction.East;
+				eulerAngles = new Vector3(0f, 0f, 0f);
+
+				spawnPos = gameCharacter.transform.position + new Vector3(24f, 0f, 0f);
+			}
+			else if (i == 2) {
+				dir = Direction.South;
+				eulerAngles = new Vector3(0f, 0f, -90f);
+
+				spawnPos = gameCharacter.transform.position + new Vector3(0f, -24f, 0f);
+			}
+			else {
+				dir = Direction.West;
+				eulerAngles = new Vector3(0f, 0f, 180f);
+
+				spawnPos = gameCharacter.transform.position + new Vector3(-24f, 0f, 0f);
+			}
+			
+			// check for collider in the bolt's direction:
+			int rayLength = 24;
+			Vector2 raySpawn = gameCharacter.transform.position;
+			RaycastHit2D hit = Physics2D.Raycast(raySpawn, DirectionHelper.DirectionToPoint(dir), rayLength, boltLayerMask);
+			if (hit.collider != null) {
+				continue;
+			}
+
+			int lengthOfBolt = 5;
+
+			GameObject lightBolt = Instantiate(explosionAttack, spawnPos, Quaternion.Euler(eulerAngles)) as GameObject;
+			// Each bolt gets team -1, length 5 and the bomb's explosion damage.
+			lightBolt.GetComponent<LightningParentAttack>().InitiateLightning(gameCharacter, -1, explosionDamage, lengthOfBolt, dir);
+		}
+	}
+}
