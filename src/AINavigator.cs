@@ -713,7 +713,7 @@ public class AINavigator : MonoBehaviour {
 	bool NodeAvailable(DungeonZone _zone)
 	{
 		for(int i=0; i<_zone.nodes.Length; i++){
-			if(_zone.nodes[i].nodeFeatureType == DungeonNode.NodeFeature.None
+			if(_zone.nodes[i].nodeFeatureType == DungeonNode.NodeFeatureType.Null
 			   && _zone.nodes[i].nodeType == DungeonNode.NodeType.Floor){
 				return true;
 			}
@@ -728,7 +728,7 @@ public class AINavigator : MonoBehaviour {
 	{
 		List<int> newNodeIds = new List<int>();
 		for(int i=0; i<_zone.nodes.Length; i++){
-			if(_zone.nodes[i].nodeFeatureType == DungeonNode.NodeFeature.None
+			if(_zone.nodes[i].nodeFeatureType == DungeonNode.NodeFeatureType.Null
 			   && _zone.nodes[i].nodeType == DungeonNode.NodeType.Floor){
 				newNodeIds.Add(i);
 			}

@@ -185,7 +185,7 @@ public class AbilityTrailBlaze : Ability {
 			Vector3 spawnPos = Vector3.Lerp(chargeStartPos, chargeEndPos, (1f/_chargeDistance) * i);
 			GameObject newFireObj = Instantiate(abilityAttackFirePrefab, spawnPos, Quaternion.identity) as GameObject;
 			// Sets the DestroySelf timer to abilityLevel + 2, e.g. 5 at level 3.
-			newFireObj.GetComponent<DestroySelf>().timer = abilityLevel + 2;
+			newFireObj.GetComponent<SelfDestroy>().timer = abilityLevel + 2;
 			
 			// Only a Drake passes effects, and it adds Fire only when ability slot 0 is levelled.
 			if(playerHero.heroType == HeroType.Drake){

@@ -22,6 +22,7 @@ public class AttackBase : MonoBehaviour {
 		Melee,
 		Projectile,
 		Spell,
+		Healing,
 	}
 	[HideInInspector]
 	public virtual AttackBaseType attackBaseType {

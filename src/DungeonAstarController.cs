@@ -89,7 +89,7 @@ public class DungeonAstarController : MonoBehaviour {
 
         // Base rule for a cell: it is walkable if it is plain floor, a team flag, floor spikes, or
         // a door when allowDoors is set. Any other feature blocks the whole cell.
-        bool nodeChecking = ((dungeonNodes[dNodeX, dNodeY].nodeType == DungeonNode.NodeType.Floor) && (dungeonNodes[dNodeX, dNodeY].nodeFeatureType == DungeonNode.NodeFeatureType.None))
+        bool nodeChecking = ((dungeonNodes[dNodeX, dNodeY].nodeType == DungeonNode.NodeType.Floor) && (dungeonNodes[dNodeX, dNodeY].nodeFeatureType == DungeonNode.NodeFeatureType.Null))
             || (allowDoors && dungeonNodes[dNodeX, dNodeY].nodeType == DungeonNode.NodeType.Door)
             || dungeonNodes[dNodeX, dNodeY].nodeFeatureType == DungeonNode.NodeFeatureType.TeamFlag1 
                 || dungeonNodes[dNodeX, dNodeY].nodeFeatureType == DungeonNode.NodeFeatureType.TeamFlag2

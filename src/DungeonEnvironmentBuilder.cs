@@ -335,7 +335,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
 
         // Quest objects are built before traps, chests and breakables. BuildKingOfTheHillQuest
         // depends on this order, because it treats only featureless floor nodes as free.
-        if(dungeonData.questType != QuestMode.QuestType.None)
+        if(dungeonData.questType != QuestMode.QuestType.Null)
         {
             BuildQuestObjects(dungeonData, dungeonData.questType);
         }

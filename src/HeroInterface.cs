@@ -347,14 +347,14 @@ public class HeroInterface : MonoBehaviour
     public void UpdateHeroTaken()
     {
         curHeroTaken = false;
-        // A hero counts as taken only when a player holding it has moved past the Hero state. One
+        // A hero counts as taken only when a player holding it has moved past the HeroSelect state. One
         // still browsing blocks no one.
         for (int i = 0; i < GameLoadOutController.instance.tempPlayerData.Length; i++)
         {
             if (GameLoadOutController.instance.tempPlayerData[i].Hero == curPlayerHero)
             {
                 int playId = GameLoadOutController.instance.tempPlayerData[i].playerId;
-                if (gameLoadOutController.playerInterfaceControllers[playId].CurrentInterfaceState > PlayerInterfaceController.InterfaceState.Hero)
+                if (gameLoadOutController.playerInterfaceControllers[playId].CurrentInterfaceState > PlayerInterfaceController.InterfaceState.HeroSelect)
                 {
                     curHeroTaken = true;
                     break;

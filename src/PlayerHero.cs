@@ -624,7 +624,7 @@ public class PlayerHero : GameCharacter
 			{
 				// While an ability is in progress only the lower part is set to walk, leaving the
 				// rest to the ability's animation.
-				playerAnimator.animations.SetAnimation(GameCharacterAnimator.AnimationAction.Walk, abilityInProgress ? GameCharacterAnimator.AnimationType.Lower : GameCharacterAnimator.AnimationType.Whole);
+				playerAnimator.animations.SetAnimation(GameCharacterAnimator.AnimationAction.Walk, abilityInProgress ? GameCharacterAnimator.AnimationType.Body : GameCharacterAnimator.AnimationType.Whole);
 			}
 		}
 		else
@@ -633,7 +633,7 @@ public class PlayerHero : GameCharacter
 			
 			if(lockMoveAnimations == false)
 			{
-				playerAnimator.animations.SetAnimation(GameCharacterAnimator.AnimationAction.Idle, abilityInProgress ? GameCharacterAnimator.AnimationType.Lower : GameCharacterAnimator.AnimationType.Whole);
+				playerAnimator.animations.SetAnimation(GameCharacterAnimator.AnimationAction.Idle, abilityInProgress ? GameCharacterAnimator.AnimationType.Body : GameCharacterAnimator.AnimationType.Whole);
 			}
 		}
 	}

@@ -1,0 +1,20 @@
+public enum AttackEffectType
+{
+    Cold,
+    Stun,
+    Persistant,
+    Reflect,
+    Fire,
+    Richochet,
+    Daze,
+    Poison,
+    IgnoreEvade,
+    IgnoreBlock,
+    IgnoreArmour,
+    Shock,
+    Piercing,
+    Critical,
+    IncMonsterDamage,
+    Silence,
+    LifeSteal
+}

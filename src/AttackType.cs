@@ -1,0 +1,9 @@
+public enum AttackType
+{
+    Physical,
+    Cold,
+    Shock,
+    Poison,
+    Fire,
+    Critical
+}

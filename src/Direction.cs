@@ -1,0 +1,12 @@
+public enum Direction
+{
+    Null = 0,
+    North,
+    East,
+    South,
+    West,
+    NorthEast,
+    SouthEast,
+    SouthWest,
+    NorthWest
+}

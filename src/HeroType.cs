@@ -1,0 +1,11 @@
+public enum HeroType
+{
+    Albert,
+    Cosmos,
+    Drake,
+    Freya,
+    Gasket,
+    Luna,
+    Reginald,
+    Helga
+}

@@ -1,0 +1,7 @@
+public enum Team
+{
+    Dragon,
+    Griffon,
+    Unicorn,
+    Viper
+}

@@ -1,0 +1,9 @@
+public enum XpTokenType
+{
+    FlagReturned,
+    FlagCaptured,
+    WitchesEyePickUp,
+    RaceLap,
+    ObeliskCaptured,
+    HeroKillDeathmatch
+}
