@@ -7,14 +7,16 @@ public static partial class Scenes
     {
         EngineHost.RegisterScene("Splash", BuildSplash);
         EngineHost.RegisterScene("Menu", BuildMenu);
+        EngineHost.RegisterScene("Credits", BuildCredits);
+        EngineHost.RegisterScene("LocalLobby", BuildLocalLobby);
+        EngineHost.RegisterScene("GameLoadOut", BuildGameLoadOut);
+        EngineHost.RegisterScene("Gauntlet", BuildGauntlet);
+        EngineHost.RegisterScene("Tournament", BuildTournament);
+        EngineHost.RegisterScene("Lobby", BuildLobby);
     }
 
     static void BuildSplash()
     {
         new GameObject("SplashScreen").AddComponent<SplashScreenController>();
-    }
-
-    static void BuildMenu()
-    {
     }
 }

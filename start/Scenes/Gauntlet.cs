@@ -1,0 +1,11 @@
+// The "Gauntlet.cs" scene builder.
+// (in progress)
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void BuildGauntlet()
+    {
+    }
+
+}
