@@ -8,3 +8,12 @@ public static partial class Scenes
     {
     }
 }
+
+public static partial class Prefabs
+{
+    // GameCharacterAtlas.playerPrefab: one prefab, the hero type applied at run time.
+    public static GameObject Player()
+    {
+        return null;
+    }
+}

@@ -2,7 +2,7 @@
 // (in progress)
 using UnityEngine;
 
-public static class Prefabs
+public static partial class Prefabs
 {
     public static MonsterAtlasItem[] Monsters()
     {
@@ -12,6 +12,16 @@ public static class Prefabs
 
 public static partial class Scenes
 {
+    // GameCharacterAtlas with the player prefab and the monster prefabs.
+    public static GameCharacterAtlas AddCharacterAtlas()
+    {
+        GameCharacterAtlas atlas = Build.Add<GameCharacterAtlas>(Build.Obj("GameCharacterAtlas"));
+        atlas.playerPrefab = Prefabs.Player();
+        atlas.monsterPrefabs = Prefabs.Monsters();
+        atlas.petPrefabs = new MonsterAtlasItem[0];
+        return atlas;
+    }
+
     public static AISpawnController AddAISpawn()
     {
         return null;
