@@ -23,6 +23,7 @@ namespace UnityEngine
         internal static bool building;
         internal static bool dirty;
         internal static int fixedSteps;
+        internal static int pass;
         internal static Scene activeScene = new Scene("", -1);
         static string pendingScene;
         static double fixedAccumulator;
@@ -122,10 +123,11 @@ namespace UnityEngine
             }
             Time.Advance(FrameStep);
             RunStarts();
+            int updatePass = ++pass;
             for (int i = 0; i < updaters.Count; i++)
             {
                 MonoBehaviour b = updaters[i];
-                if (b.running && b.started)
+                if (b.running && b.started && b.enabledPass != updatePass)
                 {
                     Call(b.updateCall);
                 }
@@ -144,10 +146,11 @@ namespace UnityEngine
                 }
             }
             coroutines.RemoveAll(c => c.done);
+            int latePass = ++pass;
             for (int i = 0; i < lateUpdaters.Count; i++)
             {
                 MonoBehaviour b = lateUpdaters[i];
-                if (b.running && b.started)
+                if (b.running && b.started && b.enabledPass != latePass)
                 {
                     Call(b.lateUpdateCall);
                 }
@@ -163,10 +166,11 @@ namespace UnityEngine
         {
             fixedSteps++;
             Time.BeginFixedStep();
+            int fixedPass = ++pass;
             for (int i = 0; i < fixedUpdaters.Count; i++)
             {
                 MonoBehaviour b = fixedUpdaters[i];
-                if (b.running && b.started)
+                if (b.running && b.started && b.enabledPass != fixedPass)
                 {
                     Call(b.fixedUpdateCall);
                 }

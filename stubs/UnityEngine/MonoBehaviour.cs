@@ -121,6 +121,7 @@ namespace UnityEngine
         internal bool running;
         internal bool started;
         internal bool startQueued;
+        internal int enabledPass = -1;
         internal Action updateCall;
         internal Action fixedUpdateCall;
         internal Action lateUpdateCall;
@@ -194,6 +195,7 @@ namespace UnityEngine
         internal void DoEnable()
         {
             running = true;
+            enabledPass = EngineHost.pass;
             if (!started && !startQueued)
             {
                 startQueued = true;
