@@ -1,5 +1,6 @@
 // Parts that several scenes share: the fade, the pause menu, the interface audio, the camera.
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -20,6 +21,7 @@ public static partial class Scenes
     // PauseController with its three items: [0] resume, [1] eject (skipped when eject is null), [2] quit to the menu.
     public static PauseController AddPause(UnityAction eject = null)
     {
+        AddAudioSourceManager();
         GameObject go = Build.Obj("Pause");
         go.AddComponent<TimeScaleIndependentUpdate>();
         PauseController pause = Build.Add<PauseController>(go);
@@ -42,6 +44,15 @@ public static partial class Scenes
         };
         pause.pauseInterfaceObj.SetActive(false);
         return pause;
+    }
+
+    // The scene's AudioSourceManager with the main and pause snapshots that pausing switches between.
+    public static AudioSourceManager AddAudioSourceManager()
+    {
+        AudioSourceManager sound = Build.Add<AudioSourceManager>(Build.Obj("AudioSourceManager"));
+        sound.mainSnap = new AudioMixerSnapshot { name = "Main" };
+        sound.pauseSnap = new AudioMixerSnapshot { name = "Pause" };
+        return sound;
     }
 
     public static InterfaceAudio AddInterfaceAudio()
