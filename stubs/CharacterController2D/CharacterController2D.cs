@@ -13,11 +13,12 @@ public class CharacterController2D : MonoBehaviour
     }
 
     /// <summary>
-    /// The part of the move that is free of colliders tagged "Block". There is no collision query
-    /// yet, so the whole move is returned.
+    /// The part of the move that keeps this object's colliders (a point without any) out of
+    /// non-trigger colliders tagged "Block"; blocked moves slide along the wall.
     /// </summary>
     private Vector3 LimitMoveByBlockColliders(Vector3 deltaMovement)
     {
-        return deltaMovement;
+        Vector2 free = Physics2DWorld.ControllerMove(gameObject, deltaMovement);
+        return new Vector3(free.x, free.y, deltaMovement.z);
     }
 }

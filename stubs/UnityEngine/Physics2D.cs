@@ -3,24 +3,23 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // Data level only so far: the casts find no colliders.
+    // Queries over Physics2DWorld: enabled colliders (triggers too) on the mask's layers; a collider holding the origin is hit at distance 0.
     public static class Physics2D
     {
-        private static readonly HashSet<KeyValuePair<Collider2D, Collider2D>> ignoredPairs = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
-
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
-            return new RaycastHit2D();
+            List<RaycastHit2D> hits = Physics2DWorld.Cast(origin, direction, 0f, distance, layerMask);
+            return hits.Count > 0 ? hits[0] : new RaycastHit2D();
         }
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
-            return new RaycastHit2D[0];
+            return Physics2DWorld.Cast(origin, direction, 0f, distance, layerMask).ToArray();
         }
 
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
         {
-            return new RaycastHit2D[0];
+            return Physics2DWorld.Cast(origin, direction, radius, distance, layerMask).ToArray();
         }
 
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2)
@@ -30,23 +29,33 @@ namespace UnityEngine
 
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore)
         {
-            KeyValuePair<Collider2D, Collider2D> pair = new KeyValuePair<Collider2D, Collider2D>(collider1, collider2);
-            KeyValuePair<Collider2D, Collider2D> reversed = new KeyValuePair<Collider2D, Collider2D>(collider2, collider1);
+            if (ReferenceEquals(collider1, null) || ReferenceEquals(collider2, null))
+            {
+                return;
+            }
+            Ignore(collider1, collider2, ignore);
+            Ignore(collider2, collider1, ignore);
+        }
+
+        static void Ignore(Collider2D collider, Collider2D other, bool ignore)
+        {
             if (ignore)
             {
-                ignoredPairs.Add(pair);
-                ignoredPairs.Add(reversed);
+                if (collider.ignored == null)
+                {
+                    collider.ignored = new HashSet<Collider2D>(ReferenceEqualityComparer.Instance);
+                }
+                collider.ignored.Add(other);
             }
-            else
+            else if (collider.ignored != null)
             {
-                ignoredPairs.Remove(pair);
-                ignoredPairs.Remove(reversed);
+                collider.ignored.Remove(other);
             }
         }
 
         internal static bool IsIgnored(Collider2D collider1, Collider2D collider2)
         {
-            return ignoredPairs.Contains(new KeyValuePair<Collider2D, Collider2D>(collider1, collider2));
+            return collider1.ignored != null && collider1.ignored.Contains(collider2);
         }
     }
 
@@ -55,6 +64,8 @@ namespace UnityEngine
         public Collider2D collider { get; set; }
         public Vector2 point { get; set; }
         public float distance { get; set; }
+
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
 
         public static implicit operator bool(RaycastHit2D hit)
         {
