@@ -50,9 +50,8 @@ public class Breakable : MonoBehaviour
             questObj.transform.position = transform.position;
             questObj.SetActive(true);
         }
-        else if (ItemDropController.instance != null)
+        else
         {
-            // The menu arena has breakables but no drop controller.
             ItemDropController.instance.BreakableDrop(transform.position, dropRateIncrease);
         }
 

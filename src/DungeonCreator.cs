@@ -318,6 +318,7 @@ public static class DungeonCreator
 	}
 
 	static void GenerateDungeon(int seed, int _teamCount, DungeonSettings _dungeonSettings, QuestMode.QuestType _questType, GameMode.ModeType modeType, ref bool[][] usedMonsters, out DungeonData _dungeonData) {
+		UnityEngine.Random.seed = seed;
 
 		System.Diagnostics.Stopwatch timer = new System.Diagnostics.Stopwatch();
 		timer.Start();

@@ -79,7 +79,8 @@ public class ExperienceInterface : MonoBehaviour
             largestGain = Mathf.Max(largestGain, activeInterfaces[i].StartXpAnimation(xpSpeed));
         }
 
-        yield return new WaitForSeconds(largestGain / xpSpeed);
+        // The bars fill in fixed steps, so the prompt waits one token delay more.
+        yield return new WaitForSeconds(largestGain / xpSpeed + tokenDelay);
         ExperienceAudio.instance.StopExpGain();
 
         for (int i = 0; i < activeInterfaces.Count; i++)

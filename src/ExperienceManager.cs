@@ -22,6 +22,7 @@ public static class ExperienceManager
 
     /// <summary>
     /// round is 1-based; playerDataIndex indexes ApplicationData.CurrentGameData.PlayerGameData.
+    /// A kill outside a round (round 0: no tournament or gauntlet running) earns nothing.
     /// </summary>
     public static void PlayerGetXpToken(int round, int playerDataIndex, XpTokenType tokenType)
     {
@@ -48,6 +49,10 @@ public static class ExperienceManager
 
     static void AddToken(int round, int playerDataIndex, XpTokenType tokenType)
     {
+        if (round < 1)
+        {
+            return;
+        }
         ApplicationData.CurrentGameData.PlayerGameData[playerDataIndex].AddExperienceToken(round, (int)tokenType);
     }
 }

@@ -22,11 +22,19 @@ public class GameModePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Fills the texts from the mode of the current game data.
+    /// Fills the texts from the mode of the current game data; a tournament round names its quest.
     /// </summary>
     public void SetGameMode()
     {
-        GameMode gameMode = GameMode.GetGameModeSettings(ApplicationData.CurrentGameData.CurrentGameMode);
+        GameData gameData = ApplicationData.CurrentGameData;
+        if (gameData.CurrentGameMode == GameMode.ModeType.Tournament || gameData.CurrentGameMode == GameMode.ModeType.TournamentRookie)
+        {
+            QuestModeSettings quest = QuestMode.GetQuestModeSettings(gameData.CurrentQuestMode);
+            nameText.text = quest.Name;
+            descriptionText.text = quest.Description;
+            return;
+        }
+        GameMode gameMode = GameMode.GetGameModeSettings(gameData.CurrentGameMode);
         nameText.text = gameMode.Name;
         descriptionText.text = gameMode.Description;
     }

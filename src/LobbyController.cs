@@ -1,13 +1,17 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Net;
 using BeardedManStudios.Network;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
-/// Online party lobby. Local controllers join and leave the party; Invite opens it to other
-/// machines by hosting, and matchmaking joins a game found on the LAN or hosts one. Peers that
-/// connect or drop are added to or removed from the party.
+/// Online party lobby. Local controllers join and leave the party. Matchmaking joins a host found
+/// on the LAN or hosts one; a joining peer sends its party to the host, which merges it, sends the
+/// merged party back and, startDelay seconds later, starts the networked game on every peer.
+/// Party order is the host's on every peer, since the seat index is the playerId of every RPC.
 /// </summary>
-public class LobbyController : MonoBehaviour
+public class LobbyController : SimpleNetworkedMonoBehavior
 {
     public static LobbyController instance;
 
@@ -23,6 +27,14 @@ public class LobbyController : MonoBehaviour
     [HideInInspector]
     public MultiplayerUserGroupManager multiplayerLobby;
 
+    /// <summary>
+    /// Seconds between a merged party and the start of the game.
+    /// </summary>
+    public float startDelay = 3f;
+
+    bool matchmaking;
+    bool starting;
+
     void Awake()
     {
         instance = this;
@@ -31,19 +43,20 @@ public class LobbyController : MonoBehaviour
     void OnEnable()
     {
         MultiplayerNetworkManager.OnPlayerUpdate += OnPlayerUpdate;
+        MultiplayerNetworkManager.OnDisconnected += OnDisconnected;
     }
 
     void OnDisable()
     {
         MultiplayerNetworkManager.OnPlayerUpdate -= OnPlayerUpdate;
+        MultiplayerNetworkManager.OnDisconnected -= OnDisconnected;
     }
 
     public void LocalJoin(int controllerId)
     {
         if (multiplayerLobby == null)
         {
-            multiplayerLobby = new MultiplayerUserGroupManager();
-            ApplicationData.CurrentLobbyData = multiplayerLobby;
+            SetLobby(new MultiplayerUser[0]);
         }
 
         if (multiplayerLobby.JoinGroup("Player " + (controllerId + 1), controllerId, string.Empty, string.Empty, 0))
@@ -61,18 +74,20 @@ public class LobbyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Hosts the party so other machines can join it. The controller id does not change who hosts.
+    /// Invites go through the sign-in service.
     /// </summary>
     public void Invite(int controllerId)
     {
-        if (!MultiplayerNetworkManager.instance.IsHost())
-        {
-            MultiplayerNetworkManager.instance.StartHost(OnConnectComplete);
-        }
+        SignIn.SignInService.SendInvite(controllerId);
     }
 
     public void StartMatchMaking()
     {
+        if (matchmaking || multiplayerLobby == null || multiplayerLobby.GetLocalUserCount() == 0)
+        {
+            return;
+        }
+        matchmaking = true;
         MultiplayerNetworkManager.instance.FindOnLan(OnLanEndPointsFound);
     }
 
@@ -89,38 +104,128 @@ public class LobbyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Local members joined before the connection had a network id; they get it now.
+    /// Local members joined before the connection had a network id; they get it now. A joining
+    /// peer then sends its party to the host.
     /// </summary>
     void OnConnectComplete(bool success)
     {
-        if (success && multiplayerLobby != null)
+        if (!success)
         {
-            multiplayerLobby.AddUserNetworkId(MultiplayerNetworkManager.instance.GetThisPlayer().NetworkId, string.Empty, string.Empty);
-            LobbyUpdated();
+            matchmaking = false;
+            return;
         }
+
+        MultiplayerNetworkManager.instance.SetUpNetworkedBehaviour(this);
+        multiplayerLobby.AddUserNetworkId(MultiplayerNetworkManager.instance.GetThisPlayer().NetworkId, string.Empty, string.Empty);
+        LobbyUpdated();
+
+        if (!MultiplayerNetworkManager.instance.IsHost())
+        {
+            RPC("ReceiveParty", NetworkReceivers.Others, JsonConvert.SerializeObject(multiplayerLobby.GetGroupMembers()));
+        }
+    }
+
+    /// <summary>
+    /// Host: merges a joining peer's party, sends the merged party to every peer and starts the
+    /// game after startDelay.
+    /// </summary>
+    [BRPC]
+    public void ReceiveParty(string json)
+    {
+        if (!MultiplayerNetworkManager.instance.IsHost())
+            return;
+        MultiplayerUser[] members = JsonConvert.DeserializeObject<MultiplayerUser[]>(json);
+        for (int i = 0; i < members.Length; i++)
+        {
+            members[i].LocalUser = false;
+        }
+        multiplayerLobby.AddGroup(members);
+        LobbyUpdated();
+        RPC("ReceiveLobby", NetworkReceivers.Others, JsonConvert.SerializeObject(multiplayerLobby.GetGroupMembers()));
+
+        if (!starting)
+        {
+            starting = true;
+            StartCoroutine(StartGameCountdown());
+        }
+    }
+
+    /// <summary>
+    /// Peers: the host's party, in its order; the members with this peer's network id are local.
+    /// </summary>
+    [BRPC]
+    public void ReceiveLobby(string json)
+    {
+        SetLobby(JsonConvert.DeserializeObject<MultiplayerUser[]>(json));
+    }
+
+    IEnumerator StartGameCountdown()
+    {
+        yield return new WaitForSeconds(startDelay);
+        RPC("ReceiveStartGame", NetworkReceivers.All, Random.Range(0, 99999999));
+    }
+
+    /// <summary>
+    /// Every peer: one player per seat, each on its own team, and the same seed, so the load-out's
+    /// draws agree on every peer.
+    /// </summary>
+    [BRPC]
+    public void ReceiveStartGame(int seed)
+    {
+        MultiplayerUser[] members = multiplayerLobby.GetGroupMembers();
+        GameData gameData = new GameData();
+        gameData.NetworkedGame = true;
+        gameData.CurrentGameMode = GameMode.ModeType.Tournament;
+        gameData.GameSeed = seed;
+        gameData.PlayerGameData = new PlayerData[members.Length];
+        for (int i = 0; i < members.Length; i++)
+        {
+            gameData.PlayerGameData[i] = new PlayerData(i, i, i, i);
+            gameData.PlayerGameData[i].Name = members[i].Name;
+        }
+        ApplicationData.CurrentGameData = gameData;
+        ApplicationData.CurrentLobbyData = multiplayerLobby;
+        Random.seed = seed;
+        FadeController.instance.StartFadeIn("GameLoadOut");
     }
 
     void OnPlayerUpdate(bool connected, NetworkingPlayer player)
     {
-        if (multiplayerLobby == null)
-        {
-            return;
-        }
-
-        bool changed;
-        if (connected)
-        {
-            changed = multiplayerLobby.JoinGroup("Player " + (multiplayerLobby.GetGroupCount() + 1), externalIp: player.Ip, networkId: player.NetworkId);
-        }
-        else
-        {
-            changed = multiplayerLobby.LeaveGroup(networkId: player.NetworkId);
-        }
-
-        if (changed)
+        if (!connected && multiplayerLobby != null && multiplayerLobby.LeaveGroup(networkId: player.NetworkId))
         {
             LobbyUpdated();
+            RPC("ReceiveLobby", NetworkReceivers.Others, JsonConvert.SerializeObject(multiplayerLobby.GetGroupMembers()));
         }
+    }
+
+    /// <summary>
+    /// Without a connection only this peer's members stay.
+    /// </summary>
+    void OnDisconnected(int type)
+    {
+        matchmaking = false;
+        if (multiplayerLobby == null)
+            return;
+        List<MultiplayerUser> localMembers = new List<MultiplayerUser>();
+        foreach (MultiplayerUser member in multiplayerLobby.GetGroupMembers())
+        {
+            if (member.LocalUser)
+                localMembers.Add(member);
+        }
+        SetLobby(localMembers.ToArray());
+    }
+
+    void SetLobby(MultiplayerUser[] members)
+    {
+        NetworkingPlayer me = MultiplayerNetworkManager.instance.GetThisPlayer();
+        multiplayerLobby = new MultiplayerUserGroupManager();
+        ApplicationData.CurrentLobbyData = multiplayerLobby;
+        for (int i = 0; i < members.Length; i++)
+        {
+            members[i].LocalUser = me == null ? members[i].LocalUser : members[i].NetworkId == me.NetworkId;
+        }
+        multiplayerLobby.AddGroup(members);
+        LobbyUpdated();
     }
 
     void LobbyUpdated()

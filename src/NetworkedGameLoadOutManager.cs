@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Relays hero select actions in a networked load-out. The sender applies each action itself, so
-/// only the other peers receive it.
+/// only the other peers receive it. It also puts this scene's networked interfaces on the
+/// network manager's socket.
 /// </summary>
 public class NetworkedGameLoadOutManager : SimpleNetworkedMonoBehavior
 {
@@ -14,6 +15,13 @@ public class NetworkedGameLoadOutManager : SimpleNetworkedMonoBehavior
     void Awake()
     {
         instance = this;
+
+        if (MultiplayerNetworkManager.instance == null || MultiplayerNetworkManager.instance.GetThisPlayer() == null)
+            return;
+        foreach (SimpleNetworkedMonoBehavior behaviour in FindObjectsOfType<SimpleNetworkedMonoBehavior>())
+        {
+            MultiplayerNetworkManager.instance.SetUpNetworkedBehaviour(behaviour);
+        }
     }
 
     /// <summary>

@@ -25,13 +25,13 @@ public class TournamentController : MonoBehaviour
     public GameState gameState;
 
     /// <summary>
-    /// GameVictoryPanel, inactive until a team wins the tournament.
+    /// GameVictoryPanel, inactive until a round is won.
     /// </summary>
     public GameObject victoryPanelObj;
 
-    public float respawnTime = 5f;
-    public float roundEndDelay = 3f;
-    public float victoryPanelTime = 8f;
+    public float respawnTime;
+    public float roundEndDelay;
+    public float victoryPanelTime;
 
     private float roundTimer;
     private Team[] suddenDeathTeams = new Team[0];
@@ -68,6 +68,13 @@ public class TournamentController : MonoBehaviour
 
     void SetUpGame()
     {
+        // With no run data, a two-player run on two teams is made so this scene can still start.
+        if (ApplicationData.CurrentGameData == null)
+        {
+            ApplicationData.CurrentGameData = new GameData();
+            ApplicationData.CurrentGameData.PlayerGameData = new PlayerData[] { new PlayerData(0, 0, 0, 0), new PlayerData(1, 1, 1, 1) };
+        }
+
         gameData = ApplicationData.CurrentGameData;
         gameMode = gameData.CurrentGameMode;
 
@@ -388,8 +395,7 @@ public class TournamentController : MonoBehaviour
 
     /// <summary>
     /// Stops play, clears the dungeon of portals, monsters and quest objects, books the win and
-    /// the scores, and leaves for the load-out scene, after the victory panel when the tournament
-    /// is won.
+    /// the scores, shows the victory panel and leaves for the load-out scene.
     /// </summary>
     void RoundOver(Team winningTeam)
     {
@@ -431,26 +437,18 @@ public class TournamentController : MonoBehaviour
         // Null lets the next round pick a new quest.
         gameData.CurrentQuestMode = QuestMode.QuestType.Null;
 
+        // The panel shows every team's wins; the load-out then opens the dugout, or the Winner and
+        // Loser screens once a team has the tournament.
         int winningTeamId;
-        if (scoreData.TournamentComplete(out winningTeamId))
+        if (DungeonMasterGame.instance != null)
         {
-            if (DungeonMasterGame.instance != null)
-            {
-                DungeonMasterGame.instance.PlayVoice(DungeonMasterGame.VoiceType.Victory_Dragon, (Team)winningTeamId);
-            }
-            StartCoroutine(TournamentVictory((Team)winningTeamId));
+            DungeonMasterGame.VoiceType voice = scoreData.TournamentComplete(out winningTeamId) ? DungeonMasterGame.VoiceType.Victory_Dragon : DungeonMasterGame.VoiceType.Win_Dragon;
+            DungeonMasterGame.instance.PlayVoice(voice, winningTeam);
         }
-        else
-        {
-            if (DungeonMasterGame.instance != null)
-            {
-                DungeonMasterGame.instance.PlayVoice(DungeonMasterGame.VoiceType.Win_Dragon, winningTeam);
-            }
-            StartCoroutine(LoadNextLevel(roundEndDelay, "GameLoadOut"));
-        }
+        StartCoroutine(RoundVictory(winningTeam));
     }
 
-    IEnumerator TournamentVictory(Team winningTeam)
+    IEnumerator RoundVictory(Team winningTeam)
     {
         yield return new WaitForSeconds(roundEndDelay);
         victoryPanelObj.SetActive(true);

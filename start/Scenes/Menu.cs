@@ -11,11 +11,7 @@ public static partial class Scenes
         AddFade();
         InterfaceAudio sound = AddInterfaceAudio();
 
-        // MenuInterfaceController reads these instances; MenuDungeonController stays disabled (its OnEnable builds the arena) until the dungeon and monsters exist.
-        MenuDungeonController dungeon = Build.Add<MenuDungeonController>(Build.Obj("MenuDungeon"));
-        dungeon.enabled = false;
-        AddAISpawn();
-        AddCharacterAtlas();
+        AddMenuArena();
 
         GameObject go = Build.Obj("MenuInterface");
         MenuInterfaceController ui = Build.Add<MenuInterfaceController>(go);
@@ -56,7 +52,8 @@ public static partial class Scenes
             Item(modes, "DungeonBall", "DUNGEON BALL", 3, modeInfo.BackHighlight, ui.LoadDungeonBall, b, move, select),
             Item(modes, "Tutorial", "TUTORIAL", 4, modeInfo.BackHighlight, ui.LoadTutorial, b, move, select),
             Item(modes, "Freeplay", "FREEPLAY", 5, modeInfo.BackHighlight, ui.LoadFreeplay, b, move, select),
-            Item(modes, "Back", "BACK", 6, modeInfo.BackHighlight, back, b, move, sound.PlayBackAudio));
+            Item(modes, "Online", "ONLINE", 6, modeInfo.SetOnlineInterface, () => FadeController.instance.StartFadeIn("Lobby"), b, move, select),
+            Item(modes, "Back", "BACK", 7, modeInfo.BackHighlight, back, b, move, sound.PlayBackAudio));
 
         Transform tournament = ui.interfaceObjects[2].transform;
         TournamentModeInfo tournamentInfo = Build.Add<TournamentModeInfo>(Build.Obj("TournamentInfo", tournament));

@@ -1,7 +1,7 @@
 // Stand-in for BeardedManStudios.Network.NetworkingPlayer of Forge Networking (outside add-on, not rebuilt): see README.md.
 namespace BeardedManStudios.Network
 {
-    /// <summary>One peer of a connection: its id on the network and its IP address.</summary>
+    /// <summary>One peer of a connection: its id on the network (the host is 0) and its IP address.</summary>
     public class NetworkingPlayer
     {
         public NetworkingPlayer(ulong networkId, string ip)

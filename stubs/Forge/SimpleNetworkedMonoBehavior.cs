@@ -21,8 +21,9 @@ namespace BeardedManStudios.Network
     }
 
     /// <summary>
-    /// A behaviour that calls its [BRPC] methods on the peers of its socket. With no transport
-    /// there are no other peers: an RPC runs here only when its receivers include the sender.
+    /// A behaviour that calls its [BRPC] methods on the peers of its socket: on each other peer,
+    /// the behaviours of the same type (by name) set up on that peer's socket run the method.
+    /// Without a connected socket an RPC runs nowhere but, for All, here.
     /// </summary>
     public class SimpleNetworkedMonoBehavior : MonoBehaviour
     {
@@ -34,18 +35,53 @@ namespace BeardedManStudios.Network
 
         public void Setup(NetWorker socket, bool isOwner, ulong networkId, ulong ownerId, bool isSceneObject)
         {
+            if (owningSocket != null)
+            {
+                owningSocket.Unregister(this);
+            }
             owningSocket = socket;
             this.isOwner = isOwner;
             networkedId = networkId;
             this.ownerId = ownerId;
             this.isSceneObject = isSceneObject;
+            if (socket != null)
+            {
+                socket.Register(this);
+            }
         }
 
         protected void RPC(string methodName, NetworkReceivers receivers, params object[] args)
         {
+            MethodInfo method = FindRpcMethod(methodName, args.Length);
+            if (owningSocket != null && owningSocket.Connected)
+            {
+                owningSocket.SendRpc(GetType().Name, methodName, args);
+            }
             if (receivers == NetworkReceivers.All)
             {
-                FindRpcMethod(methodName, args.Length).Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
+                method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
+            }
+        }
+
+        /// <summary>Runs an RPC that came from another peer; a fault is reported, not thrown.</summary>
+        internal void RunRpc(string methodName, object[] args)
+        {
+            try
+            {
+                MethodInfo method = FindRpcMethod(methodName, args.Length);
+                ParameterInfo[] parameters = method.GetParameters();
+                for (int i = 0; i < args.Length; i++)
+                {
+                    if (args[i] != null && args[i].GetType() != parameters[i].ParameterType)
+                    {
+                        args[i] = Convert.ChangeType(args[i], parameters[i].ParameterType);
+                    }
+                }
+                method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
+            }
+            catch (Exception e)
+            {
+                EngineHost.Report(e);
             }
         }
 

@@ -69,6 +69,18 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // As at a scene unload, running behaviours get OnDisable first (static event handlers are dropped).
+            foreach (GameObject g in objects.ToArray())
+            {
+                foreach (Component c in g.components.ToArray())
+                {
+                    MonoBehaviour mb = c as MonoBehaviour;
+                    if (!ReferenceEquals(mb, null) && mb.running && !g.destroyed)
+                    {
+                        mb.DoDisable();
+                    }
+                }
+            }
             foreach (GameObject g in objects)
             {
                 g.destroyed = true;

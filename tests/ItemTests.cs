@@ -1,0 +1,169 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ItemTests : IDisposable
+{
+    GameData data;
+    PlayerHero hero;
+
+    // A room with the hero, character and item parts and a GauntletController in its Game state (disabled: it builds no dungeon);
+    // the heroes (Drake) spawn as the Gauntlet spawns them, player 0 with the items; tweak may change the item prefabs first.
+    void Spawn(int players, Action tweak, params ItemType[] items)
+    {
+        EngineHost.RegisterScene("ItemTest", () =>
+        {
+            Scenes.AddHeroParts();
+            Scenes.AddCharacterAtlas();
+            Scenes.AddItemParts();
+            Scenes.AddAudioSourceManager();
+            Build.Add<DungeonEnvironmentBuilder>(Build.Obj("Dungeon"));
+            Build.Add<GauntletController>(Build.Obj("GauntletController")).enabled = false;
+        });
+        data = new GameData { CurrentGameMode = GameMode.ModeType.Gauntlet, DungeonSection = 2 };
+        data.PlayerGameData = Enumerable.Range(0, players).Select(i => new PlayerData(i, i, 0, 0) { Hero = HeroType.Drake }).ToArray();
+        data.PlayerGameData[0].PlayerItemIds.AddRange(items.Select(t => (int)t));
+        ApplicationData.CurrentGameData = data;
+        UnityEngine.Random.seed = 1;
+        Host.Load("ItemTest");
+        GauntletController.instance.gameData = data;
+        GauntletController.instance.gameState = GauntletController.GameState.Game;
+        ItemDropController.instance.gameData = data;
+        if (tweak != null) tweak();
+        DungeonZone zone = new DungeonZone { nodes = Enumerable.Range(0, 4).Select(i => new DungeonNode { indexX = 10 + 2 * i, indexY = 4 }).ToArray() };
+        PlayerSpawnController.instance.FirstSpawnPlayers(new DungeonData { dungeonZones = new[] { zone }, teamSpawnZoneId = new[] { 0 } }, GameMode.ModeType.Gauntlet, true);
+        Host.Run("wait 1.5");
+        hero = PlayerSpawnController.instance.currentPlayerHeroes[0];
+    }
+
+    // A monster GameCharacter (500 health, no armour) with a trigger box, at (x, y) from the hero.
+    GameCharacter Dummy(float x, float y)
+    {
+        GameObject prefab = Build.Prefab("Dummy");
+        prefab.tag = "Monster";
+        prefab.layer = 23;
+        prefab.AddComponent<Rigidbody2D>();
+        BoxCollider2D box = prefab.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(10, 10);
+        GameCharacter c = Build.Add<GameCharacter>(prefab);
+        c.CharacterType = GameCharacter.GameCharacterType.Monster;
+        c.Health = 500;
+        c.TeamId = 100;
+        Prefabs.CharacterTransforms(c, true);
+        Build.Add<Monster>(prefab).title = "Dummy";
+        return UnityEngine.Object.Instantiate(prefab, hero.transform.position + new Vector3(x, y, 0), Quaternion.identity).GetComponent<GameCharacter>();
+    }
+
+    // Drops at pos until the ItemDropController has dropped a T, and returns it.
+    static T DropUntil<T>(Vector3 pos, Action<Vector3> drop) where T : Item
+    {
+        T found;
+        while ((found = UnityEngine.Object.FindObjectOfType<T>()) == null) drop(pos);
+        return found;
+    }
+
+    static Item Loose()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Item>().FirstOrDefault(i => i.transform.parent == null);
+    }
+
+    public void Dispose()
+    {
+        ApplicationData.CurrentGameData = null;
+    }
+
+    [Fact]
+    public void ABrokenBreakablesItemIsPickedUpIntoPlayerData()
+    {
+        Spawn(1, null);
+        ItemDropController.instance.BreakableDrop(hero.transform.position, 100);
+        Item item = Loose();
+        Assert.Equal(Item.ItemTier.Tier2, item.itemTier);
+        string shown = Host.Run("wait 1", "show");
+        Assert.Equal(new[] { (int)item.itemType }, data.PlayerGameData[0].PlayerItemIds);
+        Assert.Contains("ItemNotification(Clone)/Title: " + item.itemName, shown);
+        Assert.Contains("picked up " + item.itemName, shown);
+    }
+
+    [Fact]
+    public void TheItemRollGivesTheItemToTheHighestRoll()
+    {
+        Spawn(2, null);
+        ItemDropController.instance.BreakableDrop(hero.transform.position, 100);
+        ItemType type = Loose().itemType;
+        string[] shown = Host.Run("wait 2.2", "show").Split('\n');
+        int[] rolls = Enumerable.Range(0, 2).Select(i => int.Parse(shown.Single(l => l.StartsWith("Canvas/ItemRoll/Roll" + i + "/Roll:")).Split(' ').Last())).ToArray();
+        int winner = rolls[0] > rolls[1] ? 0 : 1;
+        Assert.Contains("Canvas/ItemRoll/Roll" + winner + "/Winner: Winner!", shown);
+        Assert.DoesNotContain("Canvas/ItemRoll/Roll" + (1 - winner) + "/Winner: Winner!", shown);
+        Assert.Equal(new[] { (int)type }, data.PlayerGameData[winner].PlayerItemIds);
+        Assert.Empty(data.PlayerGameData[1 - winner].PlayerItemIds);
+    }
+
+    [Fact]
+    public void PassiveItemsFromTheLoadOutRaiseTheHerosStats()
+    {
+        Spawn(2, null, ItemType.Jerkin, ItemType.ShortSword, ItemType.PixieBoots);
+        PlayerHero plain = PlayerSpawnController.instance.currentPlayerHeroes[1];
+        Assert.Equal(plain.Armour + 6 + 1, hero.Armour);
+        Assert.Equal(plain.Damage + 3, hero.Damage);
+        Assert.True(hero.MoveSpeed > plain.MoveSpeed);
+    }
+
+    [Fact]
+    public void StormHelmStrikesAMonsterWithBoltsWhenTheHeroIsHit()
+    {
+        Spawn(1, () => ItemAtlas.instance.GetItem(ItemType.StormHelm).GetComponent<ItemStormHelm>().procChance = 100, ItemType.StormHelm);
+        GameCharacter monster = Dummy(0, 30);
+        hero.OnHit(monster, 1, AttackType.Physical, null, new[] { new AttackEffect { effectType = AttackEffectType.IgnoreEvade } });
+        Host.Run("wait 0.1");
+        Assert.True(monster.Health < 500);
+    }
+
+    [Fact]
+    public void CleaverAddsItsBonusToDamageDealtToMonsters()
+    {
+        Spawn(1, null, ItemType.Cleaver);
+        GameCharacter monster = Dummy(0, -20);
+        Host.Run("press 0 A", "wait 0.3");
+        Assert.Equal(hero.Damage + 4, 500 - monster.Health);
+    }
+
+    [Fact]
+    public void LuckyCatsHalvedDropRateMakesAMonsterItKillsDrop()
+    {
+        Spawn(1, () => ItemAtlas.instance.GetItem(ItemType.LuckyCat).GetComponent<ItemLuckyCat>().dropRateInc = 200, ItemType.LuckyCat);
+        Assert.Equal(100, hero.DropRateIncrease);
+        GameCharacter rat = GameCharacterAtlas.instance.GetMonsterObject(Monster.MonsterType.Rat).GetComponent<GameCharacter>();
+        rat.transform.position = hero.transform.position + new Vector3(0, -20, 0);
+        Host.Run("wait 0.05");
+        rat.Health = 1;
+        Host.Run("press 0 A", "wait 0.3");
+        Assert.False(rat.alive);
+        Assert.NotNull(Loose());
+    }
+
+    [Fact]
+    public void VampiricCloakStealsLifeOnEveryAttack()
+    {
+        Spawn(1, null, ItemType.VampiricCloak);
+        hero.Health -= 10;
+        Dummy(0, -20);
+        Host.Run("press 0 A", "wait 0.3");
+        Assert.True(hero.Health > hero.MaxHealth - 10);
+    }
+
+    [Fact]
+    public void ADroppedHealthPotionHealsAHurtHeroByItsTier()
+    {
+        Spawn(1, null);
+        ItemHealthPotion potion = DropUntil<ItemHealthPotion>(new Vector3(0, 500, 0), p => ItemDropController.instance.ChestDrop(p));
+        potion.transform.position = hero.transform.position;
+        hero.Health -= 30;
+        Host.Run("wait 1");
+        Assert.Equal(hero.MaxHealth - 10, hero.Health);
+        Assert.True(potion == null);
+    }
+}
