@@ -219,4 +219,23 @@ public class HeroTests : System.IDisposable
         Assert.Equal(hero.MaxHealth, hero.Health);
         Assert.Equal(corpse, hero.transform.position);
     }
+
+    [Fact]
+    public void InACaptureTheFlagRoundAKilledHeroRespawnsAtItsTeamSpawnAfterTheRespawnTime()
+    {
+        ApplicationData.CurrentGameData = new GameData { CurrentGameMode = GameMode.ModeType.Tournament, CurrentQuestMode = QuestMode.QuestType.CaptureTheFlag };
+        ApplicationData.CurrentGameData.PlayerGameData = new[] { new PlayerData(0, 0, 0, 0), new PlayerData(1, 1, 1, 1) };
+        Host.Load("Tournament");
+        Host.Run("wait 12");
+        hero = PlayerSpawnController.instance.currentPlayerHeroes[0];
+        Vector3 spawn = hero.transform.position;
+        Host.Run("move 0 0 -1", "wait 0.2", "move 0 0 0");
+        Assert.NotEqual(spawn, hero.transform.position);
+        hero.DealDamage(hero.Health, null, hero.transform.position);
+        Assert.Contains("Drake</color> was killed by Trap", Host.Run("wait 4", "show"));
+        Assert.False(hero.alive);
+        Host.Run("wait 1.5");
+        Assert.True(hero.alive && hero.Health == hero.MaxHealth);
+        Assert.Equal(spawn, hero.transform.position);
+    }
 }

@@ -8,33 +8,19 @@ public class ItemTests : IDisposable
     GameData data;
     PlayerHero hero;
 
-    // A room with the hero, character and item parts and a GauntletController in its Game state (disabled: it builds no dungeon);
-    // the heroes (Drake) spawn as the Gauntlet spawns them, player 0 with the items; tweak may change the item prefabs first.
+    // A Gauntlet level (section 2, seed 7) played through its intro; the heroes (Drake) spawn with player 0's items; tweak may change the item prefabs first.
     void Spawn(int players, Action tweak, params ItemType[] items)
     {
-        EngineHost.RegisterScene("ItemTest", () =>
-        {
-            Scenes.AddHeroParts();
-            Scenes.AddCharacterAtlas();
-            Scenes.AddItemParts();
-            Scenes.AddAudioSourceManager();
-            Build.Add<DungeonEnvironmentBuilder>(Build.Obj("Dungeon"));
-            Build.Add<GauntletController>(Build.Obj("GauntletController")).enabled = false;
-        });
-        data = new GameData { CurrentGameMode = GameMode.ModeType.Gauntlet, DungeonSection = 2 };
+        data = new GameData { CurrentGameMode = GameMode.ModeType.Gauntlet, DungeonSection = 2, GameSeed = 7 };
         data.PlayerGameData = Enumerable.Range(0, players).Select(i => new PlayerData(i, i, 0, 0) { Hero = HeroType.Drake }).ToArray();
         data.PlayerGameData[0].PlayerItemIds.AddRange(items.Select(t => (int)t));
         ApplicationData.CurrentGameData = data;
-        UnityEngine.Random.seed = 1;
-        Host.Load("ItemTest");
-        GauntletController.instance.gameData = data;
-        GauntletController.instance.gameState = GauntletController.GameState.Game;
-        ItemDropController.instance.gameData = data;
+        Host.Load("Gauntlet");
         if (tweak != null) tweak();
-        DungeonZone zone = new DungeonZone { nodes = Enumerable.Range(0, 4).Select(i => new DungeonNode { indexX = 10 + 2 * i, indexY = 4 }).ToArray() };
-        PlayerSpawnController.instance.FirstSpawnPlayers(new DungeonData { dungeonZones = new[] { zone }, teamSpawnZoneId = new[] { 0 } }, GameMode.ModeType.Gauntlet, true);
-        Host.Run("wait 1.5");
+        Host.Run("wait 7");
+        Assert.Equal(GauntletController.GameState.Game, GauntletController.instance.gameState);
         hero = PlayerSpawnController.instance.currentPlayerHeroes[0];
+        UnityEngine.Random.seed = 1;
     }
 
     // A monster GameCharacter (500 health, no armour) with a trigger box, at (x, y) from the hero.
@@ -103,6 +89,18 @@ public class ItemTests : IDisposable
     }
 
     [Fact]
+    public void ItemsStillRollingOrQueuedAtTheLevelsEndGoToARollWinner()
+    {
+        Spawn(2, null);
+        ItemDropController.instance.BreakableDrop(hero.transform.position, 100);
+        ItemDropController.instance.BreakableDrop(hero.transform.position, 100);
+        Host.Run("wait 1");
+        Assert.Equal(0, data.PlayerGameData.Sum(p => p.PlayerItemIds.Count));
+        GauntletController.instance.LevelComplete();
+        Assert.Equal(2, data.PlayerGameData.Sum(p => p.PlayerItemIds.Count));
+    }
+
+    [Fact]
     public void PassiveItemsFromTheLoadOutRaiseTheHerosStats()
     {
         Spawn(2, null, ItemType.Jerkin, ItemType.ShortSword, ItemType.PixieBoots);
@@ -116,10 +114,10 @@ public class ItemTests : IDisposable
     public void StormHelmStrikesAMonsterWithBoltsWhenTheHeroIsHit()
     {
         Spawn(1, () => ItemAtlas.instance.GetItem(ItemType.StormHelm).GetComponent<ItemStormHelm>().procChance = 100, ItemType.StormHelm);
-        GameCharacter monster = Dummy(0, 30);
-        hero.OnHit(monster, 1, AttackType.Physical, null, new[] { new AttackEffect { effectType = AttackEffectType.IgnoreEvade } });
+        GameCharacter[] around = { Dummy(0, 24), Dummy(24, 0), Dummy(0, -24), Dummy(-24, 0) };
+        hero.OnHit(around[0], 1, AttackType.Physical, null, new[] { new AttackEffect { effectType = AttackEffectType.IgnoreEvade } });
         Host.Run("wait 0.1");
-        Assert.True(monster.Health < 500);
+        Assert.Contains(around, m => m.Health < 500);
     }
 
     [Fact]

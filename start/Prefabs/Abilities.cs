@@ -18,7 +18,8 @@ public static partial class Prefabs
     // Inspector data of the ability prefabs (world units, seconds).
     const float ProjectileRadius = 2f, ProjectileLife = 1.5f, ThrowLife = 0.4f;
     const float MeleeWidth = 12f, MeleeHeight = 8f, MeleeLife = 0.3f;
-    const float ChargeRadius = 8f, ChargeDamage = 4f;
+    const float ChargeRadius = 8f;
+    const int ChargeDamage = 4;
     const float ExplosionRadius = 16f, AuraRadius = 30f, BurstRadius = 24f;
     const float FlameSize = 12f, HammerRadius = 4f, BeamRadius = 24f, WrathLife = 4f, WarcryLife = 1f;
     const float BombRadius = 2f, BombDrag = 5f, ChickenSpeed = 30f, ChickenRadius = 4f, FairyRadius = 6f;
@@ -276,7 +277,7 @@ public static partial class Prefabs
     static void ChargeHitbox(GameObject ability)
     {
         AttackBase a = Build.Add<AttackBase>(ability);
-        a.damage = (int)ChargeDamage;
+        a.damage = ChargeDamage;
         a.attackEffects.Add(new AttackEffect { effectType = AttackEffectType.Persistant });
         Trigger<CircleCollider2D>(ability).radius = ChargeRadius;
     }
@@ -365,6 +366,7 @@ public static partial class Prefabs
         return go;
     }
 
+    // The phoenix carries the hero; its solid body stops it at the dungeon's blocks.
     static GameObject Phoenix()
     {
         CircleCollider2D col;
@@ -373,6 +375,7 @@ public static partial class Prefabs
         p.attackEffects.Add(new AttackEffect { effectType = AttackEffectType.Persistant });
         p.animationTimer = EffectLife;
         Moving(p.gameObject);
+        Build.Obj("Body", p.transform).AddComponent<CircleCollider2D>().radius = HeroRadius;
         return p.gameObject;
     }
 

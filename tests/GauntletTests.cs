@@ -1,0 +1,93 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GauntletTests
+{
+    // Loads "Gauntlet" for a one-player run at section/level and plays through the intro.
+    static PlayerHero Play(int section, int level, float time = 0f)
+    {
+        ApplicationData.CurrentGameData = new GameData { CurrentGameMode = GameMode.ModeType.Gauntlet, DungeonSection = section, DungeonLevel = level, GauntletTime = time };
+        ApplicationData.CurrentGameData.PlayerGameData = new[] { new PlayerData(0, 0, 0, 0) };
+        Host.Load("Gauntlet");
+        Host.Run("wait 7");
+        Assert.Equal(GauntletController.GameState.Game, GauntletController.instance.gameState);
+        return PlayerSpawnController.instance.currentPlayerHeroes[0];
+    }
+
+    static void Place(PlayerHero hero, Vector3 position)
+    {
+        hero.transform.position = position;
+        hero.GetComponent<Rigidbody2D>().position = position;
+        Host.Run("wait 0.1");
+    }
+
+    // The hero opens every door, walks onto the exit and uses it with A.
+    static string Exit(PlayerHero hero)
+    {
+        while (Object.FindObjectOfType<Door>() != null) Object.FindObjectOfType<Door>().OpenDoor();
+        Place(hero, Object.FindObjectOfType<DungeonExit>().transform.position);
+        return Host.Run("press 0 A", "wait 2", "show");
+    }
+
+    [Fact]
+    public void ExitCompletesTheLevelThenTheSectionGoesToTheLoadOut()
+    {
+        PlayerHero hero = Play(1, 1);
+        Assert.StartsWith("scene: Gauntlet", Exit(hero));
+        Assert.Equal(2, ApplicationData.CurrentGameData.DungeonLevel);
+        Assert.True(ApplicationData.CurrentGameData.GauntletTime > 0.5f);
+        Assert.Contains("Canvas/Score/Quest: CAVES LV.2", Host.Run("wait 1.5", "show"));
+        ApplicationData.CurrentGameData.DungeonLevel = 3;
+        Assert.StartsWith("scene: GameLoadOut", Exit(PlayerSpawnController.instance.currentPlayerHeroes[0]));
+        Assert.Equal(2, ApplicationData.CurrentGameData.DungeonSection);
+        Assert.Equal(1, ApplicationData.CurrentGameData.DungeonLevel);
+    }
+
+    // The only hero dies on level 1 of section 2; the game-over panel shows the run's time, then the button is pressed.
+    static string WipeAndPress(string button)
+    {
+        PlayerHero hero = Play(2, 1, 65f);
+        hero.OnDamage(GameCharacter.EntityDamageType.SpikeTrap, hero.transform, 100000, AttackType.Physical);
+        Assert.Contains("Canvas/GameOver/Time: 01:0", Host.Run("wait 2.1", "show"));
+        Assert.True(ApplicationData.CurrentGameData.Wipe);
+        return Host.Run("wait 1", "press 2 " + button, "wait 1.5", "show");
+    }
+
+    [Fact]
+    public void WipeOffersRetryLoadOutAndQuit()
+    {
+        Assert.StartsWith("scene: Gauntlet", WipeAndPress("A"));
+        Assert.Equal((1, 1, 0f, false), (ApplicationData.CurrentGameData.DungeonSection, ApplicationData.CurrentGameData.DungeonLevel, ApplicationData.CurrentGameData.GauntletTime, ApplicationData.CurrentGameData.Wipe));
+        Assert.StartsWith("scene: GameLoadOut", WipeAndPress("X"));
+        Assert.Equal(1, ApplicationData.CurrentGameData.DungeonSection);
+        Assert.StartsWith("scene: Menu", WipeAndPress("Y"));
+    }
+
+    [Fact]
+    public void BossWinShowsTheVictoryPanelAndKeepsTheBestTime()
+    {
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "gauntlet-prefs-" + System.Guid.NewGuid() + ".txt");
+        PlayerHero hero = Play(4, 1, 100f);
+        GoblinKingAI king = Object.FindObjectOfType<GoblinKingAI>();
+        Assert.Contains("Canvas/Score/Quest: ", Host.Run("show"));
+        king.OnDamage(hero, 100000, AttackType.Physical);
+        Host.Run("wait 1.1");
+        Place(hero, Object.FindObjectOfType<DungeonBossPortal>().transform.position);
+        Assert.Contains("Victory/NewRecord/Time: 01:4", Host.Run("wait 2", "show"));
+        Assert.StartsWith("scene: GameLoadOut", Host.Run("wait 1", "press 1 A", "wait 1", "show"));
+
+        string copy = PlayerPrefs.path + ".copy";
+        File.Copy(PlayerPrefs.path, copy);
+        Assert.DoesNotContain("GoblinKingKey", File.ReadAllText(copy));
+        PlayerPrefs.path = copy;
+        hero = Play(4, 1, 200f);
+        Object.FindObjectOfType<GoblinKingAI>().OnDamage(hero, 100000, AttackType.Physical);
+        Host.Run("wait 1.1");
+        Place(hero, Object.FindObjectOfType<DungeonBossPortal>().transform.position);
+        string shown = Host.Run("wait 2", "show");
+        Assert.Contains("Victory/Times/Time: 03:2", shown);
+        Assert.Contains("Victory/Times/Best: 01:4", shown);
+    }
+}
