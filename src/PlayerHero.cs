@@ -919,7 +919,7 @@ public class PlayerHero : GameCharacter
 		
 		// A stackable item already held raises the stack count on the existing instance instead of
 		// spawning another object.
-		if(newItem.itemStack && stackItems.Contains(newItem))
+		if(newItem.itemStack && stackItems.Any(iObj => iObj.itemType == newItem.itemType))
 		{
 			Item referenceItem = stackItems.Where(iObj => iObj.itemType == newItem.itemType).Single();
 			referenceItem.itemStackCount ++;

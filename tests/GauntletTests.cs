@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -65,29 +64,33 @@ public class GauntletTests
         Assert.StartsWith("scene: Menu", WipeAndPress("Y"));
     }
 
+    // Section 4: the hero waits on the shut portal, kills the Goblin King and leaves as the portal opens under it.
+    static string WinBossRun(float time)
+    {
+        PlayerHero hero = Play(4, 1, time);
+        Assert.Contains("GoblinKingBossRoom(Clone)/Goblin_King(Clone)", Host.Run("list Goblin_King"));
+        Place(hero, Object.FindObjectOfType<DungeonBossPortal>().transform.position);
+        Host.Run("wait 1");
+        Assert.Equal(GauntletController.GameState.Game, GauntletController.instance.gameState);
+        Object.FindObjectOfType<GoblinKingAI>().OnDamage(hero, 100000, AttackType.Physical);
+        return Host.Run("wait 3.2", "show");
+    }
+
     [Fact]
     public void BossWinShowsTheVictoryPanelAndKeepsTheBestTime()
     {
-        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "gauntlet-prefs-" + System.Guid.NewGuid() + ".txt");
-        PlayerHero hero = Play(4, 1, 100f);
-        GoblinKingAI king = Object.FindObjectOfType<GoblinKingAI>();
-        Assert.Contains("Canvas/Score/Quest: ", Host.Run("show"));
-        king.OnDamage(hero, 100000, AttackType.Physical);
-        Host.Run("wait 1.1");
-        Place(hero, Object.FindObjectOfType<DungeonBossPortal>().transform.position);
-        Assert.Contains("Victory/NewRecord/Time: 01:4", Host.Run("wait 2", "show"));
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "gauntlet-prefs.txt");
+        File.Delete(PlayerPrefs.path);
+        Assert.Contains("Victory/NewRecord/Time: 01:4", WinBossRun(100f));
+        Assert.True(ApplicationData.CurrentGameData.Complete);
         Assert.StartsWith("scene: GameLoadOut", Host.Run("wait 1", "press 1 A", "wait 1", "show"));
 
-        string copy = PlayerPrefs.path + ".copy";
-        File.Copy(PlayerPrefs.path, copy);
+        string copy = Path.Combine(Path.GetTempPath(), "gauntlet-prefs-copy.txt");
+        File.Copy(PlayerPrefs.path, copy, true);
         Assert.DoesNotContain("GoblinKingKey", File.ReadAllText(copy));
         PlayerPrefs.path = copy;
-        hero = Play(4, 1, 200f);
-        Object.FindObjectOfType<GoblinKingAI>().OnDamage(hero, 100000, AttackType.Physical);
-        Host.Run("wait 1.1");
-        Place(hero, Object.FindObjectOfType<DungeonBossPortal>().transform.position);
-        string shown = Host.Run("wait 2", "show");
-        Assert.Contains("Victory/Times/Time: 03:2", shown);
-        Assert.Contains("Victory/Times/Best: 01:4", shown);
+        string slower = WinBossRun(200f);
+        Assert.Contains("Victory/Times/Time: 03:2", slower);
+        Assert.Contains("Victory/Times/Best: 01:4", slower);
     }
 }

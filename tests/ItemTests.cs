@@ -42,14 +42,6 @@ public class ItemTests : IDisposable
         return UnityEngine.Object.Instantiate(prefab, hero.transform.position + new Vector3(x, y, 0), Quaternion.identity).GetComponent<GameCharacter>();
     }
 
-    // Drops at pos until the ItemDropController has dropped a T, and returns it.
-    static T DropUntil<T>(Vector3 pos, Action<Vector3> drop) where T : Item
-    {
-        T found;
-        while ((found = UnityEngine.Object.FindObjectOfType<T>()) == null) drop(pos);
-        return found;
-    }
-
     static Item Loose()
     {
         return UnityEngine.Object.FindObjectsOfType<Item>().FirstOrDefault(i => i.transform.parent == null);
@@ -64,13 +56,23 @@ public class ItemTests : IDisposable
     public void ABrokenBreakablesItemIsPickedUpIntoPlayerData()
     {
         Spawn(1, null);
-        ItemDropController.instance.BreakableDrop(hero.transform.position, 100);
+        GameObject breakable = UnityEngine.Object.Instantiate(DungeonEnvironmentBuilder.instance.breakableObj, hero.transform.position, Quaternion.identity);
+        breakable.GetComponent<Breakable>().DestroyBreakable(100);
         Item item = Loose();
         Assert.Equal(Item.ItemTier.Tier2, item.itemTier);
         string shown = Host.Run("wait 1", "show");
         Assert.Equal(new[] { (int)item.itemType }, data.PlayerGameData[0].PlayerItemIds);
         Assert.Contains("ItemNotification(Clone)/Title: " + item.itemName, shown);
         Assert.Contains("picked up " + item.itemName, shown);
+    }
+
+    [Fact]
+    public void ASecondStackableItemRaisesTheStackOfTheFirst()
+    {
+        Spawn(1, null, ItemType.TrollTotem, ItemType.TrollTotem);
+        Item[] worn = hero.GetComponentsInChildren<Item>().Where(i => i.itemType == ItemType.TrollTotem).ToArray();
+        Assert.Single(worn);
+        Assert.Equal(2, worn[0].itemStackCount);
     }
 
     [Fact]
@@ -157,7 +159,8 @@ public class ItemTests : IDisposable
     public void ADroppedHealthPotionHealsAHurtHeroByItsTier()
     {
         Spawn(1, null);
-        ItemHealthPotion potion = DropUntil<ItemHealthPotion>(new Vector3(0, 500, 0), p => ItemDropController.instance.ChestDrop(p));
+        while (UnityEngine.Object.FindObjectOfType<ItemHealthPotion>() == null) ItemDropController.instance.ChestDrop(new Vector3(0, 500, 0));
+        ItemHealthPotion potion = UnityEngine.Object.FindObjectOfType<ItemHealthPotion>();
         potion.transform.position = hero.transform.position;
         hero.Health -= 30;
         Host.Run("wait 1");

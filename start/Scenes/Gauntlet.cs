@@ -1,6 +1,5 @@
 // The "Gauntlet" scene builder: one dungeon level of a gauntlet run (GauntletController.SetUpGame builds it on Start).
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -50,7 +49,6 @@ public static partial class Scenes
         panel.cursorItems = new GameObject[items.Length];
         for (int i = 0; i < items.Length; i++)
             panel.cursorItems[i] = Build.Text(items[i], go.transform, items[i]).gameObject;
-        panel.cursorObj = Build.Image("Cursor", go.transform).gameObject;
         panel.interfaceObjs = new GameObject[0];
         panel.interfaceEvents = new[] { Build.Event(gauntlet.RetryGauntlet), Build.Event(gauntlet.BackToGameLoadOut), Build.Event(pause.ExitGame) };
         return go;
