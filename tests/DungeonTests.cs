@@ -107,6 +107,19 @@ public class DungeonTests
         Assert.Contains(path.vectorPath, p => p.y < room.dungeonNodes[3, 3].WorldPosition.y - 12f);
     }
 
+    // Seed 66 has a corridor whose floor ends above a wall; the pieces of the wall below must leave the floor node free.
+    [Fact]
+    public void OpenedLevelLeavesRoomForAHeroOnEveryFloorNode()
+    {
+        DungeonData data = LoadGauntlet(NewRun(66));
+        while (Object.FindObjectOfType<Door>() != null) Object.FindObjectOfType<Door>().OpenDoor();
+        Host.Run("wait 0.02");
+        foreach (DungeonNode n in data.dungeonNodes)
+            if (n.nodeType == DungeonNode.NodeType.Floor || n.nodeType == DungeonNode.NodeType.Door)
+                Assert.DoesNotContain(Physics2D.CircleCastAll(n.WorldPosition, Prefabs.HeroRadius, Vector2.zero, 0f, ~0),
+                    h => h.collider.tag == "Block" && !h.collider.isTrigger);
+    }
+
     // Walks hero 0 toward target (its centre) until it gets there or stops moving.
     static void WalkTo(Transform hero, Vector3 target)
     {

@@ -12,8 +12,7 @@ public static partial class Scenes
 {
     // Inspector data of the dungeon prefabs.
     const float NodeSize = 24f;                 // one dungeon node, in world units
-    const float EdgeBlockHeight = 8f;           // solid strip along the lower edge of a floor or door above a wall
-    const float WallFaceHeight = 12f;           // solid upper part of a wall above a floor or door (heroes stand 14 above their feet)
+    const float WallFaceHeight = 12f;           // solid upper part of a wall node (heroes stand 14 above a node's centre)
     const float DoorTriggerSize = 40f;          // a hero this close to a closed door gets its prompt
     const float ChestTriggerSize = 32f;
     const float ChestSize = 16f;
@@ -98,14 +97,14 @@ public static partial class Scenes
         return go;
     }
 
-    // One tile prefab per name, in the order given; edgeBlock adds a solid strip along the lower edge.
-    static GameObject[] Tiles(string prefix, bool edgeBlock, params string[] names)
+    // One tile prefab per name, in the order given; wallBelow makes the upper part of the wall node under the tile solid.
+    static GameObject[] Tiles(string prefix, bool wallBelow, params string[] names)
     {
         GameObject[] tiles = new GameObject[names.Length];
         for (int i = 0; i < names.Length; i++)
         {
             tiles[i] = Tile(prefix + names[i], i);
-            if (edgeBlock) Block(tiles[i], new Vector2(NodeSize, EdgeBlockHeight), new Vector2(0f, (EdgeBlockHeight - NodeSize) * 0.5f));
+            if (wallBelow) Block(tiles[i], new Vector2(NodeSize, WallFaceHeight), new Vector2(0f, -(NodeSize + WallFaceHeight) * 0.5f));
         }
         return tiles;
     }
