@@ -70,4 +70,65 @@ public class MonsterTests
         Assert.Equal(2 * spots.Length, spawned);
         Assert.Empty(Object.FindObjectsOfType<Portal>());
     }
+
+    static PlayerHero StartGauntlet()
+    {
+        Host.Load("Gauntlet");
+        for (int i = 0; i < 150 && GauntletController.instance.gameState != GauntletController.GameState.Game; i++)
+            Host.Run("wait 0.1");
+        return Object.FindObjectOfType<PlayerHero>();
+    }
+
+    static void WalkTo(Transform hero, Vector3 target)
+    {
+        for (int i = 0; i < 60 && Vector3.Distance(hero.position, target) > 2f; i++)
+        {
+            Vector3 d = (target - hero.position).normalized;
+            Host.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "move 0 {0} {1}", d.x, d.y), "wait 0.1");
+        }
+        Host.Run("move 0 0 0");
+    }
+
+    [Fact]
+    public void AMonsterSeesAHeroInItsZoneChasesItAlongAPathAndHitsIt()
+    {
+        PlayerHero hero = StartGauntlet();
+        Vector3 start = hero.transform.position;
+        Door door = Object.FindObjectsOfType<Door>().OrderBy(d => Vector3.Distance(d.transform.position, start)).First();
+        door.OpenDoor();
+        AISpawnController.instance.RemoveAllSpawnedAI();
+        Vector3 way = door.transform.position - start;
+        way = Mathf.Abs(way.x) > Mathf.Abs(way.y) ? new Vector3(System.Math.Sign(way.x) * 24f, 0f, 0f) : new Vector3(0f, System.Math.Sign(way.y) * 24f, 0f);
+        WalkTo(hero.transform, door.transform.position);
+        WalkTo(hero.transform, door.transform.position + way);
+        Vector3 inside = hero.transform.position;
+
+        DungeonNode back = DungeonEnvironmentBuilder.instance.dungeonData.dungeonZones[0].nodes
+            .OrderBy(n => Vector3.Distance(n.WorldPosition, inside)).Last();
+        AISpawnController.instance.SpawnMonster(Monster.MonsterType.Skeleton_Warrior, back.WorldPosition, AISpawnController.DungeonAiTeamId);
+        Host.Run("wait 0.1");
+        AIBase monster = Monsters().Single();
+        float before = Vector3.Distance(monster.transform.position, inside);
+
+        for (int i = 0; i < 150 && hero.Health == hero.MaxHealth; i++)
+            Host.Run("wait 0.1");
+        Assert.Same(hero.gameObject, monster.curAggroTarget.targetObj);
+        Assert.True(Vector3.Distance(monster.transform.position, inside) < System.Math.Min(before - 10f, 30f));
+        Assert.True(hero.Health < hero.MaxHealth);
+        Assert.Contains("Canvas/CombatText(Clone): ", Host.Run("wait 0.1", "show"));
+    }
+
+    [Fact]
+    public void ASpearTrapHurtsTheHeroOnItEachTimeItsSpearsRise()
+    {
+        PlayerHero hero = StartGauntlet();
+        Object.Instantiate(DungeonEnvironmentBuilder.instance.spearTrapObj, hero.transform.position, Quaternion.identity);
+        Host.Run("wait 2.9");
+        Assert.Equal(hero.MaxHealth, hero.Health);
+        Host.Run("wait 3");
+        int once = hero.Health;
+        Assert.InRange(once, hero.MaxHealth - 4, hero.MaxHealth - 1);
+        Host.Run("wait 6");
+        Assert.True(hero.Health < once);
+    }
 }

@@ -421,7 +421,7 @@ public static partial class Prefabs
     public static void CharacterTransforms(GameCharacter c, bool audio = false)
     {
         c.characterCenterTransform = Build.Obj("Center", c.transform).transform;
-        c.characterCenterTransform.localPosition = new Vector3(0, 8, 0);
+        c.characterCenterTransform.localPosition = new Vector3(0, 4, 0);
         c.characterFeetTransform = Build.Obj("Feet", c.transform).transform;
         c.combatTextTransform = Build.Obj("CombatText", c.transform).transform;
         c.combatTextTransform.localPosition = new Vector3(0, 20, 0);

@@ -30,25 +30,14 @@ public static partial class Scenes
         spawn.playerSpawnEffect = new GameObject[4];
         for (int i = 0; i < 4; i++) spawn.playerSpawnEffect[i] = Prefabs.Fx("SpawnEffect" + (Team)i);
 
-        CombatTextController combat = Build.Add<CombatTextController>(Build.Obj("CombatTextController"));
-        combat.textColours = new[] { new Color(1f, 1f, 1f, 1f), Color.yellow, Color.red, new Color(1f, 0f, 1f, 1f), Color.green, Color.yellow };
-        combat.teamTextColours = Prefabs.TeamColours();
-        combat.regularSize = Prefabs.TextRegular;
-        combat.largeSize = Prefabs.TextLarge;
-        combat.giantSize = Prefabs.TextGiant;
-        combat.mainCanvas = canvas.GetComponent<Canvas>();
-        combat.debugTextTransform = Build.Obj("DebugText", combat.transform);
-        combat.combatTextPrefab = Build.Prefab("CombatText");
-        combat.combatTextPrefab.AddComponent<RectTransform>();
-        combat.combatTextPrefab.AddComponent<Text>();
-        Build.Add<CombatText>(combat.combatTextPrefab);
+        AddCombatText();
 
         ActivityFeedController feed = Build.Add<ActivityFeedController>(Build.Obj("ActivityFeed", canvas.transform));
         feed.feedPanelPrefab = Build.Prefab("FeedPanel");
         feed.feedPanelPrefab.AddComponent<RectTransform>();
         ActivityFeedPanel panel = Build.Add<ActivityFeedPanel>(feed.feedPanelPrefab);
         panel.feedText = Build.Text("Text", feed.feedPanelPrefab.transform);
-        panel.teamColours = combat.teamTextColours;
+        panel.teamColours = Prefabs.TeamColours();
 
         PlayerCardController cards = Build.Add<PlayerCardController>(Build.Obj("PlayerCards", canvas.transform));
         cards.playerCards = new PlayerCardInterface[4];

@@ -9,12 +9,14 @@ public static partial class Scenes
         AddCharacterAtlas();
         AddAISpawn();
         Build.Add<CameraShake>(AddCamera().gameObject);
-        AddMenuCombatText();
+        AddCombatText();
+        // Breakables drop through it; with no game data, nothing drops.
+        Build.Add<ItemDropController>(Build.Obj("ItemDropController"));
         return Build.Add<MenuDungeonController>(Build.Obj("MenuDungeon"));
     }
 
-    // Floating damage numbers over the fighting monsters (MenuDungeonController removes them with the arena).
-    static void AddMenuCombatText()
+    // Floating damage numbers (tagged CombatText: MenuDungeonController removes them with the arena).
+    public static void AddCombatText()
     {
         CombatTextController combat = Build.Add<CombatTextController>(Build.Obj("CombatTextController"));
         combat.textColours = new[] { new Color(1f, 1f, 1f, 1f), Color.yellow, Color.red, new Color(1f, 0f, 1f, 1f), Color.green, Color.yellow };

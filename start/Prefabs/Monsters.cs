@@ -219,7 +219,7 @@ public static partial class Prefabs
         GameObject go = AttackObject("MonsterMeleeAttack");
         BoxCollider2D box = go.AddComponent<BoxCollider2D>();
         box.isTrigger = true;
-        box.size = new Vector2(16f, 10f);
+        box.size = new Vector2(28f, 22f);
         MeleeAttack attack = Build.Add<MeleeAttack>(go);
         attack.attackLifeTime = 0.4f;
         return go;
