@@ -120,17 +120,6 @@ public class DungeonTests
                     h => h.collider.tag == "Block" && !h.collider.isTrigger);
     }
 
-    // Walks hero 0 toward target (its centre) until it gets there or stops moving.
-    static void WalkTo(Transform hero, Vector3 target)
-    {
-        for (int i = 0; i < 60 && Vector3.Distance(hero.position, target) > 2f; i++)
-        {
-            Vector3 d = (target - hero.position).normalized;
-            Host.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "move 0 {0} {1}", d.x, d.y), "wait 0.1");
-        }
-        Host.Run("move 0 0 0");
-    }
-
     [Fact]
     public void HeroWalkingToADoorOpensTheZoneBehindIt()
     {
@@ -147,8 +136,8 @@ public class DungeonTests
         Assert.DoesNotContain("Zone " + sides[1].zoneId + " ", Host.Run("list Zone"));
         Assert.True(FindPath(sides[0].WorldPosition, sides[1].WorldPosition).error);
 
-        WalkTo(hero, sides[0].WorldPosition + new Vector3(0f, 14f, 0f));
-        WalkTo(hero, sides[1].WorldPosition + new Vector3(0f, 14f, 0f));
+        Host.WalkTo(hero, sides[0].WorldPosition + new Vector3(0f, 14f, 0f));
+        Host.WalkTo(hero, sides[1].WorldPosition + new Vector3(0f, 14f, 0f));
         Assert.True(door.gameObject.activeSelf);
         Host.Run("press 0 A");
 

@@ -26,23 +26,7 @@ public class HeroTests : System.IDisposable
         return hero;
     }
 
-    // A monster-tagged GameCharacter (team 100 as the Gauntlet's monsters, 500 health, no armour) with a trigger box, at (x, y) from the hero.
-    GameCharacter Dummy(float x, float y)
-    {
-        GameObject prefab = Build.Prefab("Dummy");
-        prefab.tag = "Monster";
-        prefab.layer = 23;
-        prefab.AddComponent<Rigidbody2D>();
-        BoxCollider2D box = prefab.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(10, 10);
-        GameCharacter c = Build.Add<GameCharacter>(prefab);
-        c.Health = 500;
-        c.TeamId = 100;
-        Prefabs.CharacterTransforms(c, true);
-        Build.Add<Monster>(prefab).title = "Dummy";
-        return Object.Instantiate(prefab, hero.transform.position + new Vector3(x, y, 0), Quaternion.identity).GetComponent<GameCharacter>();
-    }
+    GameCharacter Dummy(float x, float y) => Host.Dummy(hero.transform.position + new Vector3(x, y, 0));
 
     // Lets the last cast end, presses the button with a fresh dummy that far south of the hero, waits, and returns the dummy.
     GameCharacter Cast(string button, float distance, float seconds = 0.6f)

@@ -23,24 +23,7 @@ public class ItemTests : IDisposable
         UnityEngine.Random.seed = 1;
     }
 
-    // A monster GameCharacter (500 health, no armour) with a trigger box, at (x, y) from the hero.
-    GameCharacter Dummy(float x, float y)
-    {
-        GameObject prefab = Build.Prefab("Dummy");
-        prefab.tag = "Monster";
-        prefab.layer = 23;
-        prefab.AddComponent<Rigidbody2D>();
-        BoxCollider2D box = prefab.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(10, 10);
-        GameCharacter c = Build.Add<GameCharacter>(prefab);
-        c.CharacterType = GameCharacter.GameCharacterType.Monster;
-        c.Health = 500;
-        c.TeamId = 100;
-        Prefabs.CharacterTransforms(c, true);
-        Build.Add<Monster>(prefab).title = "Dummy";
-        return UnityEngine.Object.Instantiate(prefab, hero.transform.position + new Vector3(x, y, 0), Quaternion.identity).GetComponent<GameCharacter>();
-    }
+    GameCharacter Dummy(float x, float y) => Host.Dummy(hero.transform.position + new Vector3(x, y, 0));
 
     static Item Loose()
     {

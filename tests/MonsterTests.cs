@@ -79,16 +79,6 @@ public class MonsterTests
         return Object.FindObjectOfType<PlayerHero>();
     }
 
-    static void WalkTo(Transform hero, Vector3 target)
-    {
-        for (int i = 0; i < 60 && Vector3.Distance(hero.position, target) > 2f; i++)
-        {
-            Vector3 d = (target - hero.position).normalized;
-            Host.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "move 0 {0} {1}", d.x, d.y), "wait 0.1");
-        }
-        Host.Run("move 0 0 0");
-    }
-
     [Fact]
     public void AMonsterSeesAHeroInItsZoneChasesItAlongAPathAndHitsIt()
     {
@@ -99,8 +89,8 @@ public class MonsterTests
         AISpawnController.instance.RemoveAllSpawnedAI();
         Vector3 way = door.transform.position - start;
         way = Mathf.Abs(way.x) > Mathf.Abs(way.y) ? new Vector3(System.Math.Sign(way.x) * 24f, 0f, 0f) : new Vector3(0f, System.Math.Sign(way.y) * 24f, 0f);
-        WalkTo(hero.transform, door.transform.position);
-        WalkTo(hero.transform, door.transform.position + way);
+        Host.WalkTo(hero.transform, door.transform.position);
+        Host.WalkTo(hero.transform, door.transform.position + way);
         Vector3 inside = hero.transform.position;
 
         DungeonNode back = DungeonEnvironmentBuilder.instance.dungeonData.dungeonZones[0].nodes

@@ -311,25 +311,29 @@ public static partial class Prefabs
 
     static GameObject Fairy()
     {
-        CircleCollider2D col;
-        AttackBase a = AttackObj<AttackBase, CircleCollider2D>("Fairy", out col);
-        col.radius = FairyRadius;
-        a.attackEffects.Add(new AttackEffect { effectType = AttackEffectType.Persistant });
-        Build.Add<FairyAI>(a.gameObject);
-        Moving(a.gameObject);
-        GameObject particles = Build.Obj("Particles", a.transform);
+        GameObject go = Area<AttackBase>("Fairy", FairyRadius, true, 0f);
+        Build.Add<FairyAI>(go);
+        Moving(go);
+        GameObject particles = Build.Obj("Particles", go.transform);
         particles.AddComponent<ParticleSystem>();
         particles.AddComponent<Renderer>();
-        return a.gameObject;
+        return go;
+    }
+
+    // A prefab on the attack layer with a round trigger that stays off until the code turns it on.
+    static GameObject SleepingTrigger(string name, float radius)
+    {
+        GameObject go = Build.Prefab(name);
+        go.layer = AttackLayer;
+        CircleCollider2D col = Trigger<CircleCollider2D>(go);
+        col.radius = radius;
+        col.enabled = false;
+        return go;
     }
 
     static GameObject HornBeam()
     {
-        GameObject go = Build.Prefab("HornBeam");
-        go.layer = AttackLayer;
-        CircleCollider2D col = Trigger<CircleCollider2D>(go);
-        col.radius = BeamRadius;
-        col.enabled = false;
+        GameObject go = SleepingTrigger("HornBeam", BeamRadius);
         HornBeamAttack beam = Build.Add<HornBeamAttack>(go);
         SpriteRenderer sprite = Build.Obj("Beam", go.transform).AddComponent<SpriteRenderer>();
         sprite.sprite = Blank.Sprite();
@@ -369,10 +373,7 @@ public static partial class Prefabs
     // The phoenix carries the hero; its solid body stops it at the dungeon's blocks.
     static GameObject Phoenix()
     {
-        CircleCollider2D col;
-        PhoenixAttack p = AttackObj<PhoenixAttack, CircleCollider2D>("Phoenix", out col);
-        col.radius = ChargeRadius;
-        p.attackEffects.Add(new AttackEffect { effectType = AttackEffectType.Persistant });
+        PhoenixAttack p = Area<PhoenixAttack>("Phoenix", ChargeRadius, true, 0f).GetComponent<PhoenixAttack>();
         p.animationTimer = EffectLife;
         Moving(p.gameObject);
         Build.Obj("Body", p.transform).AddComponent<CircleCollider2D>().radius = HeroRadius;
@@ -392,11 +393,7 @@ public static partial class Prefabs
 
     static GameObject Chicken()
     {
-        GameObject go = Build.Prefab("Chicken");
-        go.layer = AttackLayer;
-        CircleCollider2D col = Trigger<CircleCollider2D>(go);
-        col.radius = ChickenRadius;
-        col.enabled = false;
+        GameObject go = SleepingTrigger("Chicken", ChickenRadius);
         Moving(go);
         ChickenBombAttack chicken = Build.Add<ChickenBombAttack>(go);
         chicken.explosionAttack = Area<AttackBase>("ChickenExplosion", ExplosionRadius, true, 0f);

@@ -85,7 +85,7 @@ public static partial class Scenes
         return card;
     }
 
-    static Text PulseText(string name, Transform parent)
+    internal static Text PulseText(string name, Transform parent)
     {
         Text text = Build.Text(name, parent);
         Build.Add<TextPulse>(text.gameObject);

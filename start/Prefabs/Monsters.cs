@@ -160,12 +160,7 @@ public static partial class Prefabs
         c.stunTransform = Point("Stun", go, 14f);
         c.combatTextTransform = Point("CombatText", go, 18f);
 
-        GameObject nav = Build.Prefab("AINavigator", go.transform);
-        nav.AddComponent<Seeker>();
-        CircleCollider2D navCol = nav.AddComponent<CircleCollider2D>();
-        navCol.isTrigger = true;
-        navCol.radius = 4f;
-        Build.Add<AINavigator>(nav);
+        Navigator(go, 4f);
 
         GameCharacterAnimator animator = Animator("Animator", go.transform);
         animator.attack1Animation.animationTime = 0.4f;
@@ -217,9 +212,7 @@ public static partial class Prefabs
     static GameObject MeleeAttackPrefab()
     {
         GameObject go = AttackObject("MonsterMeleeAttack");
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(28f, 22f);
+        Trigger<BoxCollider2D>(go).size = new Vector2(28f, 22f);
         MeleeAttack attack = Build.Add<MeleeAttack>(go);
         attack.attackLifeTime = 0.4f;
         return go;
@@ -229,9 +222,7 @@ public static partial class Prefabs
     static GameObject ProjectilePrefab(string name, AttackType type = AttackType.Physical)
     {
         GameObject go = AttackObject(name);
-        CircleCollider2D col = go.AddComponent<CircleCollider2D>();
-        col.isTrigger = true;
-        col.radius = 2f;
+        Trigger<CircleCollider2D>(go).radius = 2f;
         ProjectileAttack attack = Build.Add<ProjectileAttack>(go);
         attack.projectileSpeed = 120f;
         attack.projectileLifeTime = 1.5f;
@@ -243,11 +234,7 @@ public static partial class Prefabs
     static GameObject PoisonProjectile()
     {
         GameObject go = AttackObject("PoisonProjectile");
-        CircleCollider2D col = go.AddComponent<CircleCollider2D>();
-        col.isTrigger = true;
-        col.radius = 8f;
-        go.AddComponent<CharacterController2D>();
-        Navigator(go);
+        DriftingCloud(go, 8f);
         PoisonProjectileAttack attack = Build.Add<PoisonProjectileAttack>(go);
         attack.attackType = AttackType.Poison;
         attack.attackLifeTime = 4f;
@@ -256,14 +243,20 @@ public static partial class Prefabs
         return go;
     }
 
-    static void Navigator(GameObject parent)
+    static void Navigator(GameObject parent, float radius = 2f)
     {
         GameObject nav = Build.Prefab("AINavigator", parent.transform);
         nav.AddComponent<Seeker>();
-        CircleCollider2D navCol = nav.AddComponent<CircleCollider2D>();
-        navCol.isTrigger = true;
-        navCol.radius = 2f;
+        Trigger<CircleCollider2D>(nav).radius = radius;
         Build.Add<AINavigator>(nav);
+    }
+
+    // A poison cloud piece's body: a round trigger that moves along its navigator's path.
+    static void DriftingCloud(GameObject go, float radius)
+    {
+        Trigger<CircleCollider2D>(go).radius = radius;
+        go.AddComponent<CharacterController2D>();
+        Navigator(go);
     }
 
     static GameObject Effect(string name)
@@ -278,11 +271,7 @@ public static partial class Prefabs
     {
         GameObject piece = Build.Prefab("FartCloudPiece");
         piece.tag = "Attack";
-        CircleCollider2D col = piece.AddComponent<CircleCollider2D>();
-        col.isTrigger = true;
-        col.radius = 10f;
-        piece.AddComponent<CharacterController2D>();
-        Navigator(piece);
+        DriftingCloud(piece, 10f);
         FartCloudChild child = Build.Add<FartCloudChild>(piece);
         child.poisonCloudEffect = Effect("PoisonCloudEffect");
         child.losLayerMask = MonsterSight;
@@ -335,9 +324,7 @@ public static partial class Prefabs
     static GameObject Explosion()
     {
         GameObject go = AttackObject("BombExplosion");
-        CircleCollider2D col = go.AddComponent<CircleCollider2D>();
-        col.isTrigger = true;
-        col.radius = 20f;
+        Trigger<CircleCollider2D>(go).radius = 20f;
         AttackBase attack = Build.Add<AttackBase>(go);
         attack.attackType = AttackType.Fire;
         attack.attackEffects.Add(new AttackEffect { effectType = AttackEffectType.Persistant });
@@ -347,9 +334,7 @@ public static partial class Prefabs
     static GameObject Lightning()
     {
         GameObject bolt = AttackObject("LightningBolt");
-        BoxCollider2D box = bolt.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(12f, 8f);
+        Trigger<BoxCollider2D>(bolt).size = new Vector2(12f, 8f);
         Build.Add<LightningChildAttack>(bolt);
 
         GameObject go = AttackObject("Lightning");

@@ -210,20 +210,15 @@ file static class LoadOutParts
         trainer.playerInterfaceController = player;
         trainer.abilityAtlas = abilities;
         trainer.textColour = Colours(4);
-        trainer.abilityNameText = Build.Text("Name", panel.transform);
-        trainer.abilityDescriptionText = Build.Text("Description", panel.transform);
-        trainer.skillPointText = Build.Text("Points", panel.transform);
+        (trainer.abilityNameText, trainer.abilityDescriptionText, trainer.skillPointText) = Texts(panel.transform, "Name", "Description", "Points");
         trainer.abilityImages = new Image[4];
         trainer.gaugeRootObj = Build.Obj("Gauge", panel.transform);
         trainer.gaugeRankObjs = new GameObject[4];
-        var items = new CursorInterfaceItem[5];
-        for (int k = 0; k < 4; k++)
+        CursorInterfaceItem[] items = IconItems(panel.transform, trainer.abilityImages, 1, ability =>
         {
-            int ability = k;
-            trainer.abilityImages[k] = Build.Image("Icon" + k, panel.transform);
-            trainer.gaugeRankObjs[k] = Build.Text("Rank" + (k + 1), trainer.gaugeRootObj.transform, "+").gameObject;
-            items[k] = Item(panel.transform, null, () => trainer.HighlightAbility(ability), () => trainer.SpendAbilityPoint(ability), trainer.Back);
-        }
+            trainer.gaugeRankObjs[ability] = Build.Text("Rank" + (ability + 1), trainer.gaugeRootObj.transform, "+").gameObject;
+            return Item(panel.transform, null, () => trainer.HighlightAbility(ability), () => trainer.SpendAbilityPoint(ability), trainer.Back);
+        });
         items[4] = Item(panel.transform, "BACK", trainer.ExitHighLight, trainer.Back, trainer.Back);
         trainer.cursor = Cursor(id, panel.transform, items);
         return panel;
@@ -236,17 +231,10 @@ file static class LoadOutParts
         shop.playerInterfaceController = player;
         shop.textColour = Colours(8);
         shop.goldColour = Colours(2);
-        shop.itemTitleText = Build.Text("Title", panel.transform);
-        shop.itemDescText = Build.Text("Description", panel.transform);
-        shop.itemPriceText = Build.Text("Price", panel.transform);
+        (shop.itemTitleText, shop.itemDescText, shop.itemPriceText) = Texts(panel.transform, "Title", "Description", "Price");
         shop.itemSlotImages = new Image[6];
-        var items = new CursorInterfaceItem[8];
-        for (int k = 0; k < 6; k++)
-        {
-            int slot = k;
-            shop.itemSlotImages[k] = Build.Image("Slot" + k, panel.transform);
-            items[k] = Item(panel.transform, null, () => shop.SetItemInterface(slot), () => shop.BuyItem(slot), shop.Back);
-        }
+        CursorInterfaceItem[] items = IconItems(panel.transform, shop.itemSlotImages, 2,
+            slot => Item(panel.transform, null, () => shop.SetItemInterface(slot), () => shop.BuyItem(slot), shop.Back), "Slot");
         items[6] = Item(panel.transform, "BRIBE", shop.BribeHighlight, shop.Bribe, shop.Back);
         items[7] = Item(panel.transform, "EXIT", shop.ExitHighlight, shop.Back, shop.Back);
         shop.cursor = Cursor(id, panel.transform, items);
@@ -259,17 +247,10 @@ file static class LoadOutParts
         InventoryController inventory = Build.Add<InventoryController>(panel);
         inventory.colours = Colours(8);
         inventory.exitColours = Colours(2);
-        inventory.titleText = Build.Text("Title", panel.transform);
-        inventory.descText = Build.Text("Description", panel.transform);
-        inventory.goldText = Build.Text("Price", panel.transform);
+        (inventory.titleText, inventory.descText, inventory.goldText) = Texts(panel.transform, "Title", "Description", "Price");
         inventory.iconImages = new Image[8];
-        var items = new CursorInterfaceItem[9];
-        for (int k = 0; k < 8; k++)
-        {
-            int icon = k;
-            inventory.iconImages[k] = Build.Image("Icon" + k, panel.transform);
-            items[k] = Item(panel.transform, null, () => inventory.CursorHighlight(icon), inventory.InterfaceBack, inventory.InterfaceBack);
-        }
+        CursorInterfaceItem[] items = IconItems(panel.transform, inventory.iconImages, 1,
+            icon => Item(panel.transform, null, () => inventory.CursorHighlight(icon), inventory.InterfaceBack, inventory.InterfaceBack));
         items[8] = Item(panel.transform, "EXIT", inventory.ExitHighlight, inventory.InterfaceBack, inventory.InterfaceBack);
         inventory.cursor = Cursor(id, panel.transform, items);
         return panel;
@@ -309,13 +290,13 @@ file static class LoadOutParts
         card.cardFrameImage = Build.Image("Frame", t);
         Image portrait = Build.Image("Portrait", t);
         Build.Add<PortraitAnimate>(portrait.gameObject).portraitSprites = Sprites(8 * 4 * 6);
-        card.playerLevelText = Stat("Level", t);
+        card.playerLevelText = Scenes.PulseText("Level", t);
         card.heroNameText = Build.Text("Hero", t);
-        card.healthText = Stat("Health", t);
-        card.damageText = Stat("Damage", t);
-        card.armourText = Stat("Armour", t);
-        card.moveSpeedText = Stat("Speed", t);
-        card.goldText = Stat("Gold", t);
+        card.healthText = Scenes.PulseText("Health", t);
+        card.damageText = Scenes.PulseText("Damage", t);
+        card.armourText = Scenes.PulseText("Armour", t);
+        card.moveSpeedText = Scenes.PulseText("Speed", t);
+        card.goldText = Scenes.PulseText("Gold", t);
         card.passiveAbilityImage = Build.Image("Passive", t);
         card.ability1Image = Build.Image("Ability1", t);
         card.ability2Image = Build.Image("Ability2", t);
@@ -338,13 +319,6 @@ file static class LoadOutParts
         card.deadOverlayObj = Build.Image("Dead", t).gameObject;
         card.deadOverlayObj.SetActive(false);
         return card;
-    }
-
-    static Text Stat(string name, Transform parent)
-    {
-        Text text = Build.Text(name, parent);
-        Build.Add<TextPulse>(text.gameObject);
-        return text;
     }
 
     static GameObject[] Ranks(string name, Transform parent)
@@ -372,6 +346,23 @@ file static class LoadOutParts
         cursor.onEnableInterfaceItem = items[0];
         cursor.firstInterfaceItem = items[0];
         return cursor;
+    }
+
+    static (Text, Text, Text) Texts(Transform panel, string first, string second, string third)
+    {
+        return (Build.Text(first, panel), Build.Text(second, panel), Build.Text(third, panel));
+    }
+
+    // One cursor item per icon (each icon made before its item), with room after them for closing items.
+    static CursorInterfaceItem[] IconItems(Transform panel, Image[] icons, int closingItems, System.Func<int, CursorInterfaceItem> item, string iconName = "Icon")
+    {
+        var items = new CursorInterfaceItem[icons.Length + closingItems];
+        for (int k = 0; k < icons.Length; k++)
+        {
+            icons[k] = Build.Image(iconName + k, panel);
+            items[k] = item(k);
+        }
+        return items;
     }
 
     static CursorInterfaceItem Item(Transform panel, string label, UnityAction highlight, UnityAction a, UnityAction b)

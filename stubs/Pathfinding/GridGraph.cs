@@ -110,15 +110,10 @@ namespace Pathfinding
         /// <summary>The cheapest node sequence from start to end (A*), or null if end cannot be reached.</summary>
         internal List<GridNode> FindPath(GridNode start, GridNode end)
         {
-            long[] cost = NewCostTable();
-            int[] parent = new int[nodes.Length];
-            bool[] closed = new bool[nodes.Length];
-            PriorityQueue<int, long> open = new PriorityQueue<int, long>();
-            cost[start.NodeIndex] = 0;
-            parent[start.NodeIndex] = -1;
-            open.Enqueue(start.NodeIndex, Heuristic(start, end));
-            GridNode[] neighbours = new GridNode[8];
-            long[] stepCosts = new long[8];
+            long[] cost;
+            int[] parent;
+            bool[] closed;
+            PriorityQueue<int, long> open = StartSearch(start, Heuristic(start, end), out cost, out parent, out closed);
             while (open.Count > 0)
             {
                 int index = open.Dequeue();
@@ -131,18 +126,7 @@ namespace Pathfinding
                 {
                     return Trace(parent, index);
                 }
-                int count = Neighbours(nodes[index], neighbours, stepCosts);
-                for (int i = 0; i < count; i++)
-                {
-                    int next = neighbours[i].NodeIndex;
-                    long nextCost = cost[index] + stepCosts[i];
-                    if (!closed[next] && nextCost < cost[next])
-                    {
-                        cost[next] = nextCost;
-                        parent[next] = index;
-                        open.Enqueue(next, nextCost + Heuristic(neighbours[i], end));
-                    }
-                }
+                Relax(index, cost, parent, closed, open, end);
             }
             return null;
         }
@@ -154,18 +138,13 @@ namespace Pathfinding
         /// </summary>
         internal List<GridNode> FindRandomPath(GridNode start, int length)
         {
-            long[] cost = NewCostTable();
-            int[] parent = new int[nodes.Length];
-            bool[] closed = new bool[nodes.Length];
-            PriorityQueue<int, long> open = new PriorityQueue<int, long>();
-            cost[start.NodeIndex] = 0;
-            parent[start.NodeIndex] = -1;
-            open.Enqueue(start.NodeIndex, 0);
+            long[] cost;
+            int[] parent;
+            bool[] closed;
+            PriorityQueue<int, long> open = StartSearch(start, 0, out cost, out parent, out closed);
             long bandEnd = length + DiagonalCost();
             List<int> candidates = new List<int>();
             int farthest = start.NodeIndex;
-            GridNode[] neighbours = new GridNode[8];
-            long[] stepCosts = new long[8];
             while (open.Count > 0)
             {
                 int index = open.Dequeue();
@@ -187,21 +166,41 @@ namespace Pathfinding
                 {
                     farthest = index;
                 }
-                int count = Neighbours(nodes[index], neighbours, stepCosts);
-                for (int i = 0; i < count; i++)
-                {
-                    int next = neighbours[i].NodeIndex;
-                    long nextCost = cost[index] + stepCosts[i];
-                    if (!closed[next] && nextCost < cost[next])
-                    {
-                        cost[next] = nextCost;
-                        parent[next] = index;
-                        open.Enqueue(next, nextCost);
-                    }
-                }
+                Relax(index, cost, parent, closed, open, null);
             }
             int target = candidates.Count > 0 ? candidates[UnityEngine.Random.Range(0, candidates.Count)] : farthest;
             return Trace(parent, target);
+        }
+
+        private PriorityQueue<int, long> StartSearch(GridNode start, long priority, out long[] cost, out int[] parent, out bool[] closed)
+        {
+            cost = NewCostTable();
+            parent = new int[nodes.Length];
+            closed = new bool[nodes.Length];
+            PriorityQueue<int, long> open = new PriorityQueue<int, long>();
+            cost[start.NodeIndex] = 0;
+            parent[start.NodeIndex] = -1;
+            open.Enqueue(start.NodeIndex, priority);
+            return open;
+        }
+
+        /// <summary>Queues each open neighbour of index that it reaches more cheaply, by cost plus the heuristic to end (none if end is null).</summary>
+        private void Relax(int index, long[] cost, int[] parent, bool[] closed, PriorityQueue<int, long> open, GridNode end)
+        {
+            GridNode[] neighbours = new GridNode[8];
+            long[] stepCosts = new long[8];
+            int count = Neighbours(nodes[index], neighbours, stepCosts);
+            for (int i = 0; i < count; i++)
+            {
+                int next = neighbours[i].NodeIndex;
+                long nextCost = cost[index] + stepCosts[i];
+                if (!closed[next] && nextCost < cost[next])
+                {
+                    cost[next] = nextCost;
+                    parent[next] = index;
+                    open.Enqueue(next, end != null ? nextCost + Heuristic(neighbours[i], end) : nextCost);
+                }
+            }
         }
 
         private float GridX(Vector3 position)
