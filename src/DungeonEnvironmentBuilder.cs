@@ -975,7 +975,8 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
         DungeonNode randomNode = RandomAvailableNode(dungeonData.dungeonZones[availableZones[zoneIndex]]);
 
         GameObject kingOfTheHillGoblinObj = Instantiate(GetKingOfTheHillGoblin(), Vector3.zero, Quaternion.identity) as GameObject;
-        kingOfTheHillGoblinObj.transform.position = randomNode.WorldPosition;
+        // Placed in the unshifted frame like the other quest objects, since the root moves later.
+        kingOfTheHillGoblinObj.transform.position = NodePointToWorld(randomNode.indexX, randomNode.indexY);
         kingOfTheHillGoblinObj.transform.SetParent(instance.zoneDungeonRootObjs[randomNode.zoneId].transform);
         kingOfTheHillGoblinObj.GetComponent<KingOfTheHillGoblin>().Initiate(dungeonData, randomNode.zoneId);
 
