@@ -262,7 +262,9 @@ public static partial class Scenes
         flag.shadow = Sprite("Shadow");
         flag.shadow.transform.SetParent(go.transform, false);
         flag.spawnParticles = TeamParticles("FlagParticles");
-        Build.Prefab("Banner", go.transform).AddComponent<DynamicSprite>();
+        GameObject banner = Build.Prefab("Banner", go.transform);
+        banner.AddComponent<SpriteRenderer>().sprite = Blank.Sprite();
+        banner.AddComponent<DynamicSprite>();
         return go;
     }
 
