@@ -55,6 +55,21 @@ public static partial class Scenes
         return sound;
     }
 
+    // What every game scene (Gauntlet, Tournament) stands on: dungeon, characters, items, score and intro panels, audio.
+    public static void AddGameSceneParts()
+    {
+        AddDungeon();
+        AddCharacterAtlas();
+        AddAISpawn();
+        AddHeroParts();
+        AddItemParts();
+        AddScoreInterface();
+        AddGameModePanel();
+        AddCountDownAnimation();
+        AddTournamentAudio();
+        AddDungeonMasterGame();
+    }
+
     public static InterfaceAudio AddInterfaceAudio()
     {
         return Build.Add<InterfaceAudio>(Build.Obj("InterfaceAudio"));

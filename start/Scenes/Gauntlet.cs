@@ -12,16 +12,7 @@ public static partial class Scenes
         GauntletController gauntlet = Build.Add<GauntletController>(Build.Obj("GauntletController"));
         gauntlet.gauntletMusicPrefab = GauntletMusicPrefab();
         gauntlet.goblinKingBossRoomPrefab = GoblinKingBossRoom();
-        AddDungeon();
-        AddCharacterAtlas();
-        AddAISpawn();
-        AddHeroParts();
-        AddItemParts();
-        AddScoreInterface();
-        AddGameModePanel();
-        AddCountDownAnimation();
-        AddTournamentAudio();
-        AddDungeonMasterGame();
+        AddGameSceneParts();
         PauseController pause = AddPause(gauntlet.EjectPlayer);
         gauntlet.gameOverPanelObj = GauntletGameOverPanel(gauntlet, pause);
         gauntlet.victoryPanelObj = GauntletVictoryPanel();

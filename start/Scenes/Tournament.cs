@@ -21,16 +21,7 @@ public static partial class Scenes
         tournament.roundEndDelay = RoundEndDelay;
         tournament.victoryPanelTime = VictoryPanelTime;
         tournament.victoryPanelObj = AddGameVictoryPanel().gameObject;
-        AddDungeon();
-        AddCharacterAtlas();
-        AddAISpawn();
-        AddHeroParts();
-        AddItemParts();
-        AddScoreInterface();
-        AddGameModePanel();
-        AddCountDownAnimation();
-        AddTournamentAudio();
-        AddDungeonMasterGame();
+        AddGameSceneParts();
         AddPause(tournament.EjectPlayer);
         AddFade();
     }
