@@ -77,35 +77,26 @@ namespace UnityEngine
         internal List<GameObject> ActiveSubtree()
         {
             List<GameObject> list = new List<GameObject>();
-            AddActive(t, list);
+            Add(t, list, true);
             return list;
-        }
-
-        static void AddActive(Transform node, List<GameObject> list)
-        {
-            list.Add(node.go);
-            foreach (Transform child in node.children)
-            {
-                if (child.go.activeSelf)
-                {
-                    AddActive(child, list);
-                }
-            }
         }
 
         internal List<GameObject> Subtree()
         {
             List<GameObject> list = new List<GameObject>();
-            AddAll(t, list);
+            Add(t, list, false);
             return list;
         }
 
-        static void AddAll(Transform node, List<GameObject> list)
+        static void Add(Transform node, List<GameObject> list, bool activeOnly)
         {
             list.Add(node.go);
             foreach (Transform child in node.children)
             {
-                AddAll(child, list);
+                if (!activeOnly || child.go.activeSelf)
+                {
+                    Add(child, list, activeOnly);
+                }
             }
         }
 
