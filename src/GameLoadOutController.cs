@@ -286,6 +286,9 @@ public class GameLoadOutController : MonoBehaviour
         for (int i = 0; i < pickOrder.Count; i++)
         {
             PlayerInterfaceController playerInterface = playerInterfaceControllers[pickOrder[i]];
+            // A random pick draws on the pressing program only; each turn starts from the shared
+            // seed again, so every program draws the same start hero and timed-out pick.
+            UnityEngine.Random.seed = ApplicationData.CurrentGameData.GameSeed + i;
             playerInterface.ActivateTimedHeroInterface(GetRandomAvailableHero(), heroSelectTime);
 
             float timer = heroSelectTime;

@@ -59,7 +59,9 @@ public class LobbyController : SimpleNetworkedMonoBehavior
             SetLobby(new MultiplayerUser[0]);
         }
 
-        if (multiplayerLobby.JoinGroup("Player " + (controllerId + 1), controllerId, string.Empty, string.Empty, 0))
+        // All of a program's members share its network id, so the ones after the first join as
+        // guests; a controller already in the party is turned away by its name.
+        if (multiplayerLobby.JoinGroup("Player " + (controllerId + 1), guest: multiplayerLobby.GetLocalUserCount() > 0, controllerId: controllerId, localUser: true))
         {
             LobbyUpdated();
         }

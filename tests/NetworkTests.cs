@@ -28,16 +28,8 @@ public class NetworkTests
     [Fact]
     public void ShopPurchaseOnTheOtherPeerReachesThisPeersShop()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        Environment.SetEnvironmentVariable("FORGE_PORT", port.ToString());
-        Environment.SetEnvironmentVariable("FORGE_ROLE", "client");
-        try
+        OnLoopback(other =>
         {
-            Host.Load("Lobby");
-            NetWorker other = Networking.Host(15937);
             Peer.LobbyController lobby = OnSocket<Peer.LobbyController>(other);
             Peer.ShopNetworkedInterface shop = OnSocket<Peer.ShopNetworkedInterface>(other);
             Host.Run("press 0 A", "press 0 Start");
@@ -59,6 +51,46 @@ public class NetworkTests
             shop.Send("ReceivePurchase", 0, 0, (int)item.itemType);
             RunUntil(() => seat0.PlayerItemIds.Contains((int)item.itemType));
             Assert.Equal(gold - item.goldValue, seat0.Gold);
+        });
+    }
+
+    // This program's two local players join the other program's host, which merges them as
+    // LobbyController.ReceiveParty does; a second A on controller 0 adds no one.
+    [Fact]
+    public void ClientsSecondLocalPlayerReachesTheMergedParty()
+    {
+        OnLoopback(other =>
+        {
+            Peer.LobbyController lobby = OnSocket<Peer.LobbyController>(other);
+            Host.Run("press 0 A", "press 1 A", "press 0 A", "press 0 Start");
+            RunUntil(() => lobby.party != null);
+
+            var merged = new MultiplayerUserGroupManager();
+            merged.JoinGroup("Other", controllerId: 0, localUser: true);
+            MultiplayerUser[] members = JsonConvert.DeserializeObject<MultiplayerUser[]>(lobby.party);
+            foreach (MultiplayerUser member in members)
+                member.LocalUser = false;
+            Assert.True(merged.AddGroup(members));
+            lobby.Send("ReceiveLobby", JsonConvert.SerializeObject(merged.GetGroupMembers()));
+            lobby.Send("ReceiveStartGame", 1234);
+            RunUntil(() => GameLoadOutController.instance != null);
+            Assert.Equal(3, ApplicationData.CurrentGameData.PlayerGameData.Length);
+        });
+    }
+
+    // This program is the client, on a free port; the other program hosts on it in-process.
+    static void OnLoopback(Action<NetWorker> body)
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        Environment.SetEnvironmentVariable("FORGE_PORT", port.ToString());
+        Environment.SetEnvironmentVariable("FORGE_ROLE", "client");
+        try
+        {
+            Host.Load("Lobby");
+            body(Networking.Host(15937));
         }
         finally
         {

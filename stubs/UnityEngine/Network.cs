@@ -6,7 +6,8 @@ namespace UnityEngine
 {
     public static class Network
     {
-        // This machine: its first IPv4 address on an active, non-loopback interface.
+        // This machine: its first IPv4 address on an active, non-loopback interface, else
+        // 0.0.0.0, which is no address a host is found at.
         public static NetworkPlayer player
         {
             get
@@ -25,7 +26,7 @@ namespace UnityEngine
                         }
                     }
                 }
-                return new NetworkPlayer("127.0.0.1");
+                return new NetworkPlayer("0.0.0.0");
             }
         }
     }
