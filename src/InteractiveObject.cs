@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Base of props a hero uses with the A button. A hero walking into the trigger gets this object
-/// set on its PlayerController and sees the prompt; leaving clears both.
+/// set on its PlayerController and sees the prompt; leaving hands the hero to another object in
+/// whose range it still stands, or clears it.
 /// </summary>
 public abstract class InteractiveObject : MonoBehaviour
 {
@@ -21,10 +22,18 @@ public abstract class InteractiveObject : MonoBehaviour
     public virtual void OnPlayerExit(PlayerHero playerHero)
     {
         PlayerController controller = playerHero.GetComponent<PlayerController>();
-        if (controller.interactiveObj == this)
-            controller.SetInteractiveObject(null);
-
         playersInRange.Remove(playerHero);
+
+        if (controller.interactiveObj == this)
+        {
+            // Another object whose range still holds the hero takes over.
+            controller.SetInteractiveObject(null);
+            foreach (InteractiveObject other in FindObjectsOfType<InteractiveObject>())
+            {
+                if (other.playersInRange.Contains(playerHero))
+                    controller.SetInteractiveObject(other);
+            }
+        }
 
         if (playersInRange.Count == 0 && guiObj != null)
             Destroy(guiObj);

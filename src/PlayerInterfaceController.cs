@@ -148,6 +148,8 @@ public class PlayerInterfaceController : MonoBehaviour {
 
 		CurrentInterfaceState = InterfaceState.HeroSelect;
 
+		heroInterfaceObj.GetComponent<HeroInterface> ().SetStartHero (GameLoadOutController.instance.GetRandomAvailableHero ());
+
 	}
 
 	public void ActivateTimedHeroInterface(HeroType rndStartHero, float time){

@@ -120,10 +120,11 @@ public class DungeonTests
                     h => h.collider.tag == "Block" && !h.collider.isTrigger);
     }
 
-    [Fact]
-    public void HeroWalkingToADoorOpensTheZoneBehindIt()
+    // The first gauntlet level of seed 7: the hero walks from its start zone to the nearest door, which
+    // stays shut; sides are the floor nodes beside the door, the start zone's first.
+    static Door WalkToTheNearestDoor(out DungeonData data, out DungeonNode[] sides)
     {
-        DungeonData data = LoadGauntlet(NewRun(7));
+        data = LoadGauntlet(NewRun(7));
         Host.Run("wait 2");
         // Play as GauntletController.StartGameAnimation ends the level's intro.
         GauntletController.instance.gameState = GauntletController.GameState.Game;
@@ -131,19 +132,42 @@ public class DungeonTests
         Door door = Object.FindObjectsOfType<Door>().OrderBy(d => Vector3.Distance(d.transform.position, hero.position)).First();
         Vector3 p = door.transform.position - (Vector3)DungeonCreator.DUNGEON_OFFSET_POS;
         DungeonNode doorNode = data.dungeonNodes[Mathf.RoundToInt(p.x / 24f), Mathf.RoundToInt((p.y + 216f) / 24f)];
-        DungeonNode[] sides = Beside(data.dungeonNodes, doorNode).Where(n => n.nodeType == DungeonNode.NodeType.Floor)
-            .OrderBy(n => data.IsZoneIdTeamZone(n.zoneId) ? 0 : 1).ToArray();
+        DungeonData level = data;
+        sides = Beside(data.dungeonNodes, doorNode).Where(n => n.nodeType == DungeonNode.NodeType.Floor)
+            .OrderBy(n => level.IsZoneIdTeamZone(n.zoneId) ? 0 : 1).ToArray();
         Assert.DoesNotContain("Zone " + sides[1].zoneId + " ", Host.Run("list Zone"));
         Assert.True(FindPath(sides[0].WorldPosition, sides[1].WorldPosition).error);
 
         Host.WalkTo(hero, sides[0].WorldPosition + new Vector3(0f, 14f, 0f));
         Host.WalkTo(hero, sides[1].WorldPosition + new Vector3(0f, 14f, 0f));
         Assert.True(door.gameObject.activeSelf);
+        return door;
+    }
+
+    [Fact]
+    public void HeroWalkingToADoorOpensTheZoneBehindIt()
+    {
+        Door door = WalkToTheNearestDoor(out DungeonData data, out DungeonNode[] sides);
         Host.Run("press 0 A");
 
         Assert.Contains("Zone " + sides[1].zoneId + " ", Host.Run("list Zone"));
         Assert.True(data.dungeonZones[sides[1].zoneId].zoneActive);
         Assert.False(door.gameObject.activeSelf);
         Assert.False(FindPath(sides[0].WorldPosition, sides[1].WorldPosition).error);
+    }
+
+    // A chest set down by the hero at the door takes its A; once the chest is out of range, A opens the door.
+    [Fact]
+    public void LeavingAnotherObjectsRangeGivesAButtonBackToTheDoor()
+    {
+        Door door = WalkToTheNearestDoor(out _, out _);
+        Transform hero = PlayerSpawnController.instance.currentPlayerHeroes[0].transform;
+        GameObject chest = Object.Instantiate(DungeonEnvironmentBuilder.instance.chestObj, hero.position + new Vector3(12f, 0f, 0f), Quaternion.identity);
+        Host.Run("wait 0.1");
+        Assert.Same(chest.GetComponent<Chest>(), hero.GetComponent<PlayerController>().interactiveObj);
+
+        chest.transform.position += new Vector3(200f, 0f, 0f);
+        Host.Run("wait 0.1", "press 0 A");
+        Assert.False(door.gameObject.activeSelf);
     }
 }

@@ -42,6 +42,21 @@ public class LoadOutTests
         Assert.Equal(next, ApplicationData.CurrentGameData.StartingPlayerData.Single().Hero);
     }
 
+    // Rookie: a team pick opens the hero panel on a hero, and never on one a player has taken.
+    [Fact]
+    public void RookieTeamSelectOpensTheHeroPanelOnAHeroNoOneHasTaken()
+    {
+        GameLoadOutController loadOut = Load(GameMode.ModeType.TournamentRookie);
+        Host.Run("press 0 A", "press 1 A", "wait 0.1", "press 0 A", "wait 0.1");
+        HeroType first = loadOut.playerInterfaceControllers[0].heroInterfaceObj.GetComponent<HeroInterface>().curPlayerHero;
+        Assert.Contains("P0/Hero/Name: " + first, Host.Run("show"));
+
+        Host.Run("press 0 A", "wait 0.1", "press 1 A", "wait 0.1");
+        HeroType second = loadOut.playerInterfaceControllers[1].heroInterfaceObj.GetComponent<HeroInterface>().curPlayerHero;
+        Assert.NotEqual(first, second);
+        Assert.Contains("P1/Hero/Name: " + second, Host.Run("show"));
+    }
+
     [Fact]
     public void TrainerSpendsAPointOnTheAbilityAndRefusesWithNoneLeft()
     {

@@ -121,4 +121,21 @@ public class MonsterTests
         Host.Run("wait 6");
         Assert.True(hero.Health < once);
     }
+
+    // Seed 1's first level of section 2 has one gargoyle; the hero stands two nodes in front of it.
+    [Fact]
+    public void AGargoyleShootsIntoTheRoomAndHurtsTheHeroInItsLine()
+    {
+        ApplicationData.CurrentGameData = new GameData { GameSeed = 1, CurrentGameMode = GameMode.ModeType.Gauntlet, DungeonSection = 2 };
+        PlayerHero hero = StartGauntlet();
+        AISpawnController.instance.RemoveAllSpawnedAI();
+        foreach (GameObject zone in DungeonEnvironmentBuilder.instance.zoneDungeonRootObjs)
+            zone.SetActive(true);
+        GargoyleTrapEntity gargoyle = Object.FindObjectsOfType<GargoyleTrapEntity>().Single();
+        hero.transform.position = gargoyle.transform.position + (Vector3)DirectionHelper.DirectionToPoint(gargoyle.facingDirection) * 48f;
+
+        for (int i = 0; i < 40 && hero.Health == hero.MaxHealth; i++)
+            Host.Run("wait 0.1");
+        Assert.True(hero.Health < hero.MaxHealth);
+    }
 }

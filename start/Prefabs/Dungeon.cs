@@ -57,9 +57,11 @@ public static partial class Scenes
             Prefabs.GargoyleProjectile(Trap.TrapType.Gargoyle_Fire), Prefabs.GargoyleProjectile(Trap.TrapType.Gargoyle_Poison),
             Prefabs.GargoyleProjectile(Trap.TrapType.Gargoyle_Shock), Prefabs.GargoyleProjectile(Trap.TrapType.Gargoyle_Cold)
         };
+        // BuildTraps picks the slot by the wall the gargoyle hangs on (North, East, South, West);
+        // each fires into the room, the opposite way.
         builder.gargoyleTrapObjs = new GameObject[]
         {
-            GargoyleTrap(Direction.North, bolts), GargoyleTrap(Direction.East, bolts), GargoyleTrap(Direction.South, bolts), GargoyleTrap(Direction.West, bolts)
+            GargoyleTrap(Direction.South, bolts), GargoyleTrap(Direction.West, bolts), GargoyleTrap(Direction.North, bolts), GargoyleTrap(Direction.East, bolts)
         };
         builder.ctfFlagObjs = new GameObject[4];
         for (int i = 0; i < 4; i++) builder.ctfFlagObjs[i] = CtfFlag(i);
