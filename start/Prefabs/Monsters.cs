@@ -59,7 +59,7 @@ public static partial class Prefabs
     };
 
     // Goblin King: health, damage, armour, move speed.
-    const int KingHealth = 400, KingDamage = 10, KingArmour = 10, KingSpeed = 12;
+    const int KingHealth = 200, KingDamage = 10, KingArmour = 8, KingSpeed = 10;
 
     public static MonsterAtlasItem[] Monsters()
     {
