@@ -71,8 +71,10 @@ public class MonsterTests
         Assert.Empty(Object.FindObjectsOfType<Portal>());
     }
 
-    static PlayerHero StartGauntlet()
+    // The run's game data, or the default run with none.
+    static PlayerHero StartGauntlet(GameData run = null)
     {
+        ApplicationData.CurrentGameData = run;
         Host.Load("Gauntlet");
         for (int i = 0; i < 150 && GauntletController.instance.gameState != GauntletController.GameState.Game; i++)
             Host.Run("wait 0.1");
@@ -126,8 +128,7 @@ public class MonsterTests
     [Fact]
     public void AGargoyleShootsIntoTheRoomAndHurtsTheHeroInItsLine()
     {
-        ApplicationData.CurrentGameData = new GameData { GameSeed = 1, CurrentGameMode = GameMode.ModeType.Gauntlet, DungeonSection = 2 };
-        PlayerHero hero = StartGauntlet();
+        PlayerHero hero = StartGauntlet(new GameData { GameSeed = 1, CurrentGameMode = GameMode.ModeType.Gauntlet, DungeonSection = 2 });
         AISpawnController.instance.RemoveAllSpawnedAI();
         foreach (GameObject zone in DungeonEnvironmentBuilder.instance.zoneDungeonRootObjs)
             zone.SetActive(true);

@@ -210,7 +210,9 @@ file static class LoadOutParts
         trainer.playerInterfaceController = player;
         trainer.abilityAtlas = abilities;
         trainer.textColour = Colours(4);
-        (trainer.abilityNameText, trainer.abilityDescriptionText, trainer.skillPointText) = Texts(panel.transform, "Name", "Description", "Points");
+        trainer.abilityNameText = Build.Text("Name", panel.transform);
+        trainer.abilityDescriptionText = Build.Text("Description", panel.transform);
+        trainer.skillPointText = Build.Text("Points", panel.transform);
         trainer.abilityImages = new Image[4];
         trainer.gaugeRootObj = Build.Obj("Gauge", panel.transform);
         trainer.gaugeRankObjs = new GameObject[4];
@@ -231,7 +233,9 @@ file static class LoadOutParts
         shop.playerInterfaceController = player;
         shop.textColour = Colours(8);
         shop.goldColour = Colours(2);
-        (shop.itemTitleText, shop.itemDescText, shop.itemPriceText) = Texts(panel.transform, "Title", "Description", "Price");
+        shop.itemTitleText = Build.Text("Title", panel.transform);
+        shop.itemDescText = Build.Text("Description", panel.transform);
+        shop.itemPriceText = Build.Text("Price", panel.transform);
         shop.itemSlotImages = new Image[6];
         CursorInterfaceItem[] items = IconItems(panel.transform, shop.itemSlotImages, 2,
             slot => Item(panel.transform, null, () => shop.SetItemInterface(slot), () => shop.BuyItem(slot), shop.Back), "Slot");
@@ -247,7 +251,9 @@ file static class LoadOutParts
         InventoryController inventory = Build.Add<InventoryController>(panel);
         inventory.colours = Colours(8);
         inventory.exitColours = Colours(2);
-        (inventory.titleText, inventory.descText, inventory.goldText) = Texts(panel.transform, "Title", "Description", "Price");
+        inventory.titleText = Build.Text("Title", panel.transform);
+        inventory.descText = Build.Text("Description", panel.transform);
+        inventory.goldText = Build.Text("Price", panel.transform);
         inventory.iconImages = new Image[8];
         CursorInterfaceItem[] items = IconItems(panel.transform, inventory.iconImages, 1,
             icon => Item(panel.transform, null, () => inventory.CursorHighlight(icon), inventory.InterfaceBack, inventory.InterfaceBack));
@@ -346,11 +352,6 @@ file static class LoadOutParts
         cursor.onEnableInterfaceItem = items[0];
         cursor.firstInterfaceItem = items[0];
         return cursor;
-    }
-
-    static (Text, Text, Text) Texts(Transform panel, string first, string second, string third)
-    {
-        return (Build.Text(first, panel), Build.Text(second, panel), Build.Text(third, panel));
     }
 
     // One cursor item per icon (each icon made before its item), with room after them for closing items.
