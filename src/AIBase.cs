@@ -564,7 +564,7 @@ public class AIBase : GameCharacter {
 		
 		List<Aggro> sortedList = new List<Aggro>();
 
-		float prevMax = 0f;
+		bool[] used = new bool[values.Length];
 		
 		for(int j=0; j<values.Length; j++) {
 			float max = 0f;
@@ -574,22 +574,23 @@ public class AIBase : GameCharacter {
 			
 			for(int i=0; i<values.Length; i++) {
 				if(j == 0) {
-					if(values[i] < max || !newMaxFound) {
+					if(values[i] > max || !newMaxFound) {
 						newMaxFound = true;
-						prevMax = max = values[i];
+						max = values[i];
 						index = i;
 					}
 				}
 				else {
-					if(values[i] > prevMax) {
-						if(values[i] < max || !newMaxFound) {
+					if(!used[i]) {
+						if(values[i] > max || !newMaxFound) {
 							newMaxFound = true;
-							prevMax = max = values[i];
+							max = values[i];
 							index = i;
 						}
 					}
 				}
 			}
+			used[index] = true;
 			sortedList.Add(_aggro[index]);
 		}
 		
@@ -1041,7 +1042,7 @@ public class AIBase : GameCharacter {
         CalculateAIFacing();
 
         //Master moved, follow
-        if(hasFollowMaster && Vector3.Distance(prevMasterPos, followMasterTrans.position) > 0.5f/*halfcell*/) {
+        if(hasFollowMaster && Vector3.Distance(prevMasterPos, followMasterPosTrans.position) > 0.5f/*halfcell*/) {
 			AIState = State.Follow;
 		}
     }
