@@ -138,13 +138,13 @@ public class AINavigator : MonoBehaviour {
 		if(pathfindingActive){
 			RandomPath path = new RandomPath();
 
-			path.aim = direction * 10;
-			path.aimStrength = aimStrength;
 			// The target G score is the base plus a random extra, and the int Random.Range
 			// excludes its max. With the defaults that is 20000 + [0, 30000), so 20000 to 49999.
 			int target = stepBackPathGScore + Random.Range(0, stepBackPathSpread);
 			path = RandomPath.Construct(rootTransform.position, target);
-			seeker.StartPath(path, OnPathComplete);
+			path.aim = direction * 10;
+			path.aimStrength = aimStrength;
+			seeker.StartPath(path);
 		}
 		else {
 			// Without pathfinding, this heads straight for a point stepBackPathGScore units away
@@ -165,12 +165,12 @@ public class AINavigator : MonoBehaviour {
 		if(pathfindingActive){
 			RandomPath path = new RandomPath();
 
-			path.aim = direction * 100000;
-			path.aimStrength = aimStrength;
 			// Half of the step-back scores. With the defaults that is 10000 + [0, 15000).
 			int target = (int)(stepBackPathGScore*0.5f) + Random.Range(0, (int)(stepBackPathSpread*0.5f));
 			path = RandomPath.Construct(rootTransform.position, target);
-			seeker.StartPath(path, OnPathComplete);
+			path.aim = direction * 100000;
+			path.aimStrength = aimStrength;
+			seeker.StartPath(path);
 		}
 		else {
 			Vector2 randomDir = DirectionHelper.DirectionToPoint(DirectionHelper.RandomDirection(Direction.Null, true)) * stepBackPathGScore;
@@ -223,7 +223,7 @@ public class AINavigator : MonoBehaviour {
 					currentTargetPos = RandomAvailableNode(dungeonData.dungeonZones[enemyWaypointIds[nodeId]]).WorldPosition;
 					currentTargetPos.z = rootTransform.position.z;
 
-					seeker.StartPath(rootTransform.position, currentTargetPos, OnPathComplete);
+					seeker.StartPath(rootTransform.position, currentTargetPos);
 					return;
 				}
 			}
@@ -232,7 +232,7 @@ public class AINavigator : MonoBehaviour {
 			// With the defaults this is 30000 + [0, 45000), so 30000 to 74999.
 			int target = randomPathGScore + Random.Range(0, randomPathSpread);
 			path = RandomPath.Construct(rootTransform.position, target);
-			seeker.StartPath(path, OnPathComplete);
+			seeker.StartPath(path);
 		}
 		else {
 			Vector2 randomDir = DirectionHelper.DirectionToPoint(DirectionHelper.RandomDirection(Direction.Null, true)) * randomPathGScore;
@@ -254,7 +254,7 @@ public class AINavigator : MonoBehaviour {
 			// The path starts at the master's position. The non-pathfinding branch still uses this
 			// character's position.
 			path = RandomPath.Construct(masterTrans.position, target);
-			seeker.StartPath(path, OnPathComplete);
+			seeker.StartPath(path);
 		}
 		else {
 			Vector2 randomDir = DirectionHelper.DirectionToPoint(DirectionHelper.RandomDirection(Direction.Null, true)) * randomPathGScore;
@@ -271,7 +271,7 @@ public class AINavigator : MonoBehaviour {
 		runNavigate = true;
 		
 		if(pathfindingActive){
-			seeker.StartPath(rootTransform.position, targetPosition, OnPathComplete);
+			seeker.StartPath(rootTransform.position, targetPosition);
 		}
 		else {
 			currentTargetPos = targetPosition;
@@ -292,7 +292,7 @@ public class AINavigator : MonoBehaviour {
 			followPos = gChar.characterCenterTransform.position;
 		}
 		if(pathfindingActive){
-			seeker.StartPath(rootTransform.position, followPos, OnPathComplete);
+			seeker.StartPath(rootTransform.position, followPos);
 		} else {
 			currentTargetPos = followPos;
 			currentTargetPos.z = rootTransform.position.z;
@@ -315,7 +315,7 @@ public class AINavigator : MonoBehaviour {
 		curNavPointTrans = tarChar.GetAvailableNavPoint();
 		Vector3 followPos = curNavPointTrans.position;
 		if(pathfindingActive){
-			seeker.StartPath(rootTransform.position, followPos, OnPathComplete);
+			seeker.StartPath(rootTransform.position, followPos);
 		} else {
 			currentTargetPos = followPos;
 			currentTargetPos.z = rootTransform.position.z;
@@ -331,7 +331,6 @@ public class AINavigator : MonoBehaviour {
 		navigateActive = false;
 		followTarget = false;
 		currentWayPoint = 0;
-		path = null;
 		NavigatePathComplete();
 		thisNavCollider.enabled = false;
 		PathFoundAction = null;
@@ -344,6 +343,7 @@ public class AINavigator : MonoBehaviour {
 	void OnPathComplete (Path p) {
 		if (!p.error){
 			if(runNavigate){
+				NavigatePathComplete();
 				path = p;
 				// Adds 100 penalty to each node on the path, and NavigatePathComplete takes it off
 				// again. Every add must be matched by a removal or the grid keeps the cost.
@@ -358,6 +358,8 @@ public class AINavigator : MonoBehaviour {
 			}
 		} else {
 			runNavigate = false;
+			navigateActive = false;
+			followTarget = false;
 			if(OnFollowComplete != null){
 				OnFollowComplete();
 			}
@@ -386,6 +388,7 @@ public class AINavigator : MonoBehaviour {
 	{
 		if(path != null){
 			AdjustPathPenality(ref path, -100);
+			path = null;
 		}
 	}
 
@@ -475,9 +478,11 @@ public class AINavigator : MonoBehaviour {
 					if(!followTarget && !pursueTarget){
 						runNavigate = false;
 						navigateActive = false;
+						NavigatePathComplete();
 						if(OnNavigateComplete != null){
 							OnNavigateComplete();
 						}
+						return;
 					}
 					currentWayPoint = path.vectorPath.Count - 1;
 				}
@@ -539,6 +544,7 @@ public class AINavigator : MonoBehaviour {
 						if(sideStepDir != Vector3.zero){
 							// Once the side-step path finishes, CallFollowEvent reports the follow
 							// as complete.
+							OnNavigateComplete -= CallFollowEvent;
 							OnNavigateComplete += CallFollowEvent;
 							StartFollowSideStep(sideStepDir);
 						}
@@ -594,6 +600,7 @@ public class AINavigator : MonoBehaviour {
 					} else {
 						if(sideStepDir != Vector3.zero){
 							Debug.Log("Side stepping");
+							OnNavigateComplete -= CallFollowEvent;
 							OnNavigateComplete += CallFollowEvent;
 							StartFollowSideStep(sideStepDir);
 						}
@@ -636,6 +643,7 @@ public class AINavigator : MonoBehaviour {
 
 	void CallFollowEvent()
 	{
+		OnNavigateComplete -= CallFollowEvent;
 		if(OnFollowComplete != null)
 			OnFollowComplete();
 	}

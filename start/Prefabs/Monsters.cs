@@ -117,7 +117,8 @@ public static partial class Prefabs
     {
         GameObject go = Build.Prefab("Goblin_King");
         GoblinKingAI king = Build.Add<GoblinKingAI>(go);
-        Character(king, KingHealth, KingDamage, KingArmour, KingSpeed);
+        // The King fights in the open boss room, so his body keeps the full 10 width.
+        Character(king, KingHealth, KingDamage, KingArmour, KingSpeed, 10f);
         GameCharacterAnimator animator = king.GetComponentInChildren<GameCharacterAnimator>();
         animator.hasAbility1Anim = animator.hasAbility2Anim = true;
         king.smoulderingCorpseObject = Effect("SmoulderingCorpse");
@@ -138,7 +139,7 @@ public static partial class Prefabs
     }
 
     // The body every monster shares: rigidbody, trigger collider, tag and layer, the four transforms, navigator, animator and audio.
-    static void Character(GameCharacter c, int health, int damage, int armour, int speed)
+    static void Character(GameCharacter c, int health, int damage, int armour, int speed, float width = 6f)
     {
         GameObject go = c.gameObject;
         go.tag = "Monster";
@@ -146,7 +147,8 @@ public static partial class Prefabs
         go.AddComponent<Rigidbody2D>();
         BoxCollider2D col = go.AddComponent<BoxCollider2D>();
         col.isTrigger = true;
-        col.size = new Vector2(10f, 10f);
+        // 6 wide is narrow enough to walk the path nodes one column off a wall without catching its corner.
+        col.size = new Vector2(width, 10f);
         col.offset = new Vector2(0f, 5f);
         go.AddComponent<CharacterController2D>();
         c.CharacterType = GameCharacter.GameCharacterType.Monster;

@@ -21,7 +21,7 @@ namespace Pathfinding
             return StartPath(new ABPath(start, end), callback);
         }
 
-        public Path StartPath(Path p, OnPathDelegate callback)
+        public Path StartPath(Path p, OnPathDelegate callback = null)
         {
             pendingPath = p;
             pendingCallback = callback;
