@@ -220,8 +220,6 @@ public class AISpawnController : MonoBehaviour
 
     private void CreateRandomPortal(bool allowTeamZones, int portalCount = 1)
     {
-        List<DungeonNode> featuredNodes = new List<DungeonNode>();
-
         for (int j = 0; j < portalCount; j++)
         {
             //randomly select a zone
@@ -254,10 +252,9 @@ public class AISpawnController : MonoBehaviour
 
             //random node
             DungeonNode newNode = RandomAvailableNode(dungeonData.dungeonZones[zoneIndexs[randomZone]]);
-            // Marked so later rounds in this call pick other nodes. All marks are cleared at the
-            // end.
+            // Marked so later rounds in this call pick other nodes. Marks stay until PortalClose
+            // frees the node.
             newNode.nodeFeatureType = DungeonNode.NodeFeatureType.AISpawnPoint;
-            featuredNodes.Add(newNode);
 
             //create portal
 
@@ -273,11 +270,6 @@ public class AISpawnController : MonoBehaviour
             {
                 CreatePortal(newNode, -1, Vector2.zero, 0);
             }
-        }
-
-        for (int i = 0; i < featuredNodes.Count; i++)
-        {
-            featuredNodes[i].nodeFeatureType = DungeonNode.NodeFeatureType.Null;
         }
     }
 
