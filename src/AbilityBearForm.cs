@@ -179,6 +179,7 @@ public class AbilityBearForm : Ability {
 	}
 
 	private void EnterBearForm(){
+		bool wasBear = isBear;
 		isBear = true;
 		playerHero.playerAnimator.SetAlternativeAnimations(HeroType.Freya, 4);
 		// The self-assignment runs the FacingDirection setter again after the animation set
@@ -189,9 +190,11 @@ public class AbilityBearForm : Ability {
 
 		// These bonuses are subtracted again in ExitBearForm at abilityLevel, so the level must be
 		// the same at entry and exit.
-		playerHero.Damage += BearDamage(abilityLevel);
-		playerHero.MaxHealth += BearHp(abilityLevel);
-		playerHero.Health += BearHp(abilityLevel);
+		if(!wasBear){
+			playerHero.Damage += BearDamage(abilityLevel);
+			playerHero.MaxHealth += BearHp(abilityLevel);
+			playerHero.Health += BearHp(abilityLevel);
+		}
 		
 		defaultAbilityObj.SetActive(false);
 		// Recasting while already a bear replaces the previous bear attack object.
