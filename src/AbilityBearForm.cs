@@ -149,8 +149,7 @@ public class AbilityBearForm : Ability {
 				chargeEndPos = hitPos;
 			}
 		}else{
-			// With no hit, the end point is 48 units from this object's position, not the hero's.
-			chargeEndPos = transform.position + (Vector3)curDirPoint * 48f;
+			chargeEndPos = playerHero.transform.position + (Vector3)curDirPoint * rayLength;
 		}
 		chargeDistance = Vector3.Distance(playerHero.transform.position, chargeEndPos);
 

@@ -136,7 +136,7 @@ public class AbilityBombingRun : Ability
 				chargeEndPos = hitPos;
 			}
 		} else {
-			chargeEndPos = transform.position + (Vector3)curDirPoint * 48.0f;
+			chargeEndPos = playerHero.transform.position + (Vector3)curDirPoint * rayLength;
 		}
 
 		chargeDistance = Vector3.Distance (playerHero.transform.position, chargeEndPos);

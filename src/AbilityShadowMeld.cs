@@ -265,8 +265,8 @@ public class AbilityShadowMeld : Ability
         }
         else
         {
-            // With no obstacle, the dash covers a fixed 48 units from this object's position.
-            chargeEndPos = transform.position + (((Vector3)curDirPoint) * 48);
+            // With no obstacle, the dash covers the whole ray length from the hero's position.
+            chargeEndPos = playerHero.transform.position + (((Vector3)curDirPoint) * rayLength);
         }
 
         chargeDistance = Vector3.Distance(playerHero.transform.position, chargeEndPos);

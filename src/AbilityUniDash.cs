@@ -165,7 +165,7 @@ public class AbilityUniDash : Ability
         }
         else
         {
-            chargeEndPos   = transform.position + ((Vector3)curDirPoint * 48f);  //Just dash in a straight line towards that direction when no collision objects found in range..
+            chargeEndPos   = playerHero.transform.position + ((Vector3)curDirPoint * rayLength);  //Just dash in a straight line towards that direction when no collision objects found in range..
         }
 
 
