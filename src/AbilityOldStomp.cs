@@ -16,6 +16,7 @@ public class AbilityOldStomp : Ability {
 	
 	private AttackBase attackBase;
 	private Animator animator;
+	private bool stompRunning;
 
 	override public string abilityName { get { return "Stomp"; } }
 	
@@ -51,6 +52,12 @@ public class AbilityOldStomp : Ability {
 	void OnEnable () {
 		GetComponent<Collider2D>().enabled = false;
  	}
+
+	void OnDisable () {
+		if (stompRunning) {
+			StompComplete();
+		}
+	}
 	
 	override public bool CastAbility () {
 		if (!CanCast) {
@@ -62,6 +69,7 @@ public class AbilityOldStomp : Ability {
 	}
 
 	IEnumerator Stomp () {
+		stompRunning = true;
 		playerHero.abilityInProgress = true;
 
 		if (CameraShake.instance != null) {
@@ -86,6 +94,7 @@ public class AbilityOldStomp : Ability {
 	}
 
 	private void StompComplete () {
+		stompRunning = false;
 		playerHero.abilityInProgress = false;
 		GetComponent<Collider2D>().enabled = false;
 
