@@ -67,6 +67,11 @@ public class AbilityShadowMeld : Ability
         //check for player dead
         if(inShadowMeld && playerHero.alive == false)
         {
+            if(shadowMeldRoutine != null)
+            {
+                StopCoroutine(shadowMeldRoutine);
+                shadowMeldRoutine = null;
+            }
             ShadowFormComplete();
         }
     }
@@ -99,9 +104,15 @@ public class AbilityShadowMeld : Ability
         //stop existing routine
         if(shadowMeldRoutine != null)
         {
-            // A stopped run never reaches its own ShadowFormComplete. The new run restarts the
-            // full duration.
+            // A stopped run never reaches its own ShadowFormComplete, so its bonus is removed
+            // here. The new run restarts the full duration.
             StopCoroutine(shadowMeldRoutine);
+
+            if(inShadowMeld && evadeAdjustments.Count > 0)
+            {
+                playerHero.Evade -= evadeAdjustments[0];
+                evadeAdjustments.RemoveAt(0);
+            }
         }
 
         shadowMeldRoutine = StartCoroutine(ShadowMeld());
