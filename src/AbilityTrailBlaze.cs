@@ -119,16 +119,16 @@ public class AbilityTrailBlaze : Ability {
 		if(didRayCastHit){
 			if(curDir == Direction.North){
 				// Stops short of the obstacle: 24 units short when facing north and 12 units short
-				// otherwise.
-				chargeEndPos = hitPos - (Vector3)curDirPoint * 24f;
+				// otherwise, but never behind the hero.
+				chargeEndPos = hitPos - (Vector3)curDirPoint * Mathf.Min(24f, nearestDistance.Value);
 			}else if(curDir == Direction.South){
-				chargeEndPos = hitPos - (Vector3)curDirPoint * 12f;
+				chargeEndPos = hitPos - (Vector3)curDirPoint * Mathf.Min(12f, nearestDistance.Value);
 			}else{
-				chargeEndPos = hitPos - (Vector3)curDirPoint * 12f;
+				chargeEndPos = hitPos - (Vector3)curDirPoint * Mathf.Min(12f, nearestDistance.Value);
 			}
 		}else{
-			// With no hit, the end point is 48 units from this object's position.
-			chargeEndPos = transform.position + (Vector3)curDirPoint * 48f;
+			// With no hit, the end point is 48 units from the hero's position.
+			chargeEndPos = playerHero.transform.position + (Vector3)curDirPoint * 48f;
 		}
 		chargeDistance = Vector3.Distance(playerHero.transform.position, chargeEndPos);
 
@@ -160,7 +160,7 @@ public class AbilityTrailBlaze : Ability {
 				// At 500 units/s, 48 units take 0.096 s, just inside the 0.1 s loop.
 				float distCovered = (Time.time - chargeStartTime) * chargeSpeed;
 				float fracCharge = distCovered / chargeDistance;
-				transform.position = Vector3.Lerp(chargeStartPos, chargeEndPos, fracCharge);
+				playerHero.playerRigidbody.MovePosition(Vector3.Lerp(chargeStartPos, chargeEndPos, fracCharge));
 			}
 			yield return new WaitForFixedUpdate();
 		}
