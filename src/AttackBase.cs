@@ -206,8 +206,9 @@ public class AttackBase : MonoBehaviour {
 		}
 		if(gameCharAttacker != null){
 			_breakable.DestroyBreakable(gameCharAttacker.DropRateIncrease);
+		}else{
+			_breakable.DestroyBreakable(0);
 		}
-		_breakable.DestroyBreakable(0);
 		if(!AttackPersistant()){
 			DisposeAttack(_breakable.transform);
 		}

@@ -35,7 +35,7 @@ public class Breakable : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the first call breaks it; an attack may call this twice for one hit.
+    /// Only the first call breaks it; a later hit on a broken one does nothing.
     /// </summary>
     public void DestroyBreakable(int dropRateIncrease)
     {
