@@ -16,8 +16,7 @@ public class BoomerBombShockAttack : BoomerBombAttack {
 	private void LightningAbility () {
 		CameraShake.instance.ShakeCamera(0.5f);
 
-		// Up to four bolts, each spawned 24 units out from the thrower's position rather than the
-		// bomb's.
+		// Up to four bolts, each spawned 24 units out from the bomb's position.
 		for (int i = 0; i < 4; i++) { // four directions
 			Vector3 spawnPos = Vector3.zero;
 			Vector3 eulerAngles = Vector3.zero;
@@ -29,30 +28,30 @@ public class BoomerBombShockAttack : BoomerBombAttack {
 				// 180 for west.
 				eulerAngles = new Vector3(0f, 0f, 90f);
 
-				spawnPos = gameCharacter.transform.position + new Vector3(0f, 24f, 0f);
+				spawnPos = transform.position + new Vector3(0f, 24f, 0f);
 			}
 			else if (i == 1) {
 				dir = Direction.East;
 				eulerAngles = new Vector3(0f, 0f, 0f);
 
-				spawnPos = gameCharacter.transform.position + new Vector3(24f, 0f, 0f);
+				spawnPos = transform.position + new Vector3(24f, 0f, 0f);
 			}
 			else if (i == 2) {
 				dir = Direction.South;
 				eulerAngles = new Vector3(0f, 0f, -90f);
 
-				spawnPos = gameCharacter.transform.position + new Vector3(0f, -24f, 0f);
+				spawnPos = transform.position + new Vector3(0f, -24f, 0f);
 			}
 			else {
 				dir = Direction.West;
 				eulerAngles = new Vector3(0f, 0f, 180f);
 
-				spawnPos = gameCharacter.transform.position + new Vector3(-24f, 0f, 0f);
+				spawnPos = transform.position + new Vector3(-24f, 0f, 0f);
 			}
 			
 			// check for collider in the bolt's direction:
 			int rayLength = 24;
-			Vector2 raySpawn = gameCharacter.transform.position;
+			Vector2 raySpawn = transform.position;
 			RaycastHit2D hit = Physics2D.Raycast(raySpawn, DirectionHelper.DirectionToPoint(dir), rayLength, boltLayerMask);
 			if (hit.collider != null) {
 				continue;

@@ -7,9 +7,9 @@ public static partial class Prefabs
 {
     public const int MonsterLayer = 23;
 
-    // Layers the monsters' sight casts see (dungeon blocks on Default, heroes, monsters) and their wall checks stop at.
+    // Layers the monsters' sight casts see (Default, heroes, monsters), and the dungeon blocks their wall checks stop at.
     static LayerMask MonsterSight { get { return new LayerMask { value = (1 << 0) | (1 << 18) | (1 << MonsterLayer) }; } }
-    static LayerMask MonsterWalls { get { return new LayerMask { value = 1 << 0 }; } }
+    static LayerMask MonsterWalls { get { return new LayerMask { value = 1 << BlockLayer }; } }
 
     enum Kind { Melee, Ranged, Shaman, Boomer }
 
