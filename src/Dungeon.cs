@@ -168,8 +168,8 @@ public class Dungeon {
 	public static DungeonSettings GetRandomTierDungeonSettings (Tier _tier) {
 
 		List<DungeonSettings> availableDungeons = new List<DungeonSettings>();
-		// With eight Type values, count is 7 and i runs from 0 to 6.
-		int count = Enum.GetValues(typeof(Type)).Length - 1;
+		// With eight Type values, count is 8 and i runs from 0 to 7.
+		int count = Enum.GetValues(typeof(Type)).Length;
 		for ( int i = 0; i < count; i ++ ) {
 			
 			DungeonSettings curSettings = GetDungeonSettings((Type)i);
@@ -184,11 +184,11 @@ public class Dungeon {
 
 	/// <summary>
 	/// Random.Range with int arguments excludes the upper bound, so randomIndex is 0 to count - 1,
-	/// here 0 to 6.
+	/// here 0 to 7.
 	/// </summary>
 	public static DungeonSettings GetRandomDungeonSettings () {
 
-		int count = Enum.GetValues(typeof(Type)).Length - 1;
+		int count = Enum.GetValues(typeof(Type)).Length;
 		int randomIndex = UnityEngine.Random.Range(0, count);
 
 		return GetDungeonSettings((Type)randomIndex);
