@@ -62,13 +62,13 @@ public class DungeonAstarController : MonoBehaviour {
 			}
         }
 
-        // The callback runs before currentDungeonData and dungeonDataSetup are assigned.
+        currentDungeonData = data;
+        dungeonDataSetup = true;
+
+        // The callback runs after currentDungeonData and dungeonDataSetup are assigned.
         if(generationComplete != null) {
             generationComplete();
         }
-
-        currentDungeonData = data;
-        dungeonDataSetup = true;
     }
 
     private bool ApplyWalkableNode(int nodeX, int nodeY, DungeonNode[,] dungeonNodes, bool allowDoors = false) {
@@ -203,7 +203,6 @@ public class DungeonAstarController : MonoBehaviour {
 
         GridGraph gg = AstarPath.active.astarData.gridGraph;
         NNInfo nnInfo = AstarPath.active.GetNearest(_worldPos);
-        int nodeIndex = nnInfo.node.NodeIndex;
 
         int graphX = 0;
         int graphY = 0;
@@ -212,7 +211,7 @@ public class DungeonAstarController : MonoBehaviour {
         // ends both loops.
         for (int x = 0; x < gg.Width; x++) {
             for (int y = 0; y < gg.Depth; y++) {
-                if (gg.nodes[(y * gg.width) + x] == gg.nodes[nodeIndex]) {
+                if (gg.nodes[(y * gg.width) + x] == nnInfo.node) {
                     graphX = x;
                     graphY = y;
                     x = gg.Width;
