@@ -147,7 +147,7 @@ public class ExperiencePlayerInterface : MonoBehaviour
 
             if (prevExp < Mathf.FloorToInt(curExp))
             {
-                int gainedExp = Mathf.FloorToInt(curExp) - prevExp;
+                int gainedExp = Mathf.Min(Mathf.FloorToInt(curExp) - prevExp, xpGainTotal);
                 playerData.ExperiencePoints += gainedExp;
                 xpGainTotal -= gainedExp;
                 prevExp = Mathf.FloorToInt(curExp);
