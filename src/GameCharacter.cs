@@ -86,9 +86,10 @@ public class GameCharacter : MonoBehaviour
     private int _attackSpeed = 0;
     public virtual int AttackSpeed
     {
-        // Cold slow is subtracted here, so the result can go negative.
+        // Cold slow is subtracted here, so the result can go negative. The setter adds it back,
+        // so a change made to the slowed value keeps the slow out of the base.
         get { return _attackSpeed - _attackSpeedSlow; }
-        set { _attackSpeed = value; }
+        set { _attackSpeed = value + _attackSpeedSlow; }
     }
     private float _abilitySpeed = 0;
     public virtual float AbilitySpeed
@@ -394,6 +395,10 @@ public class GameCharacter : MonoBehaviour
                 {
                     piercing += OnPiercing(attackEffects[i].level);
                 }
+                else if (attackEffects[i].effectType == AttackEffectType.Shock)
+                {
+                    piercing += attackEffects[i].level * 5;
+                }
                 else if (attackEffects[i].effectType == AttackEffectType.IgnoreArmour)
                 {
                     ignoreArmour = false;
@@ -428,8 +433,8 @@ public class GameCharacter : MonoBehaviour
             }
 
             // Each damage point rolls 1 to 100 separately, so armour thins damage by chance rather
-            // than subtracting a flat amount. Piercing is the sum from Piercing effects gathered
-            // in the first loop.
+            // than subtracting a flat amount. Piercing is the sum from Piercing and Shock effects
+            // gathered in the first loop.
             damage = ArmourReduction(damage, piercing, ignoreArmour);
 
             // Only runs when armour let some damage through. The cut is at least 1 and the result
@@ -477,7 +482,7 @@ public class GameCharacter : MonoBehaviour
                     }
                     else if (attackEffects[i].effectType == AttackEffectType.Shock)
                     {
-                        piercing += OnShock(attackEffects[i].level * 5);
+                        OnShock(attackEffects[i].level * 5);
                     }
                     else if (attackEffects[i].effectType == AttackEffectType.Daze)
                     {
@@ -950,6 +955,7 @@ public class GameCharacter : MonoBehaviour
         }
         baseMoveSpeedRate = 1;
         coldSpeedRateReduction = 0;
+        AttackSpeedSlow = 0;
 
         if (dazeRoutine != null)
         {
@@ -1053,7 +1059,7 @@ public class GameCharacter : MonoBehaviour
     {
         bool criticalHit = false;
 
-        totalDamage = Damage;
+        totalDamage = _dmg;
 
         // Chained rolls: each success adds another _dmg and rolls again, up to 10 times. The chain
         // stops at the first miss, so a 100% chance always gives all ten additions.
@@ -1178,7 +1184,7 @@ public class GameCharacter : MonoBehaviour
                 {
                     coldSpeedRateReduction = coldDots[0].dotCount * coldDotRate;
                     baseMoveSpeedRate = 1 - (dazeSpeedRateReduction + coldSpeedRateReduction);
-                    AttackSpeedSlow += (int)(coldDots[0].dotCount * coldDotRate) * 100;
+                    AttackSpeedSlow = (int)(coldDots[0].dotCount * coldDotRate * 100);
                     MoveStatsUpdated();
                     coldDots[0].timer = coldTickRate;
                     coldDots[0].dotCount = Mathf.Clamp(coldDots[0].dotCount -= 1, 0, 10000);
@@ -1211,6 +1217,7 @@ public class GameCharacter : MonoBehaviour
         }
         coldSpeedRateReduction = 0;
         baseMoveSpeedRate = 1 - (dazeSpeedRateReduction + coldSpeedRateReduction);
+        AttackSpeedSlow = 0;
         MoveStatsUpdated();
     }
 
