@@ -125,7 +125,6 @@ public class GatlingGunAI : GameCharacter {
 	}
 
 	private void StateUpdate () {
-		LifeTimer ();
 		if( state == State.Seek ) {
 			ScanForTarget ();
 		} else if( state == State.Attack ) {
