@@ -237,6 +237,10 @@ public class GauntletBossController : MonoBehaviour
 	public void EjectPlayer ()
 	{
 		int playerId = PauseController.instance.playerPausedId;
+		PlayerHero ejectHero = PlayerSpawnController.instance.currentPlayerHeroes [playerId];
+		if (!ejectHero.alive && ApplicationData.CurrentGameData.PlayerGameData [ejectHero.playerDataIndex].alive) {
+			playerExitCount--;
+		}
 
 		PlayerSpawnController.instance.EjectPlayer (playerId);
 		// The paused player must appear exactly once in PlayerGameData for this size to match.
@@ -265,6 +269,11 @@ public class GauntletBossController : MonoBehaviour
 		ApplicationData.CurrentGameData.PlayerGameData = newPlayerData;
 		// Play resumes only after the hero indexes and PlayerGameData agree.
 		PauseController.instance.PauseGame (false, playerId);
+		if (newPlayerData.Length > 0) {
+			CheckLevelComplete ();
+		} else {
+			PauseController.instance.ExitGame (0.2f);
+		}
 	}
 
 	public enum GameState
