@@ -352,6 +352,13 @@ public class GauntletController : MonoBehaviour
         // The ejected player is the one who opened the pause menu.
         int _ejectPlayerId = PauseController.instance.playerPausedId;
 
+        // A hero that already used the exit leaves the exit count along with its data.
+        PlayerHero _ejectHero = PlayerSpawnController.instance.currentPlayerHeroes[_ejectPlayerId];
+        if (!_ejectHero.alive && ApplicationData.CurrentGameData.PlayerGameData[_ejectHero.playerDataIndex].alive)
+        {
+            playerExitCount--;
+        }
+
         PlayerSpawnController.instance.EjectPlayer(_ejectPlayerId);
 
         // Rebuilds the player data without the ejected player and renumbers playerDataIndex from
@@ -399,5 +406,14 @@ public class GauntletController : MonoBehaviour
 
         // Unpausing sets timeScale back to 1.
         PauseController.instance.PauseGame(false, _ejectPlayerId);
+
+        if (_newArr.Length > 0)
+        {
+            if (gameOverRoutine != null)
+            {
+                StopCoroutine(gameOverRoutine);
+            }
+            gameOverRoutine = StartCoroutine(CheckLevelDelay());
+        }
     }
 }
