@@ -92,9 +92,10 @@ public class HeroInterface : MonoBehaviour
     void OnDisable()
     {
         GameLoadOutController.OnHeroSelectUpdate -= SetHeroInterface;
-        // Disabling stops the ArrowPress coroutine before it clears the flag. Clearing it here
-        // keeps the carousel from staying locked.
+        // Disabling stops the ArrowPress and RandomScrollAndSelect coroutines before they clear
+        // their flags. Clearing them here keeps the carousel from staying locked.
         changeInProcess = false;
+        isRandoming = false;
     }
 
     // Update is called once per frame
