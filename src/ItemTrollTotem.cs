@@ -118,7 +118,7 @@ public class ItemTrollTotem : Item
 	{
 		get
 		{
-			return 0;
+			return healthBonus;
         }
     }
 
@@ -149,12 +149,14 @@ public class ItemTrollTotem : Item
     //Effects
     public override void OnPassive()
     {
-
+        gameCharacter.MaxHealth += healthBonus;
+        gameCharacter.Health += healthBonus;
     }
 
     public override void Remove()
     {
-
+        gameCharacter.MaxHealth -= healthBonus;
+        gameCharacter.Health -= healthBonus;
     }
 
     //Active effects 
