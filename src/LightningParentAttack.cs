@@ -82,6 +82,10 @@ public class LightningParentAttack : ParentAttack
         if (spreadCount > 0 && !attackComplete)
         {
             spreadCount--;
+            if (spreadCount == 0)
+            {
+                attackComplete = true;
+            }
             // roll is 0 to 9. Values 0–1 (20%) veer to one diagonal, 2–7 (60%) go straight, and
             // 8–9 (20%) veer to the other diagonal.
             int roll = Random.Range(0, 10);

@@ -47,6 +47,9 @@ public class StompParentAttack : ParentAttack {
 	private void Spread () {
 		if(spreadCount > 0 && !attackComplete){
 			spreadCount -= 1;
+			if(spreadCount == 0){
+				attackComplete = true;
+			}
 
 			if(CameraShake.instance != null){
 				CameraShake.instance.ShakeCamera(0.2f);
@@ -128,8 +131,8 @@ public class StompParentAttack : ParentAttack {
 		Destroy(childObj);
 
 		childCount -= 1;
-		// The parent is destroyed only after a blocking hit has set attackComplete and every spike
-		// has been removed.
+		// The parent is destroyed only after the chain has ended and set attackComplete and every
+		// spike has been removed.
 		if(attackComplete && childCount == 0){
 			Destroy(gameObject);
 		}
