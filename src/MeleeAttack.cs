@@ -63,8 +63,8 @@ public class MeleeAttack : AttackBase
         yield return new WaitForSeconds(delay);
 
         // Each pass resolves characters, then breakables, then other attacks, in that order. A
-        // non-persistent attack ends the coroutine after its first character hit, so nothing
-        // further is hit.
+        // non-persistent attack ends the coroutine after its first character hit or reflect, so
+        // nothing further is hit.
         while (true)
         {
             List<Collider2D> removeColliders = new List<Collider2D>();
@@ -124,6 +124,7 @@ public class MeleeAttack : AttackBase
                 {
                     if (collidersEntered[i].tag == "Attack")
                     {
+                        removeColliders.Add(collidersEntered[i]);
                         ReflectAttack(collidersEntered[i].GetComponent<AttackBase>());
                     }
                 }
