@@ -72,7 +72,13 @@ public class MultiplayerUserGroupManager
             newUser.GuestId = GetGuestId(newUser);
             if (onDeck)
             {
+                string baseName = newUser.Name;
                 newUser.Name += "(" + newUser.GuestId + ")";
+                while (groupMembers.Exists(m => m.LocalUser && m.Name == newUser.Name))
+                {
+                    newUser.GuestId++;
+                    newUser.Name = baseName + "(" + newUser.GuestId + ")";
+                }
 
             }
         }
