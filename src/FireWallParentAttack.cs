@@ -169,7 +169,11 @@ public class FireWallParentAttack : ParentAttack
                     int indexPos = charactersInFire.IndexOf(charactersInFire.Where(obj => obj.gameCharacter == character).FirstOrDefault());
                     if (indexPos == -1)
                     {
-                        charactersInFire.Add(new CharacterInFire { gameCharacter = character, curTimer = 0f });
+                        charactersInFire.Add(new CharacterInFire { gameCharacter = character, curTimer = 0f, overlaps = 1 });
+                    }
+                    else
+                    {
+                        charactersInFire[indexPos].overlaps++;
                     }
                 }
             }
@@ -197,7 +201,8 @@ public class FireWallParentAttack : ParentAttack
                 if (gChar != null)
                 {
                     int indexPos = charactersInFire.IndexOf(charactersInFire.Where(obj => obj.gameCharacter == gChar).FirstOrDefault());
-                    if (indexPos != -1)
+                    // The entry goes only once the character has left every flame it touched.
+                    if (indexPos != -1 && --charactersInFire[indexPos].overlaps <= 0)
                     {
                         charactersInFire.RemoveAt(indexPos);
                     }
@@ -225,5 +230,6 @@ public class FireWallParentAttack : ParentAttack
     {
         public GameCharacter gameCharacter;
         public float curTimer;
+        public int overlaps;
     }
 }

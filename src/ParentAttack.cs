@@ -16,6 +16,11 @@ public class ParentAttack : AttackBase
     /// </summary>
     List<GameCharacter> charactersInAttack = new List<GameCharacter>();
 
+    /// <summary>
+    /// Number of part contacts each character currently has with this attack.
+    /// </summary>
+    Dictionary<GameCharacter, int> overlapCounts = new Dictionary<GameCharacter, int>();
+
     public override void Initialise(GameCharacter _gameCharacter, Collider2D _attackerCol, int _attackDamage, int _teamId, AttackEffect[] _attackEffects = null, bool useDestroyTimer = false)
     {
         base.Initialise(_gameCharacter, _attackerCol, _attackDamage, _teamId, _attackEffects, useDestroyTimer);
@@ -49,6 +54,9 @@ public class ParentAttack : AttackBase
                 GameCharacter character = col.gameObject.GetComponent<GameCharacter>();
                 if (teamId != character.TeamId || teamId == -1)
                 {
+                    int overlaps;
+                    overlapCounts.TryGetValue(character, out overlaps);
+                    overlapCounts[character] = overlaps + 1;
                     if (!charactersInAttack.Contains(character))
                     {
                         charactersInAttack.Add(character);
@@ -81,8 +89,19 @@ public class ParentAttack : AttackBase
                 {
                     if (charactersInAttack.Contains(character))
                     {
-                        // Leaving clears the entry, so re-entering the attack hits again.
-                        charactersInAttack.Remove(character);
+                        int overlaps;
+                        overlapCounts.TryGetValue(character, out overlaps);
+                        if (overlaps > 1)
+                        {
+                            overlapCounts[character] = overlaps - 1;
+                        }
+                        else
+                        {
+                            overlapCounts.Remove(character);
+                            // Leaving every part clears the entry, so re-entering the attack hits
+                            // again.
+                            charactersInAttack.Remove(character);
+                        }
                     }
                 }
             }
