@@ -234,7 +234,7 @@ public class PlayerSpawnController : MonoBehaviour
         // respawned.
         if (TournamentController.instance.gameState == TournamentController.GameState.Game)
 
-            StartCoroutine(RespawnPlayerProcess(_playerId));
+            respawnCoroutines[_playerId] = StartCoroutine(RespawnPlayerProcess(_playerId));
 
     }
 
@@ -681,6 +681,18 @@ public class PlayerSpawnController : MonoBehaviour
     public void EjectPlayer(int _playerId)
 
     {
+
+        if (respawnCoroutines[_playerId] != null)
+
+        {
+
+            StopCoroutine(respawnCoroutines[_playerId]);
+
+            respawnCoroutines[_playerId] = null;
+
+        }
+
+
 
         currentPlayerHeroes[_playerId].EjectPlayer();
 
