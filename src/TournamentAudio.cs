@@ -81,7 +81,7 @@ public class TournamentAudio : MonoBehaviour
 		else if (Time.timeScale == 1 && musicPaused)
 		{
 			musicPaused = false;
-			musicAudioSource.Play();
+			musicAudioSource.UnPause();
 		}
 	}
 

@@ -101,6 +101,15 @@ namespace UnityEngine
             }
         }
 
+        public void UnPause()
+        {
+            if (paused && playing)
+            {
+                startTime = Time.unscaledTime - (pausedAt - startTime);
+                paused = false;
+            }
+        }
+
         public void Stop()
         {
             playing = false;
