@@ -20,6 +20,7 @@ public class TwisterAI : MonoBehaviour {
 		// The first nudge comes after 1–2 s.
 		directionTime = Random.Range( 1f, 2f );
 		lifeTime = _lifeTime;
+		curDirection = Random.insideUnitCircle.normalized;
 		active = true;
 	}
 
@@ -87,16 +88,18 @@ public class TwisterAI : MonoBehaviour {
 				if ( hit.collider != null ) {
 					ChangeDirection();
 					FlipY();
+					break;
 				}
 			}
 		} else if ( curDirection.y < 0 ) {
 			for ( int i = -6; i <= 6; i += 3 ) {
 				Vector2 castPos = new Vector2 ( transform.position.x + i, transform.position.y - 3);	// +/ - Y
 				
-				RaycastHit2D hit = Physics2D.Raycast( castPos, curDirection, 1, obstacleMask );
+				RaycastHit2D hit = Physics2D.Raycast( castPos, curDirection, 32 * 1, obstacleMask );
 				if ( hit.collider != null ) {
 					ChangeDirection();
 					FlipY();
+					break;
 				}
 			}
 		}
@@ -112,6 +115,7 @@ public class TwisterAI : MonoBehaviour {
 				if ( hit.collider != null ) {
 					ChangeDirection();
 					FlipX();
+					break;
 				}
 			}
 
@@ -124,6 +128,7 @@ public class TwisterAI : MonoBehaviour {
 				if ( hit.collider != null ) {
 					ChangeDirection();
 					FlipX();
+					break;
 				}
 			}
 		}

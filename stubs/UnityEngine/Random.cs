@@ -61,5 +61,16 @@ namespace UnityEngine
             float t = (NextUInt() & 0x7FFFFFu) / 8388607f;
             return min + (max - min) * t;
         }
+
+        // A point inside the circle of radius 1, every point equally likely.
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                double angle = Range(0f, 2f * (float)System.Math.PI);
+                double radius = System.Math.Sqrt(Range(0f, 1f));
+                return new Vector2((float)(System.Math.Cos(angle) * radius), (float)(System.Math.Sin(angle) * radius));
+            }
+        }
     }
 }
