@@ -112,6 +112,11 @@ public class WrathParentAttack : ParentAttack {
 			}else{
 				attackComplete = true;
 			}
+		}else{
+			attackComplete = true;
+			if(childCount == 0){
+				Destroy(gameObject);
+			}
 		}
 	}
 
@@ -125,8 +130,8 @@ public class WrathParentAttack : ParentAttack {
 	public override void DestroyChild (GameObject childObj) {
 		Destroy(childObj);
 		childCount -= 1;
-		// The parent is destroyed only after a blocking hit has set attackComplete and every piece
-		// has been removed.
+		// The parent is destroyed only after the chain has ended and set attackComplete and every
+		// piece has been removed.
 		if(attackComplete && childCount == 0){
 			Destroy(gameObject);
 		}
