@@ -170,4 +170,15 @@ public class DungeonTests
         Host.Run("wait 0.1", "press 0 A");
         Assert.False(door.gameObject.activeSelf);
     }
+
+    // Necropolis is the last Type and a Tier 3 dungeon; both random pickers must be able to draw it.
+    [Fact]
+    public void RandomDungeonPickersCanDrawTheLastTypeNecropolis()
+    {
+        UnityEngine.Random.seed = 5;
+        var drawn = Enumerable.Range(0, 100).Select(i => Dungeon.GetRandomDungeonSettings().Type).ToList();
+        var tier3 = Enumerable.Range(0, 100).Select(i => Dungeon.GetRandomTierDungeonSettings(Dungeon.Tier.Tier3).Type).ToList();
+        Assert.Contains(Dungeon.Type.Necropolis, drawn);
+        Assert.Contains(Dungeon.Type.Necropolis, tier3);
+    }
 }

@@ -1,14 +1,15 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class GauntletTests
 {
-    // Loads "Gauntlet" for a one-player run at section/level and plays through the intro.
-    static PlayerHero Play(int section, int level, float time = 0f)
+    // Loads "Gauntlet" for a run of players (one by default) at section/level and plays through the intro.
+    static PlayerHero Play(int section, int level, float time = 0f, int players = 1)
     {
         ApplicationData.CurrentGameData = new GameData { CurrentGameMode = GameMode.ModeType.Gauntlet, DungeonSection = section, DungeonLevel = level, GauntletTime = time };
-        ApplicationData.CurrentGameData.PlayerGameData = new[] { new PlayerData(0, 0, 0, 0) };
+        ApplicationData.CurrentGameData.PlayerGameData = Enumerable.Range(0, players).Select(i => new PlayerData(i, i, i, i)).ToArray();
         Host.Load("Gauntlet");
         Host.Run("wait 7");
         Assert.Equal(GauntletController.GameState.Game, GauntletController.instance.gameState);
@@ -27,7 +28,7 @@ public class GauntletTests
     {
         while (Object.FindObjectOfType<Door>() != null) Object.FindObjectOfType<Door>().OpenDoor();
         Place(hero, Object.FindObjectOfType<DungeonExit>().transform.position);
-        return Host.Run("press 0 A", "wait 2", "show");
+        return Host.Run("press " + hero.playerId + " A", "wait 2", "show");
     }
 
     [Fact]
@@ -92,5 +93,25 @@ public class GauntletTests
         string slower = WinBossRun(200f);
         Assert.Contains("Victory/Times/Time: 03:2", slower);
         Assert.Contains("Victory/Times/Best: 01:4", slower);
+    }
+
+    // Player p pauses, moves the cursor down to Eject and picks it.
+    static void Eject(int p)
+    {
+        Host.Run("press " + p + " Start", "move " + p + " 0 -1", "wait 0.1", "move " + p + " 0 0", "wait 0.2", "press " + p + " A", "wait 1");
+    }
+
+    [Fact]
+    public void EjectCountsOnlyTheHeroesStillInsideTowardTheLevelsEnd()
+    {
+        Exit(Play(1, 1, 0f, 2));
+        Eject(1);
+        Assert.Equal(2, ApplicationData.CurrentGameData.DungeonLevel);
+
+        Exit(Play(1, 1, 0f, 2));
+        Eject(0);
+        Assert.Equal(1, ApplicationData.CurrentGameData.DungeonLevel);
+        Exit(PlayerSpawnController.instance.currentPlayerHeroes[1]);
+        Assert.Equal(2, ApplicationData.CurrentGameData.DungeonLevel);
     }
 }

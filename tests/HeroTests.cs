@@ -141,6 +141,37 @@ public class HeroTests : System.IDisposable
     }
 
     [Fact]
+    public void ASecondShadowMeldCastWhileMeldedStillEndsWithTheStartingEvade()
+    {
+        Spawn(HeroType.Luna, 3);
+        int evade = hero.Evade;
+        Host.Run("press 0 X", "wait 4.2", "press 0 X", "wait 7");
+        Assert.Equal(evade, hero.Evade);
+    }
+
+    [Fact]
+    public void ColdSlowsTheHerosAttackSpeedUntilItWearsOff()
+    {
+        Spawn(HeroType.Luna);
+        int attackSpeed = hero.AttackSpeed;
+        hero.OnCold(8, Dummy(0, -40));
+        Host.Run("wait 1.1");
+        Assert.True(hero.AttackSpeed < attackSpeed);
+        Host.Run("wait 9");
+        Assert.Equal(attackSpeed, hero.AttackSpeed);
+    }
+
+    [Fact]
+    public void GasketsGunStaysUpForItsTwentySecondLife()
+    {
+        Spawn(HeroType.Gasket);
+        Host.Run("press 0 B", "wait 15");
+        Assert.Single(Object.FindObjectsOfType<GatlingGunAI>());
+        Host.Run("wait 6");
+        Assert.Empty(Object.FindObjectsOfType<GatlingGunAI>());
+    }
+
+    [Fact]
     public void ReginaldStrikesChargesBashesAndCleaves()
     {
         Spawn(HeroType.Reginald);

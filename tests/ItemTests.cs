@@ -96,6 +96,14 @@ public class ItemTests : IDisposable
     }
 
     [Fact]
+    public void TrollTotemRaisesTheHerosMaxHealth()
+    {
+        Spawn(2, null, ItemType.TrollTotem);
+        PlayerHero plain = PlayerSpawnController.instance.currentPlayerHeroes[1];
+        Assert.Equal(plain.MaxHealth + 20, hero.MaxHealth);
+    }
+
+    [Fact]
     public void StormHelmStrikesAMonsterWithBoltsWhenTheHeroIsHit()
     {
         Spawn(1, () => ItemAtlas.instance.GetItem(ItemType.StormHelm).GetComponent<ItemStormHelm>().procChance = 100, ItemType.StormHelm);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Pathfinding;
 using UnityEngine;
 using Xunit;
 
@@ -138,5 +139,64 @@ public class MonsterTests
         for (int i = 0; i < 40 && hero.Health == hero.MaxHealth; i++)
             Host.Run("wait 0.1");
         Assert.True(hero.Health < hero.MaxHealth);
+    }
+
+    // Each path a navigator follows adds 100 to its nodes; a chase that ends in death must take all of it off again.
+    [Fact]
+    public void AMonsterThatChasedTheHeroAndDiedLeavesNoPathPenaltyOnTheGrid()
+    {
+        PlayerHero hero = StartGauntlet();
+        AISpawnController.instance.RemoveAllSpawnedAI();
+        AISpawnController.instance.SpawnMonster(Monster.MonsterType.Skeleton_Warrior, hero.transform.position + new Vector3(30f, 0f, 0f), AISpawnController.DungeonAiTeamId);
+        hero.Health = 10000;
+        Host.Run("wait 10");
+        Monsters().Single().OnDead();
+        Host.Run("wait 0.1");
+        Assert.All(AstarPath.active.astarData.gridGraph.nodes, n => Assert.Equal(0u, n.Penalty));
+    }
+
+    // Seed 1's zone 2 is still shut (its walls are off), so its nodes have open ground all round. The carrier
+    // dies, its dropped bomb drifts off, and the bolts start 24 units around the bomb where it went off.
+    [Fact]
+    public void AKoboldBoomersDroppedBombSendsItsLightningOutFromWhereTheBombWent()
+    {
+        StartGauntlet(new GameData { GameSeed = 1, CurrentGameMode = GameMode.ModeType.Gauntlet });
+        AISpawnController.instance.RemoveAllSpawnedAI();
+        Random.seed = 2;
+        Vector3 spot = DungeonEnvironmentBuilder.instance.dungeonData.dungeonZones[2].nodes[7].WorldPosition;
+        AISpawnController.instance.SpawnMonster(Monster.MonsterType.Kobold_Boomer, spot, AISpawnController.DungeonAiTeamId);
+        Host.Run("wait 0.1");
+        Monsters().Single().OnDead();
+        Vector3 bomb = Vector3.zero;
+        for (int i = 0; i < 120 && Object.FindObjectOfType<BoomerBombShockAttack>() != null; i++)
+        {
+            bomb = Object.FindObjectOfType<BoomerBombShockAttack>().transform.position;
+            Host.Run("wait 0.05");
+        }
+        LightningParentAttack[] bolts = Object.FindObjectsOfType<LightningParentAttack>();
+        Assert.Equal(4, bolts.Length);
+        Assert.All(bolts, b => Assert.InRange(Vector3.Distance(b.transform.position, bomb), 23f, 25f));
+    }
+
+    // The monster first aggroes on a, then b and c hurt it less; once a dies it turns on the one that hurt it most.
+    [Fact]
+    public void AMonsterWhoseTargetDiesTurnsOnTheEnemyWithTheHighestAggro()
+    {
+        PlayerHero hero = StartGauntlet();
+        AISpawnController.instance.RemoveAllSpawnedAI();
+        AISpawnController.instance.SpawnMonster(Monster.MonsterType.Skeleton_Warrior, hero.transform.position + new Vector3(30f, 0f, 0f), hero.TeamId);
+        Host.Run("wait 0.1");
+        AIBase monster = Monsters().Single();
+        GameCharacter a = Host.Dummy(monster.transform.position + new Vector3(0f, 20f, 0f));
+        GameCharacter b = Host.Dummy(monster.transform.position + new Vector3(20f, 0f, 0f));
+        GameCharacter c = Host.Dummy(monster.transform.position + new Vector3(0f, -20f, 0f));
+        Host.Run("wait 0.1");
+        monster.DealDamage(8, a, a.transform.position);
+        monster.DealDamage(2, b, b.transform.position);
+        monster.DealDamage(5, c, c.transform.position);
+        Assert.Same(a.gameObject, monster.curAggroTarget.targetObj);
+        a.OnDead();
+        Host.Run("wait 1.1");
+        Assert.Same(c.gameObject, monster.curAggroTarget.targetObj);
     }
 }
