@@ -300,7 +300,7 @@ public class AISpawnController : MonoBehaviour
         int monstersSpawned = _spawnCount == 0 ? Random.Range(1, playerCount) : _spawnCount;
         Vector2 timers = _spawnTimerRange == Vector2.zero ? new Vector2(1, 2) : _spawnTimerRange;
         _spawnNode.nodeFeatureType = DungeonNode.NodeFeatureType.AISpawnPoint;
-        GameObject newPortalObj = Instantiate(portalPrefab, _spawnNode.WorldPosition, Quaternion.identity) as GameObject;
+        GameObject newPortalObj = Instantiate(portalPrefab, _spawnNode.WorldPosition, Quaternion.identity);
         // Parented under the dungeon root so it goes away with the dungeon.
         newPortalObj.transform.SetParent(DungeonEnvironmentBuilder.instance.currentDungeonRootObj.transform);
         Portal newPortal = newPortalObj.GetComponent<Portal>();

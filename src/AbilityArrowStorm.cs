@@ -174,7 +174,7 @@ public class AbilityArrowStorm : Ability
 
         GameObject attackPrefab = frostArrow ? frostArrowAttackPrefab : arrowAttackPrefab;
 
-        GameObject newObj = Instantiate(attackPrefab, ((Vector3)playerHero.transform.position) + spawnPos, Quaternion.Euler(rot)) as GameObject;
+        GameObject newObj = Instantiate(attackPrefab, playerHero.transform.position + spawnPos, Quaternion.Euler(rot));
         AttackBase attack = newObj.GetComponent<AttackBase>();
 
         List<AttackEffect> effects = new List<AttackEffect>();

@@ -123,7 +123,7 @@ public class AbilityBash : Ability
         }
 
         //spawn new attack
-        curAttackObj = Instantiate(attackObj, transform.position, rot) as GameObject;
+        curAttackObj = Instantiate(attackObj, transform.position, rot);
 
         //collect any attack effects : items/properties etc..
         List<AttackEffect> attackEffects = new List<AttackEffect>();

@@ -74,7 +74,7 @@ public class AbilityBasicAttackCosmos : Ability
 
         // The attack spawns 10 units ahead of the hero, unrotated and not parented, so it does not
         // follow the hero.
-        GameObject attackObj = Instantiate(attackPrefab, playerHero.transform.position +((Vector3)dirPoint * 10f), Quaternion.Euler(attackRot)) as GameObject;
+        GameObject attackObj = Instantiate(attackPrefab, playerHero.transform.position +((Vector3)dirPoint * 10f), Quaternion.Euler(attackRot));
         AttackBase attack = attackObj.GetComponent<AttackBase>();
 
         //Passive

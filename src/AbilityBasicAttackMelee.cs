@@ -11,7 +11,7 @@ public class AbilityBasicAttackMelee : AbilityBasicAttack {
         Vector3 rot = Vector3.zero;
 
         // Spawns 10 units from the hero in the facing direction, never rotated.
-        GameObject attack = Instantiate(attackPrefab, playerHero.transform.position + (Vector3)spawnPos * 10, Quaternion.Euler(rot)) as GameObject;
+        GameObject attack = Instantiate(attackPrefab, playerHero.transform.position + (Vector3)spawnPos * 10, Quaternion.Euler(rot));
         AttackBase attackBase = attack.GetComponent<AttackBase>();
 
         if(playerHero.passiveAbility.passiveType == AbilityPassive.PassiveType.Attack)

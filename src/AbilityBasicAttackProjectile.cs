@@ -43,7 +43,7 @@ public class AbilityBasicAttackProjectile : AbilityBasicAttack {
         }
 
         // A facing outside the four leaves the spawn at the hero with only the accuracy rotation.
-        GameObject attack = Instantiate(attackPrefab, spawnPos, Quaternion.Euler(rot)) as GameObject;
+        GameObject attack = Instantiate(attackPrefab, spawnPos, Quaternion.Euler(rot));
 
         AttackBase attackBase = attack.GetComponent<AttackBase>();
 

@@ -80,7 +80,7 @@ public class AbilityBattleCry : Ability
 		playerHero.abilityInProgress = true;
 		playerHero.playerAnimator.animations.SetAnimation (GameCharacterAnimator.AnimationAction.Ability4, GameCharacterAnimator.AnimationType.Arm, null);
 		AudioSourceManager.instance.PlayAudio (fxBattleCry, AudioSourceManager.MixerType.FX);
-		GameObject newBattleCry = Instantiate (battleCryPrefab, transform.position, Quaternion.identity) as GameObject;
+		GameObject newBattleCry = Instantiate (battleCryPrefab, transform.position, Quaternion.identity);
 		// Parented to this ability so the effect moves with the hero.
 		newBattleCry.transform.SetParent (transform);
 		newBattleCry.GetComponent<WarcryParent> ().InitWarcry (playerHero, HealthBonus(abilityLevel), DamageReduction(abilityLevel));

@@ -191,7 +191,7 @@ public class AbilityBombingRun : Ability
 			// Each component is drawn from -1 to 1, so the push ranges from 0 to about 3535 (2500
 			// × 1.41) in a random direction.
 			Vector2 bombDir = new Vector2 (Random.Range (-1.0f, 1.0f), Random.Range (-1.0f, 1.0f));
-			GameObject newBomb = Instantiate (bombAttackPrefab, playerHero.transform.position, Quaternion.identity) as GameObject;
+			GameObject newBomb = Instantiate (bombAttackPrefab, playerHero.transform.position, Quaternion.identity);
 			newBomb.GetComponent<Rigidbody2D> ().AddForce (bombDir * 2500.0f);
 
 			List<AttackEffect> allEffects = new List<AttackEffect> ();

@@ -84,7 +84,7 @@ public class AbilityBubble : AbilityPassive {
         {
             playerHero.gameCharacterAudio.PlayPlayerAbilityAudio(GameCharacterAudio.Clip.Ability1, playerHero.heroType);
             AudioSourceManager.instance.PlayAudio(fxBubble, AudioSourceManager.MixerType.FX);
-            GameObject reflectParticle = Instantiate(bubblePrefab, playerHero.transform.position, Quaternion.identity) as GameObject;
+            GameObject reflectParticle = Instantiate(bubblePrefab, playerHero.transform.position, Quaternion.identity);
             // Parented so the effect follows the hero.
             reflectParticle.transform.SetParent(playerHero.transform);
             attack.ReflectAttack(playerHero.TeamId, playerHero.GetComponent<Collider2D>(), playerHero.GetComponent<GameCharacter>());

@@ -125,7 +125,7 @@ public class AbilityCharge : Ability {
 		// Any hitbox left from an earlier cast is removed before a new one is spawned.
 		if (curAttackObj != null) Destroy(curAttackObj);
 		
-		curAttackObj = Instantiate(attackObj, transform.position, Quaternion.identity) as GameObject;
+		curAttackObj = Instantiate(attackObj, transform.position, Quaternion.identity);
 
 		List<AttackEffect> attackEffects = new List<AttackEffect>();
 		attackEffects.AddRange(playerHero.GetItemAbilityEffects());

@@ -67,7 +67,7 @@ public class AbilityCleave : Ability {
 
 		if (curAttackObj != null) Destroy(curAttackObj);
 		
-		curAttackObj = Instantiate(attackObj, transform.position, Quaternion.identity) as GameObject;
+		curAttackObj = Instantiate(attackObj, transform.position, Quaternion.identity);
 		// A square of 10*2+6 = 26 units per side, centred on this object.
 		curAttackObj.GetComponent<BoxCollider2D>().size =	new Vector2(10*2+6, 10*2+6);
 

@@ -155,7 +155,7 @@ public class AbilityDivineAura : AbilityPassive
           
 
 
-            GameObject auraEffectObj = Instantiate(divineAuraEffect, charObj.transform.position, Quaternion.identity) as GameObject;
+            GameObject auraEffectObj = Instantiate(divineAuraEffect, charObj.transform.position, Quaternion.identity);
             // Parenting makes the effect follow the character and be destroyed with it.
             auraEffectObj.transform.SetParent(charObj.transform);
 

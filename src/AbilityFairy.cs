@@ -134,7 +134,7 @@ public class AbilityFairy : Ability {
 
         int realDamage = Damage(playerHero.Damage, abilityLevel);
         int moveAmt = 3;
-        curFairyObj = Instantiate(fairyPrefab, spawnPos, Quaternion.Euler(rot)) as GameObject;
+        curFairyObj = Instantiate(fairyPrefab, spawnPos, Quaternion.Euler(rot));
         List<AttackEffect> effects = new List<AttackEffect>();
         // Item ability effects come before character attack effects in the array.
         effects.AddRange(playerHero.GetItemAbilityEffects());

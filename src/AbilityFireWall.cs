@@ -95,7 +95,7 @@ public class AbilityFireWall : Ability
 			attackPos = playerHero.transform.position + (Vector3)curDirPoint * 48;
 		}
 	
-		GameObject newFire = Instantiate (abilityAttackFirePrefab, attackPos, Quaternion.identity) as GameObject;
+		GameObject newFire = Instantiate (abilityAttackFirePrefab, attackPos, Quaternion.identity);
 
 		int damage = Damage(playerHero.Damage, abilityLevel);
 

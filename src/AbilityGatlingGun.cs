@@ -85,7 +85,7 @@ public class AbilityGatlingGun : Ability
 		} else {
 			spawnPos = new Vector3 (-12.0f, -6.0f, 0.0f);
 		}
-		curGatlingGunObj = Instantiate (gatlingGunPrefab, playerHero.transform.position + spawnPos, Quaternion.identity) as GameObject;
+		curGatlingGunObj = Instantiate (gatlingGunPrefab, playerHero.transform.position + spawnPos, Quaternion.identity);
 
 		// asgin variables
 		GatlingGunAI curGatAttack = curGatlingGunObj.GetComponent<GatlingGunAI> ();

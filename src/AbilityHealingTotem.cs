@@ -71,7 +71,7 @@ public class AbilityHealingTotem : Ability {
 		if(curTotemObj != null){
 			curTotemObj.GetComponent<GameCharacter>().OnDead(null);
 		}
-		curTotemObj = Instantiate(totemPrefab, playerHero.characterCenterTransform.position, Quaternion.identity) as GameObject;
+		curTotemObj = Instantiate(totemPrefab, playerHero.characterCenterTransform.position, Quaternion.identity);
 		int heal = TotemHeal(abilityLevel);
 		int hp = TotemHp(abilityLevel);
 		// Heal and health are fixed at drop time, so later level changes do not affect a totem

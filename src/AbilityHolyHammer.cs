@@ -228,7 +228,7 @@ public class AbilityHolyHammer : Ability
 
 		holyHammerSprites = new List<SpriteRenderer> ();
 		for (int i = 0; i < newHolyHammers.Length; i++) {
-			newHolyHammers[i] = Instantiate(hammerPrefab, transform.position, Quaternion.Euler(hammerRotations[i])) as GameObject;
+			newHolyHammers[i] = Instantiate(hammerPrefab, transform.position, Quaternion.Euler(hammerRotations[i]));
 			// Pushes each hammer 20 units out along its own rotated up axis before parenting, so
 			// the hammers ring the root.
 			newHolyHammers[i].transform.Translate(new Vector3(0,20,0));

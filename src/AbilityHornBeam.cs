@@ -73,7 +73,7 @@ public class AbilityHornBeam : Ability {
         AudioSourceManager.instance.PlayAudio(fxHornBeam, AudioSourceManager.MixerType.FX);
         float laststingTime = Duration(abilityLevel);
         // Spawned 10 units above the hero, then parented after init so it moves with the hero.
-        GameObject hornBeam = Instantiate(hornBeamAttackPrefab, playerHero.transform.position + new Vector3(0, 10, 0), Quaternion.identity) as GameObject;
+        GameObject hornBeam = Instantiate(hornBeamAttackPrefab, playerHero.transform.position + new Vector3(0, 10, 0), Quaternion.identity);
         hornBeam.GetComponent<HornBeamAttack>().InitHornBeam(playerHero, FriendCount(abilityLevel), laststingTime);
         hornBeam.transform.parent = playerHero.transform;
     }

@@ -109,7 +109,7 @@ public class AbilityMoltenGolem : Ability
 		}else {
 			spawnPos = playerHero.characterCenterTransform.position + new Vector3(-12,0,0);
 		}
-		GameObject newMeteor = Instantiate (meteorEffect, spawnPos, Quaternion.identity) as GameObject;
+		GameObject newMeteor = Instantiate (meteorEffect, spawnPos, Quaternion.identity);
 		// The meteor falls for about 0.5 s before impact.
 		float meteorTimer = 0.5f;
 		while (meteorTimer > 0) {
@@ -123,7 +123,7 @@ public class AbilityMoltenGolem : Ability
 		}
 		
 		int meteorExplosDamage = MeteorDamage(playerHero.Damage, abilityLevel);
-		GameObject newExplos = Instantiate (explosionPrefab, spawnPos, Quaternion.identity) as GameObject;
+		GameObject newExplos = Instantiate (explosionPrefab, spawnPos, Quaternion.identity);
 		AttackBase meteorAttack = newExplos.GetComponent<AttackBase> ();
 
 		List<AttackEffect> attackEffects = new List<AttackEffect>();
@@ -146,7 +146,7 @@ public class AbilityMoltenGolem : Ability
 		yield return new WaitForSeconds (0.85f);
 
 		// The golem spawns 6.5 units below the impact point.
-		curMoltenGolemObj = Instantiate (moltemGolemMonsterPrefab, spawnPos + new Vector3 (0, -6.5f, 0), Quaternion.identity) as GameObject;
+		curMoltenGolemObj = Instantiate (moltemGolemMonsterPrefab, spawnPos + new Vector3 (0, -6.5f, 0), Quaternion.identity);
 
 		GameCharacter golemCharacter = curMoltenGolemObj.GetComponent<GameCharacter> ();
 		golemCharacter.Health = GolemHealth (abilityLevel);

@@ -37,10 +37,10 @@ public class AbilityOldStomp : Ability {
 		// Zero damage and a single Stun effect at inflictRate 100 for 2 s, with the hero's
 		// collider passed as the attacker collider.
 		AttackEffect[] _attackEffects = new AttackEffect[] { new AttackEffect { effectType = AttackEffectType.Stun, inflictRate = 100, duration = 2f } };
-		attackBase.Initialise(playerHero, playerHero.GetComponent<Collider2D>() as Collider2D, 0, playerHero.TeamId, _attackEffects);
+		attackBase.Initialise(playerHero, playerHero.GetComponent<Collider2D>(), 0, playerHero.TeamId, _attackEffects);
 
 		// An Animator is required on a child; it stays hidden until the first stomp.
-		animator = GetComponentInChildren<Animator>() as Animator;
+		animator = GetComponentInChildren<Animator>();
 		animator.StopPlayback();
 		animator.gameObject.SetActive(false);
 	}

@@ -93,7 +93,7 @@ public class AbilityPhoenix : Ability {
 		if(curPhoenixObj != null){
 			Destroy(curPhoenixObj);
 		}
-		curPhoenixObj = Instantiate(abilityAttackPhoenixPrefab, spawnPos, Quaternion.Euler(spawnRot)) as GameObject;
+		curPhoenixObj = Instantiate(abilityAttackPhoenixPrefab, spawnPos, Quaternion.Euler(spawnRot));
 		List<AttackEffect> effects = new List<AttackEffect>();
 		effects.AddRange(playerHero.GetItemAbilityEffects());
 		effects.AddRange(playerHero.GetCharacterAttackEffects());

@@ -135,7 +135,7 @@ public class AbilityStomp : Ability
 				int destroyTime = 4;
 				int totalPierce = 2;
 
-				GameObject newStomp = Instantiate (stompPrefab, spawnPos, Quaternion.identity) as GameObject;
+				GameObject newStomp = Instantiate (stompPrefab, spawnPos, Quaternion.identity);
 				List<AttackEffect> allEffects = new List<AttackEffect> ();
 				allEffects.AddRange (playerHero.GetItemAbilityEffects ());
 				allEffects.AddRange (playerHero.GetCharacterAttackEffects ());

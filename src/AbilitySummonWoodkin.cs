@@ -82,7 +82,7 @@ public class AbilitySummonWoodkin : Ability {
 		Vector3[] spawnPositions = new Vector3[4] { new Vector3(0f, 6f, 0f), new Vector3(0f, -6f, 0f), new Vector3(6f, 0f, 0f), new Vector3(-6f, 0f, 0f) };
 		curWoodkins = new GameObject[WoodkinCount(abilityLevel)];
 		for(int i = 0; i < curWoodkins.Length; i++){
-			curWoodkins[i] = Instantiate(woodkinPrefab, playerHero.transform.position + spawnPositions[i], Quaternion.identity) as GameObject;
+			curWoodkins[i] = Instantiate(woodkinPrefab, playerHero.transform.position + spawnPositions[i], Quaternion.identity);
 			GameCharacter enemy = curWoodkins[i].GetComponent<GameCharacter>();
 			enemy.Health = WoodkinHp(abilityLevel);
 			enemy.MaxHealth = enemy.Health;

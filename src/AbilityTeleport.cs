@@ -93,18 +93,18 @@ public class AbilityTeleport : Ability {
                     if (DungeonAstarController.instance.IsPointWalkable(allHits[i].point))
                     {
                         // teleportEffects is indexed by TeamId and needs an entry for each team.
-                        Instantiate(teleportEffects[((int)playerHero.TeamId)], playerHero.transform.position, Quaternion.identity);
+                        Instantiate(teleportEffects[playerHero.TeamId], playerHero.transform.position, Quaternion.identity);
                         playerHero.transform.position = allHits[i].point;
-                        Instantiate(teleportEffects[((int)playerHero.TeamId)], playerHero.transform.position, Quaternion.identity);
+                        Instantiate(teleportEffects[playerHero.TeamId], playerHero.transform.position, Quaternion.identity);
                         break;
                     }
                 }
                 else
                 {
-                    Instantiate(teleportEffects[((int)playerHero.TeamId)], playerHero.transform.position, Quaternion.identity);
+                    Instantiate(teleportEffects[playerHero.TeamId], playerHero.transform.position, Quaternion.identity);
                     // Without a controller, the farthest hit is taken with no walkability check.
                     playerHero.transform.position = allHits[0].point;
-                    Instantiate(teleportEffects[((int)playerHero.TeamId)], playerHero.transform.position, Quaternion.identity);
+                    Instantiate(teleportEffects[playerHero.TeamId], playerHero.transform.position, Quaternion.identity);
                     break;
                 }
 

@@ -80,7 +80,7 @@ public class AbilityThrow : Ability
             spawnRot = new Vector3(0f, 0f, 90f);
         }
 
-        GameObject throwObj = Instantiate(throwAttackPrefab, spawnPos, Quaternion.Euler(spawnRot)) as GameObject;
+        GameObject throwObj = Instantiate(throwAttackPrefab, spawnPos, Quaternion.Euler(spawnRot));
 
         List<AttackEffect> effects = new List<AttackEffect>();
         effects.AddRange(playerHero.GetItemAbilityEffects());

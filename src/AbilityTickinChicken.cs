@@ -86,7 +86,7 @@ public class AbilityTickinChicken : Ability
 		// Passed unchanged to ChickenBombAttack.Initialise as its countdown.
 		int countDown = 15;
 
-		GameObject newChicken = Instantiate (chickenPrefab, playerHero.transform.position + spawnPos, Quaternion.identity) as GameObject;
+		GameObject newChicken = Instantiate (chickenPrefab, playerHero.transform.position + spawnPos, Quaternion.identity);
 
 		List<AttackEffect> allEffects = new List<AttackEffect> ();
 		allEffects.AddRange (playerHero.GetItemAbilityEffects ());

@@ -148,7 +148,7 @@ public class AbilityTrailBlaze : Ability {
 			particleRot = -90f;
 		}
 		// chargeEffects is indexed by team id, so it needs one entry per team.
-		GameObject newParticle = Instantiate(chargeEffects[playerHero.TeamId], particleSpawnPos, Quaternion.Euler(new Vector3(0f, 0f, particleRot))) as GameObject;
+		GameObject newParticle = Instantiate(chargeEffects[playerHero.TeamId], particleSpawnPos, Quaternion.Euler(new Vector3(0f, 0f, particleRot)));
         // Parented to the hero so the effect moves with it.
         newParticle.transform.parent = playerHero.transform;
 
@@ -183,7 +183,7 @@ public class AbilityTrailBlaze : Ability {
 		// 19.2 and 28.8. A zero distance places none.
 		for(float i = 0f; i < _chargeDistance; i += 9.6f){
 			Vector3 spawnPos = Vector3.Lerp(chargeStartPos, chargeEndPos, (1f/_chargeDistance) * i);
-			GameObject newFireObj = Instantiate(abilityAttackFirePrefab, spawnPos, Quaternion.identity) as GameObject;
+			GameObject newFireObj = Instantiate(abilityAttackFirePrefab, spawnPos, Quaternion.identity);
 			// Sets the DestroySelf timer to abilityLevel + 2, e.g. 5 at level 3.
 			newFireObj.GetComponent<SelfDestroy>().timer = abilityLevel + 2;
 			

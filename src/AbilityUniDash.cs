@@ -178,7 +178,7 @@ public class AbilityUniDash : Ability
             Destroy(curAttackObj);
         }
         // Only one hitbox per ability exists at a time; a leftover one is removed first.
-        curAttackObj = Instantiate(attackObj, transform.position, Quaternion.identity) as GameObject;
+        curAttackObj = Instantiate(attackObj, transform.position, Quaternion.identity);
         List<AttackEffect> attackEffects = new List<AttackEffect>();
         attackEffects.AddRange(playerHero.GetItemAbilityEffects());
         attackEffects.AddRange(playerHero.GetCharacterAttackEffects());
@@ -267,7 +267,7 @@ public class AbilityUniDash : Ability
             effectRot = -90f;
         }
 
-        GameObject newUniDashEffect = Instantiate(uniDashPrefab, effectSpawnPos, Quaternion.Euler(new Vector3(0f,0f,effectRot))) as GameObject;
+        GameObject newUniDashEffect = Instantiate(uniDashPrefab, effectSpawnPos, Quaternion.Euler(new Vector3(0f,0f,effectRot)));
         // For a 48 unit dash this passes 48 * 0.5 - 12 = 12.
         newUniDashEffect.GetComponent<UniDashEffect>().InitUnidash(chargeDistance * 0.5f - 12f);
 

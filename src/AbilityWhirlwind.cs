@@ -250,7 +250,7 @@ public class AbilityWhirlwind : Ability
         }
 
         //spawn new attack
-        curAttackObj = Instantiate(attackObj, transform.position, Quaternion.identity) as GameObject;
+        curAttackObj = Instantiate(attackObj, transform.position, Quaternion.identity);
 
         //collect any attack effects :
         List<AttackEffect> attackEffects = new List<AttackEffect>();

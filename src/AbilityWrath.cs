@@ -95,7 +95,7 @@ public class AbilityWrath : Ability
 		float stunDuration = StunDuration (abilityLevel);
 		int hitRepeat = 20;
 		int numBeams = 6;
-		GameObject newWrath = Instantiate (wrathPrefab, attackPos, Quaternion.identity) as GameObject;
+		GameObject newWrath = Instantiate (wrathPrefab, attackPos, Quaternion.identity);
 		
 		List<AttackEffect> attackEffects = new List<AttackEffect>();
 		attackEffects.AddRange(playerHero.GetItemAbilityEffects());

@@ -23,7 +23,7 @@ public class ActivityFeedController : MonoBehaviour
         // With two panels already shown, the next one sits at y - 26.
         int offset = activeFeedPanels.Count * -13;
         Vector3 newPos = new Vector3(transform.position.x, transform.position.y + offset, transform.position.z);
-        GameObject panel = (GameObject)Instantiate(feedPanelPrefab, newPos, Quaternion.identity);
+        GameObject panel = Instantiate(feedPanelPrefab, newPos, Quaternion.identity);
         // SetParent keeps the world position, so the offset applied above is preserved.
         panel.transform.SetParent(transform);
         

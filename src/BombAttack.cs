@@ -43,7 +43,7 @@ public class BombAttack : MonoBehaviour {
 		CameraShake.instance.ShakeCamera(0.5f);
 		AudioSourceManager.instance.PlayAudio(fxExplosion, AudioSourceManager.MixerType.FX);
 
-		GameObject newExplos = Instantiate(explosionAttack, transform.position, Quaternion.identity) as GameObject;
+		GameObject newExplos = Instantiate(explosionAttack, transform.position, Quaternion.identity);
 		newExplos.GetComponent<AttackBase>().Initialise(gameCharacter, attackerCol, explosionDamage, teamId, attackEffects, true);
 		Destroy(gameObject);
 	}

@@ -68,7 +68,7 @@ public class BombShockAttack : BombAttack {
 
 			int lengthOfBolt = 5;
 
-			GameObject lightBolt = Instantiate(explosionAttack, spawnPos, Quaternion.Euler(eulerAngles)) as GameObject;
+			GameObject lightBolt = Instantiate(explosionAttack, spawnPos, Quaternion.Euler(eulerAngles));
 			// Bolts use team -1 and length 5 whatever teamId Initialise stored.
 			lightBolt.GetComponent<LightningParentAttack>().InitiateLightning(gameCharacter, -1, explosionDamage, lengthOfBolt, dir);
 		}

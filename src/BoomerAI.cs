@@ -23,7 +23,7 @@ public class BoomerAI : AIBase {
 	public override void Start()
 	{
 		base.Start();
-		curBombObj = Instantiate(bombPrefab, characterCenterTransform.position, Quaternion.identity) as GameObject;
+		curBombObj = Instantiate(bombPrefab, characterCenterTransform.position, Quaternion.identity);
 		curBombObj.transform.SetParent(transform);
 		curBombObj.GetComponent<BoomerBombAnimate>().Initiate(explosionTime, this, animator);
 	}

@@ -59,7 +59,7 @@ public class BoomerBombAttack : MonoBehaviour {
 		
 		CameraShake.instance.ShakeCamera(0.5f);
 
-		GameObject newExplos = Instantiate(explosionAttack, transform.position, Quaternion.identity) as GameObject;
+		GameObject newExplos = Instantiate(explosionAttack, transform.position, Quaternion.identity);
 		newExplos.GetComponent<AttackBase>().Initialise(gameCharacter, attackerCol, explosionDamage, teamId, attackEffects, true);
 		Destroy(gameObject);
 	}   

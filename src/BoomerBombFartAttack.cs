@@ -17,7 +17,7 @@ public class BoomerBombFartAttack : BoomerBombAttack {
 	private void Fart () {
 		CameraShake.instance.ShakeCamera(0.5f);
 		
-		GameObject fartAttackObj = Instantiate(explosionAttack, transform.position, Quaternion.identity) as GameObject;
+		GameObject fartAttackObj = Instantiate(explosionAttack, transform.position, Quaternion.identity);
 		// The explosionAttack prefab must carry a FartCloudAttack for this override.
 		fartAttackObj.GetComponent<FartCloudAttack>().Initiate(gameCharacter, -1, 3f, 25);
 

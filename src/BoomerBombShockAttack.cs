@@ -59,7 +59,7 @@ public class BoomerBombShockAttack : BoomerBombAttack {
 
 			int lengthOfBolt = 5;
 
-			GameObject lightBolt = Instantiate(explosionAttack, spawnPos, Quaternion.Euler(eulerAngles)) as GameObject;
+			GameObject lightBolt = Instantiate(explosionAttack, spawnPos, Quaternion.Euler(eulerAngles));
 			// Each bolt gets team -1, length 5 and the bomb's explosion damage.
 			lightBolt.GetComponent<LightningParentAttack>().InitiateLightning(gameCharacter, -1, explosionDamage, lengthOfBolt, dir);
 		}

@@ -109,7 +109,7 @@ public class ChickenBombAttack : MonoBehaviour
 		CameraShake.instance.ShakeCamera (0.5f);
 
 		//make attack object
-		GameObject attackObject = Instantiate(explosionAttack, transform.position, Quaternion.identity) as GameObject;
+		GameObject attackObject = Instantiate(explosionAttack, transform.position, Quaternion.identity);
 		AttackBase attack = attackObject.GetComponent<AttackBase>();
 		attack.Initialise(gameCharacter, playerCol, explosionDamage, teamId, attackEffects, true);
 

@@ -117,7 +117,7 @@ public class CombatTextController : MonoBehaviour
 
     GameObject GetNewTextObject()
     {
-        GameObject newTextObj = Instantiate(combatTextPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject newTextObj = Instantiate(combatTextPrefab, Vector3.zero, Quaternion.identity);
         // Destroyed Unity objects compare equal to null, so pruning them here keeps the list from
         // holding every text ever spawned.
         activeTextObjs.RemoveAll(obj => obj == null);

@@ -68,7 +68,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
     {
         // Each floor tile picks a random variant. Every DungeonTile in the copy takes the level's
         // environment type.
-        GameObject floorTileObj = Instantiate(dungeonTileSet.FloorTileObjs[UnityEngine.Random.Range(0, dungeonTileSet.FloorTileObjs.Length)], Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject floorTileObj = Instantiate(dungeonTileSet.FloorTileObjs[UnityEngine.Random.Range(0, dungeonTileSet.FloorTileObjs.Length)], Vector3.zero, Quaternion.identity);
         DungeonTile[] tiles = floorTileObj.GetComponentsInChildren<DungeonTile>();
         for (int i = 0; i < tiles.Length; i++)
         {
@@ -81,7 +81,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
     {
         // FloorOverhangType is cast straight to an array index. The enum order must match the
         // order of FloorOverhangObjs.
-        GameObject floorOverhangTileObj = Instantiate(dungeonTileSet.FloorOverhangObjs[(int)overHangType], Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject floorOverhangTileObj = Instantiate(dungeonTileSet.FloorOverhangObjs[(int)overHangType], Vector3.zero, Quaternion.identity);
         DungeonTile[] tiles = floorOverhangTileObj.GetComponentsInChildren<DungeonTile>();
         for (int i = 0; i < tiles.Length; i++)
         {
@@ -94,7 +94,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
     {
         // A vertical door uses DoorObjs[1], and a horizontal door uses DoorObjs[0].
         int index = verticalDoor ? 1 : 0;
-        GameObject floorDoorObj = Instantiate(dungeonTileSet.DoorObjs[index], Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject floorDoorObj = Instantiate(dungeonTileSet.DoorObjs[index], Vector3.zero, Quaternion.identity);
         DungeonTile[] tiles = floorDoorObj.GetComponentsInChildren<DungeonTile>();
         for(int i = 0;i < tiles.Length;i++)
         {
@@ -106,7 +106,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
     GameObject GetDoorFloorTile(Dungeon.Type environmentType, Direction direction)
     {
         int index = DirectionHelper.DirectionToIndex(direction);
-        GameObject floorDoorObj = Instantiate(dungeonTileSet.DoorFloorObj[index], Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject floorDoorObj = Instantiate(dungeonTileSet.DoorFloorObj[index], Vector3.zero, Quaternion.identity);
         DungeonTile[] tiles = floorDoorObj.GetComponentsInChildren<DungeonTile>();
         for (int i = 0; i < tiles.Length; i++)
         {
@@ -119,7 +119,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
     {
         // DoorOverhangType is cast straight to an array index. The enum order must match the order
         // of DoorOverhangObjs.
-        GameObject doorOverhangTileObj = Instantiate(dungeonTileSet.DoorOverhangObjs[(int)overHangType], Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject doorOverhangTileObj = Instantiate(dungeonTileSet.DoorOverhangObjs[(int)overHangType], Vector3.zero, Quaternion.identity);
         DungeonTile[] tiles = doorOverhangTileObj.GetComponentsInChildren<DungeonTile>();
         for (int i = 0; i < tiles.Length; i++)
         {
@@ -132,7 +132,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
     {
         // East uses DoorWallObj[0], and every other direction uses index 1.
         int index = direction == Direction.East ? 0 : 1;
-        GameObject doorWallObj = Instantiate(dungeonTileSet.DoorWallObj[index], Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject doorWallObj = Instantiate(dungeonTileSet.DoorWallObj[index], Vector3.zero, Quaternion.identity);
         DungeonTile[] tiles = doorWallObj.GetComponentsInChildren<DungeonTile>();
         for (int i = 0; i < tiles.Length; i++)
         {
@@ -143,7 +143,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
 
     GameObject GetWallTop(Dungeon.Type environmentType)
     {
-        GameObject wallTopObj = Instantiate(dungeonTileSet.WallTopObjs[UnityEngine.Random.Range(0, dungeonTileSet.WallTopObjs.Length)], Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject wallTopObj = Instantiate(dungeonTileSet.WallTopObjs[UnityEngine.Random.Range(0, dungeonTileSet.WallTopObjs.Length)], Vector3.zero, Quaternion.identity);
         DungeonTile[] tiles = wallTopObj.GetComponentsInChildren<DungeonTile>();
         for (int i = 0; i < tiles.Length; i++)
         {
@@ -165,7 +165,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
         {
             index = 0;
         }
-        GameObject wallHorzObj = Instantiate(dungeonTileSet.WallHorizontalObjs[index], Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject wallHorzObj = Instantiate(dungeonTileSet.WallHorizontalObjs[index], Vector3.zero, Quaternion.identity);
         DungeonTile[] tiles = wallHorzObj.GetComponentsInChildren<DungeonTile>();
         for (int i = 0; i < tiles.Length; i++)
         {
@@ -442,7 +442,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
                     // Empty tiles go under the EmptyTiles root, not a zone, so closing zones never
                     // hides them.
                     tilePos.z = 0f;
-                    GameObject emptyTileObj = Instantiate(GetEmptyTile(), tilePos, Quaternion.identity) as GameObject;
+                    GameObject emptyTileObj = Instantiate(GetEmptyTile(), tilePos, Quaternion.identity);
                     emptyTileObj.name = debugString + "Empty - 1";
                     emptyTileObj.transform.SetParent(emptyTilesRootObj.transform);
                 }
@@ -685,7 +685,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
                                 !IsNeighbourNodeType(neighbourNodes, Direction.SouthEast, DungeonNode.NodeType.Door))
                             {
                                 tilePos.z = 0f;
-                                GameObject emptyTile = Instantiate(GetEmptyTile(), tilePos, Quaternion.identity) as GameObject;
+                                GameObject emptyTile = Instantiate(GetEmptyTile(), tilePos, Quaternion.identity);
                                 emptyTile.name = debugString + "Empty - 2";
                                 emptyTile.transform.SetParent(emptyTilesRootObj.transform);
                             }
@@ -703,7 +703,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
                                 bool westEmpty = IsNeighbourNodeType(neighbourNodes, Direction.West, DungeonNode.NodeType.Empty);
                                 bool southEmpty = IsNeighbourNodeType(neighbourNodes, Direction.South, DungeonNode.NodeType.Empty);
                                 bool northWall = IsNeighbourNodeType(neighbourNodes, Direction.North, DungeonNode.NodeType.Wall);
-                                GameObject emptyTile = Instantiate(GetEmptyTile(), tilePos, Quaternion.identity) as GameObject;
+                                GameObject emptyTile = Instantiate(GetEmptyTile(), tilePos, Quaternion.identity);
                                 emptyTile.name = debugString + "Empty - 3" + ",  eastEmpty: " + eastEmpty + "  westEmpty: " + westEmpty + "  southEmpty: " + southEmpty + "  northWall: " + northWall;
                                 emptyTile.transform.SetParent(emptyTilesRootObj.transform);
                             }
@@ -720,7 +720,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
         // The exit sits 3 units below the zone centre.
         exitPos += new Vector3(0f, -3f, 0f);
         // Dungeon level 3 uses the second exit prefab, and every other level uses the first.
-        GameObject dungeonExit = Instantiate(GetDungeonExit(ApplicationData.CurrentGameData.DungeonLevel == 3), exitPos, Quaternion.identity) as GameObject;
+        GameObject dungeonExit = Instantiate(GetDungeonExit(ApplicationData.CurrentGameData.DungeonLevel == 3), exitPos, Quaternion.identity);
         dungeonExit.transform.name = "Dungeon Exit";
         dungeonExit.transform.parent = zoneDungeonRootObjs[_zoneId].transform;
     }
@@ -792,7 +792,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
             ctfFlagPos += new Vector3(ctfNode.featureOffsetPosition.x, ctfNode.featureOffsetPosition.y, 0f);
             // The flag prefab is indexed by team value, while the feature and spawn zone follow
             // the spawn index. The team list needs an entry for each spawn zone.
-            GameObject ctfFlagObj = Instantiate(GetCTFFlag((int)curTeams[i]), ctfFlagPos, Quaternion.identity) as GameObject;
+            GameObject ctfFlagObj = Instantiate(GetCTFFlag((int)curTeams[i]), ctfFlagPos, Quaternion.identity);
             ctfFlagObj.transform.name = "CTF Flag - Team " + i;
             ctfFlagObj.transform.parent = zoneDungeonRootObjs[dungeonData.teamSpawnZoneId[i]].transform;
             currentQuestObjs[i] = ctfFlagObj;
@@ -839,7 +839,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
             }
 
             Vector3 flagPos = NodePointToWorld(flagNodes[i].indexX, flagNodes[i].indexY);
-            GameObject raceFlag = Instantiate(flagObj, flagPos, Quaternion.identity) as GameObject;
+            GameObject raceFlag = Instantiate(flagObj, flagPos, Quaternion.identity);
             raceFlag.transform.name = "Race Flag - Team " + flagId;
 
             raceFlag.transform.SetParent(zoneDungeonRootObjs[dungeonData.dungeonNodes[flagNodes[i].indexX, flagNodes[i].indexY].zoneId].transform);
@@ -863,7 +863,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
                 if (dungeonData.dungeonNodes[pointX, pointY].nodeFeatureType == DungeonNode.NodeFeatureType.Obelisk)
                 {
                     Vector3 obeliskPos = NodePointToWorld(dungeonData.dungeonNodes[pointX, pointY].indexX, dungeonData.dungeonNodes[pointX, pointY].indexY);
-                    GameObject obeliskObj = Instantiate(GetObelisk(), obeliskPos, Quaternion.identity) as GameObject;
+                    GameObject obeliskObj = Instantiate(GetObelisk(), obeliskPos, Quaternion.identity);
                     obeliskObj.transform.name = "Obelisk " + obeliskLabel;
 
                     obeliskObj.transform.SetParent(zoneDungeonRootObjs[dungeonData.dungeonNodes[pointX, pointY].zoneId].transform);
@@ -908,7 +908,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
                     Vector3 chestPos = NodePointToWorld(dungeonData.dungeonNodes[pointX, pointY].indexX, dungeonData.dungeonNodes[pointX, pointY].indexY);
                     // Chests are raised 2 units above the node, the same as ordinary chests.
                     chestPos += new Vector3(0f, 2f, 0f);
-                    GameObject chestObj = Instantiate(GetChest(), chestPos, Quaternion.identity) as GameObject;
+                    GameObject chestObj = Instantiate(GetChest(), chestPos, Quaternion.identity);
                     chestObj.transform.parent = zoneDungeonRootObjs[dungeonData.dungeonNodes[pointX, pointY].zoneId].transform;
                     chestObj.GetComponent<Chest>().SetUpQuestChest(witchesEyeObj);
 
@@ -920,7 +920,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
                     Debug.Log("Witches Eye in a Breakable.");
                     Vector3 breakablePos = NodePointToWorld(dungeonData.dungeonNodes[pointX, pointY].indexX, dungeonData.dungeonNodes[pointX, pointY].indexY);
                     breakablePos += new Vector3(dungeonData.dungeonNodes[pointX, pointY].featureOffsetPosition.x, dungeonData.dungeonNodes[pointX, pointY].featureOffsetPosition.y, 0f);
-                    GameObject breakableObj = Instantiate(GetBreakable(), breakablePos, Quaternion.identity) as GameObject;
+                    GameObject breakableObj = Instantiate(GetBreakable(), breakablePos, Quaternion.identity);
                     breakableObj.transform.SetParent(zoneDungeonRootObjs[dungeonData.dungeonNodes[pointX, pointY].zoneId].transform);
                     breakableObj.GetComponent<Breakable>().SetUpQuestBreakable(witchesEyeObj);
                     // Range with ints excludes the upper bound, so this picks breakable type 0 or
@@ -974,7 +974,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
 
         DungeonNode randomNode = RandomAvailableNode(dungeonData.dungeonZones[availableZones[zoneIndex]]);
 
-        GameObject kingOfTheHillGoblinObj = Instantiate(GetKingOfTheHillGoblin(), Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject kingOfTheHillGoblinObj = Instantiate(GetKingOfTheHillGoblin(), Vector3.zero, Quaternion.identity);
         // Placed in the unshifted frame like the other quest objects, since the root moves later.
         kingOfTheHillGoblinObj.transform.position = NodePointToWorld(randomNode.indexX, randomNode.indexY);
         kingOfTheHillGoblinObj.transform.SetParent(instance.zoneDungeonRootObjs[randomNode.zoneId].transform);
@@ -1078,7 +1078,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
                         // this node.
                         if (toFace != null)
                         {
-                            GameObject spawnedTrap = Instantiate(GetGargoyleTrap(wallFacingDirection), trapPos, Quaternion.identity) as GameObject;
+                            GameObject spawnedTrap = Instantiate(GetGargoyleTrap(wallFacingDirection), trapPos, Quaternion.identity);
                             spawnedTrap.GetComponent<Trap>().trapType = trapList[UnityEngine.Random.Range(0, trapList.Count)];
                             spawnedTrap.transform.SetParent(toFace);
                             spawnedTrap.name = "[" + pointX + ", " + pointY + "] - Gargoyle Trap";
@@ -1101,7 +1101,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
                         {
                             trapList.Add(dungeonData.dungeonSettings.trap_type2);
                         }
-                        GameObject spawnedTrap = Instantiate(GetSpearTrap(), trapPos, Quaternion.identity) as GameObject;
+                        GameObject spawnedTrap = Instantiate(GetSpearTrap(), trapPos, Quaternion.identity);
                         spawnedTrap.GetComponent<Trap>().trapType = trapList[UnityEngine.Random.Range(0, trapList.Count)];
                         spawnedTrap.transform.parent = zoneDungeonRootObjs[dungeonNodes[pointX, pointY].zoneId].transform;
                         spawnedTrap.name = "[" + pointX + ", " + pointY + "] - Spear Trap";
@@ -1140,7 +1140,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
                     {
                         torchPos = NodePointToWorld(dungeonData.dungeonNodes[pointX, pointY].indexX, dungeonData.dungeonNodes[pointX, pointY].indexY);
                     }
-                    GameObject torchObj = Instantiate(GetTorch(facingDir, torchIndex), torchPos, Quaternion.identity) as GameObject;
+                    GameObject torchObj = Instantiate(GetTorch(facingDir, torchIndex), torchPos, Quaternion.identity);
                     torchObj.name = "[" + pointX + ", " + pointY + "] - Torch " + facingDir.ToString();
                     // Torches hang under the associated zone, not the wall node's zone, so they
                     // hide and show with the room they light.
@@ -1160,7 +1160,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
                 {
                     Vector3 chestPos = NodePointToWorld(dungeonData.dungeonNodes[pointX, pointY].indexX, dungeonData.dungeonNodes[pointX, pointY].indexY);
                     chestPos += new Vector3(0f, 2f, 0f);
-                    GameObject chestObj = Instantiate(GetChest(), chestPos, Quaternion.identity) as GameObject;
+                    GameObject chestObj = Instantiate(GetChest(), chestPos, Quaternion.identity);
                     chestObj.transform.parent = zoneDungeonRootObjs[dungeonData.dungeonNodes[pointX, pointY].zoneId].transform;
                 }
             }
@@ -1182,7 +1182,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
                     dungeonData.dungeonNodes[pointX, pointY].nodeFeatureType = DungeonNode.NodeFeatureType.Null;
                     Vector3 breakablePos = NodePointToWorld(dungeonData.dungeonNodes[pointX, pointY].indexX, dungeonData.dungeonNodes[pointX, pointY].indexY);
                     breakablePos += new Vector3(dungeonData.dungeonNodes[pointX, pointY].featureOffsetPosition.x, dungeonData.dungeonNodes[pointX, pointY].featureOffsetPosition.y, 0f);
-                    GameObject breakableObj = Instantiate(GetBreakable(), breakablePos, Quaternion.identity) as GameObject;
+                    GameObject breakableObj = Instantiate(GetBreakable(), breakablePos, Quaternion.identity);
                     breakableObj.transform.parent = zoneDungeonRootObjs[dungeonData.dungeonNodes[pointX, pointY].zoneId].transform;
                     // Range with ints excludes the upper bound, so this picks breakable type 0 or
                     // 1.
@@ -1202,7 +1202,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
             Vector3 lightingPos = GetZoneCenterPosition(dungeonData.dungeonZones[0].nodes);
             // Zone lights sit 12 units above the zone centre.
             lightingPos += new Vector3(0f, 12f, 0f);
-            GameObject zoneLightObj = Instantiate(GetZoneLight(3), lightingPos, Quaternion.identity) as GameObject;
+            GameObject zoneLightObj = Instantiate(GetZoneLight(3), lightingPos, Quaternion.identity);
             zoneLightObj.name = "Zone Light";
             zoneLightObj.transform.parent = zoneDungeonRootObjs[0].transform;
         }
@@ -1229,7 +1229,7 @@ public class DungeonEnvironmentBuilder : MonoBehaviour
                     zoneId = (int)teams[i];
                 }
                 
-                GameObject zoneLightObj = Instantiate(GetZoneLight(zoneId), lightingPos, Quaternion.identity) as GameObject;
+                GameObject zoneLightObj = Instantiate(GetZoneLight(zoneId), lightingPos, Quaternion.identity);
                 zoneLightObj.name = "Zone Light " + i;
                 zoneLightObj.transform.parent = zoneDungeonRootObjs[dungeonData.teamSpawnZoneId[i]].transform;
             }

@@ -46,7 +46,7 @@ public class FartCloudAttack : MonoBehaviour
 		{
             // Each piece starts 2 units from the centre, along direction index i (0 to 3).
             Vector3 curPos = transform.position + (Vector3)(DirectionHelper.DirectionToPoint(DirectionHelper.IndexToDirection(i)) * 2f);
-            GameObject newAttack = Instantiate(cloudAttackPrefabs, curPos, Quaternion.identity) as GameObject;
+            GameObject newAttack = Instantiate(cloudAttackPrefabs, curPos, Quaternion.identity);
             newAttack.transform.SetParent(transform);
             newAttack.GetComponent<FartCloudChild>().Initiate(cloudDuration, this, speed);
         }

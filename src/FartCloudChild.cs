@@ -51,7 +51,7 @@ public class FartCloudChild : MonoBehaviour
 
 	public void Initiate( float cloudDuration, FartCloudAttack _rootAttack, int speed)
 	{
-        GameObject newEffect = Instantiate(poisonCloudEffect, transform.position + new Vector3(0,0,-5), Quaternion.identity) as GameObject;
+        GameObject newEffect = Instantiate(poisonCloudEffect, transform.position + new Vector3(0,0,-5), Quaternion.identity);
 		newEffect.transform.SetParent(transform);
 		cloudParticleSystem = newEffect.GetComponent<ParticleSystem> ();
 		cloudParticleSystem.Play ();

@@ -126,7 +126,7 @@ public class FireWallParentAttack : ParentAttack
 
     void NewFlame(Vector3 position)
     {
-        GameObject newFlame = Instantiate(childAttackPrefab, position, Quaternion.identity) as GameObject;
+        GameObject newFlame = Instantiate(childAttackPrefab, position, Quaternion.identity);
         newFlame.GetComponent<ParentChildAttack>().Initiate(this);
         // Called after Initiate so every flame lives for the wall's duration.
         newFlame.GetComponent<FireWallChildAttack>().SetLifeTimer(duration);

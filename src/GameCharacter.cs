@@ -52,13 +52,13 @@ public class GameCharacter : MonoBehaviour
     {
         // _value is a whole percent. The total is floored at 0, so item bonuses can never take
         // speed below the base.
-        _itemMovePercent = Mathf.Clamp(_itemMovePercent += ((float)_value * .01f), 0f, 999f);
+        _itemMovePercent = Mathf.Clamp(_itemMovePercent += (_value * .01f), 0f, 999f);
         MoveStatsUpdated();
     }
 
     public void AbilityAdjustMovePercent(int _value)
     {
-        _abilityMovePercent = Mathf.Clamp(_abilityMovePercent += ((float)_value * .01f), 0f, 999f);
+        _abilityMovePercent = Mathf.Clamp(_abilityMovePercent += (_value * .01f), 0f, 999f);
         MoveStatsUpdated();
     }
 
@@ -444,7 +444,7 @@ public class GameCharacter : MonoBehaviour
             {
                 if (damage > 0)
                 {
-                    float reductionRate = (float)DamageReduction / 100f;
+                    float reductionRate = DamageReduction / 100f;
                     int reductionAmount = Mathf.Clamp(Mathf.CeilToInt(damage * reductionRate), 1, 9999);
                     damage = Mathf.Clamp(damage -= reductionAmount, 1, 9999);
                 }
@@ -848,7 +848,7 @@ public class GameCharacter : MonoBehaviour
         }
         else if (hasDotEffect)
         {
-            GameObject smouldering = Instantiate(smoulderingCorpseObject, transform.position + new Vector3(0, 2, 0), Quaternion.identity) as GameObject;
+            GameObject smouldering = Instantiate(smoulderingCorpseObject, transform.position + new Vector3(0, 2, 0), Quaternion.identity);
             smouldering.transform.SetParent(transform);
         }
 
@@ -1099,7 +1099,7 @@ public class GameCharacter : MonoBehaviour
     {
         // The rate is a percent capped at 40%, and the heal is at least 1. Example: 10 damage at
         // 25% gives ceil(2.5) = 3.
-        float lifeStealPercentageRate = (float)rate * .01f;
+        float lifeStealPercentageRate = rate * .01f;
         lifeStealPercentageRate = Mathf.Clamp(lifeStealPercentageRate, 0, .4f);
         int lifeStealAmount = Mathf.Clamp(Mathf.CeilToInt(damage * lifeStealPercentageRate), 1, 99999);
         OnHeal(lifeStealAmount, true);
@@ -1461,7 +1461,7 @@ public class GameCharacter : MonoBehaviour
                     {
                         // Burn deals 2 per remaining stack and goes through the armour rolls,
                         // unlike poison. Ticks are 1.5 seconds apart.
-                        int burnDmg = ArmourReduction((int)burnDots[i].dotCount * 2, 0, true);
+                        int burnDmg = ArmourReduction(burnDots[i].dotCount * 2, 0, true);
                         
                         if(burnDmg <= 0)
                         {
@@ -1553,7 +1553,7 @@ public class GameCharacter : MonoBehaviour
                 {
                     pos = stunTransform.position;
                 }
-                GameObject effectObj = Instantiate(GameCharacterEffectAtlas.instance.GetAttackEffectObj(attackEffect), pos, Quaternion.identity) as GameObject;
+                GameObject effectObj = Instantiate(GameCharacterEffectAtlas.instance.GetAttackEffectObj(attackEffect), pos, Quaternion.identity);
                 effectObj.transform.SetParent(transform);
                 curEffectObj = effectObj;
             }
@@ -1565,7 +1565,7 @@ public class GameCharacter : MonoBehaviour
         if (curEffectObj == null)
         {
             Vector3 pos = characterCenterTransform.position;
-            GameObject effectObj = Instantiate(effectPrefab, pos, Quaternion.identity) as GameObject;
+            GameObject effectObj = Instantiate(effectPrefab, pos, Quaternion.identity);
             effectObj.transform.SetParent(transform);
             curEffectObj = effectObj;
         }

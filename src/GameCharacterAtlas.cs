@@ -46,7 +46,7 @@ public class GameCharacterAtlas : MonoBehaviour
 			{
 				// Spawned at the origin and registered as active. Returns null when the type has
 				// no entry.
-				GameObject monObj = Instantiate( monsterPrefabs[ i ].prefab, Vector3.zero, Quaternion.identity ) as GameObject;
+				GameObject monObj = Instantiate( monsterPrefabs[ i ].prefab, Vector3.zero, Quaternion.identity );
 
 				activeMonsters.Add( monObj );
 
@@ -89,7 +89,7 @@ public class GameCharacterAtlas : MonoBehaviour
 		{
 			if( petPrefabs[ i ].monsterType == _monsterType )
 			{
-				GameObject petObj = Instantiate( petPrefabs[ i ].prefab, Vector3.zero, Quaternion.identity ) as GameObject;
+				GameObject petObj = Instantiate( petPrefabs[ i ].prefab, Vector3.zero, Quaternion.identity );
 
 				activePets.Add( petObj );
 
@@ -104,7 +104,7 @@ public class GameCharacterAtlas : MonoBehaviour
 	public GameObject GetPlayerObject()
 	{
 		// Registered in activePlayers, not activePlayerEntities.
-		GameObject playerObj = Instantiate( playerPrefab, Vector3.zero, Quaternion.identity ) as GameObject;
+		GameObject playerObj = Instantiate( playerPrefab, Vector3.zero, Quaternion.identity );
 
 		activePlayers.Add( playerObj );
 

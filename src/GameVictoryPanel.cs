@@ -66,7 +66,7 @@ public class GameVictoryPanel : MonoBehaviour
             // -60 and row 1 at -180.
             pos.y -= (i + 1) * panelHeight - (panelHeight * 0.5f);
             pos.y = pos.y + 1;
-            GameObject instance = Instantiate(gameVictoryMidPanelPrefab, pos, Quaternion.identity) as GameObject;
+            GameObject instance = Instantiate(gameVictoryMidPanelPrefab, pos, Quaternion.identity);
             instance.transform.parent = transform;
             instance.transform.localPosition = pos;
             midPanelObjs[i] = instance;

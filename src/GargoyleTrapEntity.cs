@@ -135,7 +135,7 @@ public class GargoyleTrapEntity : Trap {
 			AudioSourceManager.instance.PlayAudio(fxColdShoot, AudioSourceManager.MixerType.FX);
 		}
 
-		GameObject projectile = Instantiate(prefab, position, rot) as GameObject;
+		GameObject projectile = Instantiate(prefab, position, rot);
 		AttackBase attack = projectile.GetComponent<AttackBase>();
 
 		// Damage and effect level scale with game progress

@@ -196,7 +196,7 @@ public class GatlingGunAI : GameCharacter {
 
 			GameObject bullet = Instantiate( bulletPrefab, 
 		                                    bulletSpawnPosObj.transform.position, 
-		                                    turretSpriteObj.transform.rotation) as GameObject;
+		                                    turretSpriteObj.transform.rotation);
 
 			bullet.GetComponent<AttackBase>().Initialise(this, strength, player.TeamId, bulletEffect, false);
 

@@ -98,7 +98,7 @@ public class GoblinKingAI : GameCharacter
 	{
 		base.Start();
 
-		GameObject tag = Instantiate( championTagPrefab, Vector3.zero, Quaternion.identity ) as GameObject;
+		GameObject tag = Instantiate( championTagPrefab, Vector3.zero, Quaternion.identity );
 		tag.GetComponent<ChampionTag>().Initiate( this );
 
 		// Registers the boss itself so enemy-team queries on the atlas include it.
@@ -402,7 +402,7 @@ public class GoblinKingAI : GameCharacter
 		gameCharacterAudio.PlayAudio( GameCharacterAudio.Clip.Ability1 );
 		
 		// The cloud is left at the boss's current spot before it runs off.
-		GameObject fart = Instantiate( fartAttackObj, transform.position, Quaternion.identity ) as GameObject;
+		GameObject fart = Instantiate( fartAttackObj, transform.position, Quaternion.identity );
 		fart.GetComponent<FartCloudAttack>().Initiate( this, TeamId, Random.Range( fartCloudTimerRange.x, fartCloudTimerRange.y ), 
 			20 );
 		

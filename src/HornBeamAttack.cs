@@ -104,7 +104,7 @@ public class HornBeamAttack : MonoBehaviour
                             curPos = curAI.combatTextTransform.position;
                         }
 
-                        GameObject newFriendAttack = Instantiate(friendzoneAttackPrefab, curPos, Quaternion.identity) as GameObject;
+                        GameObject newFriendAttack = Instantiate(friendzoneAttackPrefab, curPos, Quaternion.identity);
                         newFriendAttack.GetComponent<FriendZoneAttack>().InitFriendship(playerHero, curAI, duration);
                         // Parented to the monster so it follows it, and so a later beam can find
                         // it with GetComponentInChildren.

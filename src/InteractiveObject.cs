@@ -51,7 +51,7 @@ public abstract class InteractiveObject : MonoBehaviour
 
             if (guiObj == null)
             {
-                guiObj = Instantiate(interactGuiPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                guiObj = Instantiate(interactGuiPrefab, Vector3.zero, Quaternion.identity);
                 guiObj.GetComponent<InteractiveObjectGui>().PositionObject(transform.position + guiOffset);
             }
         }

@@ -215,14 +215,14 @@ public class ItemDropController : MonoBehaviour {
         }
          
          
-        var itemGold = Instantiate(ItemAtlas.instance.GetItemPrefab(ItemType.Gold), dropPos, Quaternion.identity) as GameObject;
+        var itemGold = Instantiate(ItemAtlas.instance.GetItemPrefab(ItemType.Gold), dropPos, Quaternion.identity);
         var item = itemGold.GetComponent<ItemGold>();
         item.InitiateGold(goldValue);
         item.OnDrop();
     }
 
     void DropPotion(Vector3 dropPos, int tier = 1) {
-        var itemGold = Instantiate(ItemAtlas.instance.GetItemPrefab(ItemType.HealthPotion), dropPos, Quaternion.identity) as GameObject;
+        var itemGold = Instantiate(ItemAtlas.instance.GetItemPrefab(ItemType.HealthPotion), dropPos, Quaternion.identity);
         // Unclaimed potions vanish after 15 s.
         itemGold.GetComponent<ItemDropTimer>().Initiate(15);
         var item = itemGold.GetComponent<ItemHealthPotion>();
@@ -234,7 +234,7 @@ public class ItemDropController : MonoBehaviour {
         // After clamping, 1..3 maps to Tier1..Tier3, because Null is enum value 0.
         tier = Mathf.Clamp(tier, 1, 3);
         var itemGold = ItemAtlas.instance.GetRandomItem((Item.ItemTier)tier);
-        var drop = Instantiate(itemGold, dropPos, Quaternion.identity) as GameObject;
+        var drop = Instantiate(itemGold, dropPos, Quaternion.identity);
         var item = drop.GetComponent<Item>();
         item.OnDrop();
     }

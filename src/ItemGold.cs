@@ -89,14 +89,14 @@ public class ItemGold : Item {
 
         // Integer division. With fewer coins than sharers (2 gold, 3 heroes), the share is 0 and
         // the picker takes the whole amount instead.
-        int goldPerPerson = Mathf.FloorToInt((float)(goldDropValue / closestHeroesList.Count)); 
+        int goldPerPerson = Mathf.FloorToInt(goldDropValue / closestHeroesList.Count); 
         if (goldPerPerson <= 0) {
             PlayerHero howMuch = gameCharacter.GetComponent<PlayerHero>();
             howMuch.PickUpGold(goldDropValue);
         }
         else {
             for (int i = 0; i < closestHeroesList.Count; i++) {
-                int adjustedGoldPerPerson = Mathf.FloorToInt((float)(goldDropValue / closestHeroesList.Count));
+                int adjustedGoldPerPerson = Mathf.FloorToInt(goldDropValue / closestHeroesList.Count);
                 if (i == 0) {
                     // Example: 7 gold among 3 heroes gives 2 each, and the nearest gets 2 + 7 % 3
                     // = 3.

@@ -277,7 +277,7 @@ public class ItemStormHelm : Item
 				},
             };
 
-			GameObject bolt = Instantiate(boltPrefab, v, Quaternion.Euler(vR)) as GameObject;
+			GameObject bolt = Instantiate(boltPrefab, v, Quaternion.Euler(vR));
 			// Owner and team come from playerHero. Each bolt carries damage (13 by default), delay
 			// 5 and a level 3 shock effect.
 			bolt.GetComponent<LightningParentAttack>().InitiateLightning(playerHero, playerHero.TeamId, damage, delay, lDirection, lAttackEffects);

@@ -216,7 +216,7 @@ public class ItemSunStone : Item
 		// travel outward along its angle.
 		for (float angleWalker = 0; angleWalker < 360f; angleWalker += 45)
 		{
-			GameObject boomerang = Instantiate(fireBallPrefab, playerHero.transform.position, Quaternion.Euler(new Vector3(0,0,angleWalker))) as GameObject;
+			GameObject boomerang = Instantiate(fireBallPrefab, playerHero.transform.position, Quaternion.Euler(new Vector3(0,0,angleWalker)));
 			AttackEffect[] effects = new AttackEffect[]
 			{	
 				new AttackEffect()

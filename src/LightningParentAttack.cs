@@ -180,7 +180,7 @@ public class LightningParentAttack : ParentAttack
 
     void NewLightning(Vector3 position)
     {
-        GameObject newLightning = Instantiate(childAttackPrefab, position, transform.rotation) as GameObject;
+        GameObject newLightning = Instantiate(childAttackPrefab, position, transform.rotation);
         newLightning.GetComponent<ParentChildAttack>().Initiate(this);
         // Tracks the newest bolt so the chain keeps growing from its tip.
         prevPosition = newLightning.transform.position;

@@ -13,7 +13,7 @@ public class MeleeAI : AIBase {
 	public override void OnAttack()
 	{
 		base.OnAttack();
-		GameObject go = Instantiate (attackPrefab, characterCenterTransform.position, Quaternion.identity) as GameObject;
+		GameObject go = Instantiate (attackPrefab, characterCenterTransform.position, Quaternion.identity);
 		// Parented to the centre so the hitbox moves with the character. localPosition below is
 		// relative to that centre.
 		go.transform.parent = characterCenterTransform;

@@ -97,7 +97,7 @@ public class Monster : MonoBehaviour
 
 		// Health is refilled to the new max, rounded up. For example, 55 max health with 4 players
 		// in Gauntlet: 55 * 1.9 = 104.5, which becomes 105.
-		g.Health = g.MaxHealth = ( ( int ) Mathf.Ceil( ( ( float ) g.MaxHealth ) * gmod.healthModifier[ playerCount - 1 ] ) );
+		g.Health = g.MaxHealth = ( ( int ) Mathf.Ceil( g.MaxHealth * gmod.healthModifier[ playerCount - 1 ] ) );
 		g.Damage = g.Damage + gmod.damageModifier[ playerCount - 1 ];
 		g.Armour = g.Armour + gmod.armourModifier[ playerCount - 1 ];
 	}

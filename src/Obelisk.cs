@@ -150,7 +150,7 @@ public class Obelisk : MonoBehaviour {
             if(curFlameObj == null) {
                 // curTeamId indexes flamePrefabs. It is valid here because SetTeam always runs
                 // before runes can rise from 0.
-                curFlameObj = Instantiate(flamePrefabs[curTeamId], transform.position + new Vector3(0, 48, -20), Quaternion.identity) as GameObject;
+                curFlameObj = Instantiate(flamePrefabs[curTeamId], transform.position + new Vector3(0, 48, -20), Quaternion.identity);
                 curFlameObj.transform.parent = transform;
             }
             // This runs on every rune tick at 6 runes while players are in range, not just once

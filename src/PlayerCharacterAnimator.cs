@@ -48,14 +48,14 @@ public class PlayerCharacterAnimator : MonoBehaviour {
 		GameObject clone = null;
 		// A hero type not listed here leaves clone null and throws below.
 		switch (heroType) {
-			case HeroType.Albert: clone = (GameObject) Instantiate(albertAnimationsPrefab[index]); break;
-			case HeroType.Cosmos: clone = (GameObject) Instantiate(cosmosAnimationsPrefab[index]); break;
-			case HeroType.Drake: clone = (GameObject) Instantiate(drakeAnimationsPrefab[index]); break;
-			case HeroType.Freya: clone = (GameObject) Instantiate(freyaAnimationsPrefab[index]); break;
-			case HeroType.Gasket: clone = (GameObject) Instantiate(gasketAnimationsPrefab[index]); break;
-			case HeroType.Luna: clone = (GameObject) Instantiate(lunaAnimationsPrefab[index]); break;
-			case HeroType.Reginald: clone = (GameObject) Instantiate(reginaldAnimationsPrefab[index]); break;
-			case HeroType.Helga: clone = (GameObject) Instantiate(helgaAnimationsPrefab[index]); break;
+			case HeroType.Albert: clone = Instantiate(albertAnimationsPrefab[index]); break;
+			case HeroType.Cosmos: clone = Instantiate(cosmosAnimationsPrefab[index]); break;
+			case HeroType.Drake: clone = Instantiate(drakeAnimationsPrefab[index]); break;
+			case HeroType.Freya: clone = Instantiate(freyaAnimationsPrefab[index]); break;
+			case HeroType.Gasket: clone = Instantiate(gasketAnimationsPrefab[index]); break;
+			case HeroType.Luna: clone = Instantiate(lunaAnimationsPrefab[index]); break;
+			case HeroType.Reginald: clone = Instantiate(reginaldAnimationsPrefab[index]); break;
+			case HeroType.Helga: clone = Instantiate(helgaAnimationsPrefab[index]); break;
 		}
 		
 		// As a child, the set moves and is destroyed with this character.

@@ -127,7 +127,7 @@ public class PlayerHero : GameCharacter
 		SetUpPlayerItems(_playerData.PlayerItemIds.ToArray());
 		
 		// Created after the items are set up; the race flag below needs the tag to exist.
-		GameObject newPlayerTagPrefab = (GameObject)Instantiate(playerTagPrefab);
+		GameObject newPlayerTagPrefab = Instantiate(playerTagPrefab);
 		playerTag = newPlayerTagPrefab.GetComponent<PlayerTag>();
 		playerTag.Initiate(this);
 		
@@ -362,7 +362,7 @@ public class PlayerHero : GameCharacter
 		
 		yield return new WaitForSeconds(1);
 		
-		GameObject bloodObj = Instantiate(GameCharacterEffectAtlas.instance.GetBloodPool(), transform.position, Quaternion.identity) as GameObject;
+		GameObject bloodObj = Instantiate(GameCharacterEffectAtlas.instance.GetBloodPool(), transform.position, Quaternion.identity);
 		
 		// Allow blood pool to stay in Gauntlet Mode
 		if(ApplicationData.CurrentGameData != null && ApplicationData.CurrentGameData.CurrentGameMode == GameMode.ModeType.Gauntlet)
@@ -801,30 +801,30 @@ public class PlayerHero : GameCharacter
 	{
 		HeroBase heroBase = HeroBase.GetHeroBaseFromType(heroType);
 		
-		GameObject mainAttackPrefab = (GameObject)Instantiate(abilityAtlas.GetAbilityPrefab(heroBase.MainAttack), transform.position, Quaternion.identity);
+		GameObject mainAttackPrefab = Instantiate(abilityAtlas.GetAbilityPrefab(heroBase.MainAttack), transform.position, Quaternion.identity);
 		mainAttackPrefab.transform.parent = this.transform;
 		mainAttack = mainAttackPrefab.GetComponent<Ability>();
 		mainAttack.Initiate(this, abilityLevels[0]);
 		
-		GameObject passivePrefab = (GameObject)Instantiate(abilityAtlas.GetAbilityPrefab(heroBase.PassiveAbility), transform.position, Quaternion.identity);
+		GameObject passivePrefab = Instantiate(abilityAtlas.GetAbilityPrefab(heroBase.PassiveAbility), transform.position, Quaternion.identity);
 		passivePrefab.transform.parent = this.transform;
 		passiveAbility = passivePrefab.GetComponent<AbilityPassive>();
 		passiveAbility.Initiate(this, abilityLevels[0]);
 		
-		GameObject ability1Prefab = (GameObject)Instantiate(abilityAtlas.GetAbilityPrefab(heroBase.Ability1), transform.position, Quaternion.identity);
+		GameObject ability1Prefab = Instantiate(abilityAtlas.GetAbilityPrefab(heroBase.Ability1), transform.position, Quaternion.identity);
 		ability1Prefab.transform.parent = this.transform;
 		ability1 = ability1Prefab.GetComponent<Ability>();
 		ability1.Initiate(this, abilityLevels[1]);
 		// Base cooldowns rise by slot: 4, 8 and 12.
 		ability1.SetBaseCoolDown(4f);
 		
-		GameObject ability2Prefab = (GameObject)Instantiate(abilityAtlas.GetAbilityPrefab(heroBase.Ability2), transform.position, Quaternion.identity);
+		GameObject ability2Prefab = Instantiate(abilityAtlas.GetAbilityPrefab(heroBase.Ability2), transform.position, Quaternion.identity);
 		ability2Prefab.transform.parent = this.transform;
 		ability2 = ability2Prefab.GetComponent<Ability>();
 		ability2.Initiate(this, abilityLevels[2]);
 		ability2.SetBaseCoolDown(8f);
 		
-		GameObject ability3Prefab = (GameObject)Instantiate(abilityAtlas.GetAbilityPrefab(heroBase.Ability3), transform.position, Quaternion.identity);
+		GameObject ability3Prefab = Instantiate(abilityAtlas.GetAbilityPrefab(heroBase.Ability3), transform.position, Quaternion.identity);
 		ability3Prefab.transform.parent = this.transform;
 		ability3 = ability3Prefab.GetComponent<Ability>();
 		ability3.Initiate(this, abilityLevels[3]);
@@ -873,7 +873,7 @@ public class PlayerHero : GameCharacter
 			
 			// Higher attack speed shortens the animation and cooldown factor. 20 gives 0.8, 95
 			// gives 0.05 and is clamped to 0.1, and -150 gives 2.5 and is clamped to 2.
-			float animSpeedValue = Mathf.Clamp((float)(100 - AttackSpeed)/ 100f, 0.1f, 2f);
+			float animSpeedValue = Mathf.Clamp((100 - AttackSpeed)/ 100f, 0.1f, 2f);
 			playerAnimator.animations.SetAnimationSpeed(GameCharacterAnimator.AnimationAction.Attack1, animSpeedValue);
 			mainAttack.GetComponent<AbilityBasicAttack>().AdjustCoolDown(animSpeedValue);
 		}
@@ -926,7 +926,7 @@ public class PlayerHero : GameCharacter
 			return;
 		}
 			
-		var itemObj = Instantiate(ItemAtlas.instance.GetItemPrefab(_itemType), Vector3.zero, Quaternion.identity) as GameObject;			
+		var itemObj = Instantiate(ItemAtlas.instance.GetItemPrefab(_itemType), Vector3.zero, Quaternion.identity);			
 		itemObj.transform.parent = itemRootObj.transform;
 		
 		newItem = itemObj.GetComponent<Item>();

@@ -412,7 +412,7 @@ public class PlayerSpawnController : MonoBehaviour
 
         // The Team value is used as an index, so playerSpawnEffect needs one prefab per team
         // value.
-        GameObject tEffect = Instantiate(playerSpawnEffect[(int)_team], _spawnPos + effectPosOFfset, Quaternion.identity) as GameObject;
+        GameObject tEffect = Instantiate(playerSpawnEffect[(int)_team], _spawnPos + effectPosOFfset, Quaternion.identity);
 
     }
 

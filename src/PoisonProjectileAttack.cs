@@ -111,7 +111,7 @@ public class PoisonProjectileAttack : AttackBase {
 	public void InitiateNavigator () {
 		// The cloud effect is spawned 5 units closer on z and parented to this object, so it
 		// follows it.
-		GameObject g = Instantiate(poisonCloudEffect,transform.position + new Vector3(0,0,-5), Quaternion.identity) as GameObject;
+		GameObject g = Instantiate(poisonCloudEffect,transform.position + new Vector3(0,0,-5), Quaternion.identity);
 		g.transform.SetParent(transform);
 		cloudParticleSystem = g.GetComponent<ParticleSystem>();
 		cloudParticleSystem.Play();

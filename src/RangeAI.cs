@@ -18,7 +18,7 @@ public class RangeAI : AIBase {
         // Aim at the body centre when the target is a GameCharacter, otherwise at its transform
         // position.
         Vector3 targetPos = c != null? c.characterCenterTransform.position : curAggroTarget.targetObj.transform.position;
-        GameObject blade = Instantiate(attackPrefab, projectileTransform.position, Quaternion.identity) as GameObject;
+        GameObject blade = Instantiate(attackPrefab, projectileTransform.position, Quaternion.identity);
         Vector3 vectorToTarget = targetPos - blade.transform.position;
         float angle = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * Mathf.Rad2Deg;
         // Atan2 measures from the x axis, so subtracting 90 degrees turns the projectile's local

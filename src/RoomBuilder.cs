@@ -28,7 +28,7 @@ public class RoomBuilder : MonoBehaviour {
 
 		for (int i = 0; i < roomObjects.Length; i ++) {
 			RoomObject curRoomObject = roomObjects[i];
-			GameObject newObj = Instantiate(curRoomObject.prefab, curRoomObject.gizmoTrans.position, Quaternion.identity) as GameObject;
+			GameObject newObj = Instantiate(curRoomObject.prefab, curRoomObject.gizmoTrans.position, Quaternion.identity);
 
 			GameCharacter gameChar = newObj.GetComponent<GameCharacter>();
 			if (gameChar != null) {

@@ -119,7 +119,7 @@ public class StompParentAttack : ParentAttack {
 	}
 
 	private void NewStompSpike (Vector3 position) {
-		GameObject g = Instantiate(childAttackPrefab, position, Quaternion.identity) as GameObject;
+		GameObject g = Instantiate(childAttackPrefab, position, Quaternion.identity);
 		g.GetComponent<ParentChildAttack>().Initiate(this);
 		// Each step continues from the latest spike, so one diagonal step shifts the rest of the
 		// line sideways.

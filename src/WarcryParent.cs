@@ -44,7 +44,7 @@ public class WarcryParent : MonoBehaviour {
 	}
 
 	public void AddWarcryEffect (GameCharacter gChar) {
-		GameObject g = Instantiate(warcryEffectPrefab,gChar.transform.position,Quaternion.identity) as GameObject;
+		GameObject g = Instantiate(warcryEffectPrefab,gChar.transform.position,Quaternion.identity);
 		g.transform.SetParent(gChar.transform);
 		WarcryEffect effect = g.GetComponent<WarcryEffect>();
 		effect.InitWarcryEffect(gChar,healthBonus,damageReduction);

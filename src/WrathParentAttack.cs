@@ -121,7 +121,7 @@ public class WrathParentAttack : ParentAttack {
 	}
 
 	private void NewWrath (Vector3 position) {
-		GameObject g = Instantiate(childAttackPrefab, position, Quaternion.identity) as GameObject;
+		GameObject g = Instantiate(childAttackPrefab, position, Quaternion.identity);
 		g.GetComponent<ParentChildAttack>().Initiate(this);
 		prevPosition = g.transform.position;
 		childCount += 1;

@@ -46,11 +46,11 @@ namespace UnityEngine
         {
             if (min < max)
             {
-                return (int)(min + (long)(NextUInt() % (uint)((long)max - min)));
+                return (int)(min + NextUInt() % (uint)((long)max - min));
             }
             if (min > max)
             {
-                return (int)(min - (long)(NextUInt() % (uint)((long)min - max)));
+                return (int)(min - NextUInt() % (uint)((long)min - max));
             }
             return min;
         }
