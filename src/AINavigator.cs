@@ -136,12 +136,10 @@ public class AINavigator : MonoBehaviour {
 		runNavigate = true;
 
 		if(pathfindingActive){
-			RandomPath path = new RandomPath();
-
 			// The target G score is the base plus a random extra, and the int Random.Range
 			// excludes its max. With the defaults that is 20000 + [0, 30000), so 20000 to 49999.
 			int target = stepBackPathGScore + Random.Range(0, stepBackPathSpread);
-			path = RandomPath.Construct(rootTransform.position, target);
+			RandomPath path = RandomPath.Construct(rootTransform.position, target);
 			path.aim = direction * 10;
 			path.aimStrength = aimStrength;
 			seeker.StartPath(path);
@@ -163,11 +161,9 @@ public class AINavigator : MonoBehaviour {
 		followTarget = false;
 		runNavigate = true;
 		if(pathfindingActive){
-			RandomPath path = new RandomPath();
-
 			// Half of the step-back scores. With the defaults that is 10000 + [0, 15000).
 			int target = (int)(stepBackPathGScore*0.5f) + Random.Range(0, (int)(stepBackPathSpread*0.5f));
-			path = RandomPath.Construct(rootTransform.position, target);
+			RandomPath path = RandomPath.Construct(rootTransform.position, target);
 			path.aim = direction * 100000;
 			path.aimStrength = aimStrength;
 			seeker.StartPath(path);
@@ -228,10 +224,9 @@ public class AINavigator : MonoBehaviour {
 				}
 			}
 
-			RandomPath path = new RandomPath();
 			// With the defaults this is 30000 + [0, 45000), so 30000 to 74999.
 			int target = randomPathGScore + Random.Range(0, randomPathSpread);
-			path = RandomPath.Construct(rootTransform.position, target);
+			RandomPath path = RandomPath.Construct(rootTransform.position, target);
 			seeker.StartPath(path);
 		}
 		else {
@@ -249,11 +244,10 @@ public class AINavigator : MonoBehaviour {
 		runNavigate = true;
 		
 		if(pathfindingActive){
-			RandomPath path = new RandomPath();
 			int target = randomPathGScore + Random.Range(0, randomPathSpread);
 			// The path starts at the master's position. The non-pathfinding branch still uses this
 			// character's position.
-			path = RandomPath.Construct(masterTrans.position, target);
+			RandomPath path = RandomPath.Construct(masterTrans.position, target);
 			seeker.StartPath(path);
 		}
 		else {
