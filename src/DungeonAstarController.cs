@@ -41,9 +41,9 @@ public class DungeonAstarController : MonoBehaviour {
         // 189 by 81 nodes is 21 by 9 dungeon cells at 9 nodes each. A node size of about 8/3 gives
         // roughly 504 by 216 world units.
         var gg = AstarPath.active.astarData.gridGraph;
-        gg.width = 189;
-        gg.depth = 81;
-        gg.nodeSize = 2.66666675f;
+        gg.width = DungeonCreator.DUNGEON_SIZE_X * NodeMultiply;
+        gg.depth = DungeonCreator.DUNGEON_SIZE_Y * NodeMultiply;
+        gg.nodeSize = NodeSize / NodeMultiply;
         // This must run after width, depth and nodeSize are changed, and before Scan, so the scan
         // uses the new dimensions.
         gg.UpdateSizeFromWidthDepth();

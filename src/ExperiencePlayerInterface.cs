@@ -58,7 +58,7 @@ public class ExperiencePlayerInterface : MonoBehaviour
         xpRequired -= _playerData.ExperiencePoints;
         // At level 10 the loop adds nothing and the result would be negative, so the cap is forced
         // to zero.
-        if (_playerData.HeroLevel == 10) xpRequired = 0;
+        if (_playerData.HeroLevel == PlayerData.MaxHeroLevel) xpRequired = 0;
 
         xpTokenCount = new List<int>();
         for (int i = 0; i < _xpTokens.Count; i++)
