@@ -67,7 +67,7 @@ namespace UnityEngine
         {
             get
             {
-                double angle = Range(0f, 2f * (float)System.Math.PI);
+                double angle = Range(0f, 1f) * 2 * System.Math.PI;
                 double radius = System.Math.Sqrt(Range(0f, 1f));
                 return new Vector2((float)(System.Math.Cos(angle) * radius), (float)(System.Math.Sin(angle) * radius));
             }
