@@ -82,7 +82,7 @@ public class AbilityTwister : Ability {
         // Position comes from this component's transform, not playerHero's.
         GameObject twister = Instantiate(twisterPrefab, transform.position + vOffset, Quaternion.identity);
 
-        // Passes a random float from 2 to 4 and a fixed 1.
-        twister.GetComponent<TwisterAI>().Initiate(Random.Range(2f, 4f), 1);
+        // Passes the caster, a random float from 2 to 4 and a fixed 1.
+        twister.GetComponent<TwisterAI>().Initiate(playerHero, Random.Range(2f, 4f), 1);
     }
 }

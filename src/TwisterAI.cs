@@ -16,7 +16,8 @@ public class TwisterAI : MonoBehaviour {
 		LifeTimer ();
 	}
 
-	public void Initiate( float _lifeTime, int _damage ) {
+	public void Initiate( PlayerHero _playerHero, float _lifeTime, int _damage ) {
+		playerHero = _playerHero;
 		// The first nudge comes after 1–2 s.
 		directionTime = Random.Range( 1f, 2f );
 		lifeTime = _lifeTime;
