@@ -22,9 +22,10 @@ public class PhoenixAttack : AttackBase
         AudioSourceManager.instance.PlayAudio(fxPhoenix, AudioSourceManager.MixerType.FX);
     }
 
-    void Update()
+    void FixedUpdate()
     {
-        // Movement scales with deltaTime. At speed 180 and 60 fps that is 3 units per frame.
+        // One move a physics step, so each starts where the last one ended. At speed 180 and the
+        // 0.02 s step that is 3.6 units per step.
         phoenixRigid.MovePosition(transform.position + transform.up * projectileSpeed * Time.deltaTime);
     }
 }

@@ -25,7 +25,7 @@ public class RigidNavigator : MonoBehaviour {
 	
 	float directionChangeTime;
 
-	void Update(){
+	void FixedUpdate(){
 		DirectionUpdate();
 	}
 
